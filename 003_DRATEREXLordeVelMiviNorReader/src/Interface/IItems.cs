@@ -1,0 +1,21 @@
+namespace DRATEREX.LordeVel.MiviNorReader.Interface
+{
+    public interface IItems
+    {
+        double FindItemDoubleValue(string inParamName, double inMetricDefVal = 0d, double inInchDefVal = 0d, int inUnit = 71, bool ifMultipleValueGetMin = false);
+
+        double FindItemByAttributeDoubleValue(string attrName, string attrValue, double inDefVal = 0d);
+
+        bool TryFindItemDoubleValue(string propertyList, out string paramName, out double value, int unit, bool ifMultipleValueGetMin = false);
+
+        string FindItemStringValue(string inParamName, string? inDefStr = null);
+
+        bool TryFindItemStringValue(string propertyList, out string paramName, out string value);
+
+        int FindItemIntegerValue(string inMeasurementTag, int inDefVal = 0);
+
+        bool TryFindItemIntegerValue(string propertyList, out string paramName, out int value);
+
+        bool ContainsParameter(string paramNames);
+    }
+}

@@ -1,0 +1,118 @@
+using DRATEREX.LordeVel.Geometry;
+using DRATEREX.LordeVel.Utilities;
+
+using Svg;
+using Svg.Pathing;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+namespace DRATEREX.LordeVel.MiviNorReader.Profile
+{
+    public class SvgReader
+    {
+        private const int UnitMetric = 71;
+        private const int UnitImperial = 70;
+        private const double MillimetersPerInch = 25.4;
+
+        public double SegmentTolerance { get; set; } = 0.00001;
+
+        /// <summary>
+        /// from svg file to profile items.
+        /// vertical offset should be 0 when reading MCS info from a shank profile.
+        /// </summary>
+        public List<ProfileElement> ImportSvg(string filename, string groupName, double verticalOffsetMm = 0, bool removeClosingElementOnYAxis = false, int Unit = UnitMetric)
+        {
+            double ConversionFactor = 1;
+
+            if (Unit == UnitImperial)
+                ConversionFactor = 1.0 / MillimetersPerInch;
+
+
+            var svg = SvgDocument.Open(filename);
+            var group = (svg as SvgElement).Children.OfType<SvgGroup>().FirstOrDefault(g => g.TryGetAttribute("name", out string val) && val == groupName);
+
+            if (group == null)
+                throw new Exception($"{groupName} section not found in svg profile");
+
+            var profileBuilder = new ProfileBuilder(removeClosingElementOnYAxis);
+
+            foreach (var item in (group as SvgElement).Children)
+            {
+                if (item is SvgLine line)
+                {
+                    profileBuilder.AddSegment(new XyPoint(line.StartX.Value * ConversionFactor, line.StartY.Value * ConversionFactor + verticalOffsetMm), new XyPoint(line.EndX.Value * ConversionFactor, line.EndY.Value * ConversionFactor + verticalOffsetMm));
+                }
+                else if (item is SvgPath path)
+                {
+                    foreach (var c in path.PathData)
+                    {
+                        if (c is SvgArcSegment)
+                        {
+                            double radius = (c as SvgArcSegment).RadiusX;
+                            if (Math.Abs((c as SvgArcSegment).RadiusX - (c as SvgArcSegment).RadiusY) >= SegmentTolerance)
+                                radius = ((c as SvgArcSegment).RadiusX + (c as SvgArcSegment).RadiusY) / 2;
+                            profileBuilder.AddArc(
+                                new XyPoint(c.Start.X * ConversionFactor, c.Start.Y * ConversionFactor + verticalOffsetMm),
+                                new XyPoint(c.End.X * ConversionFactor, c.End.Y * ConversionFactor + verticalOffsetMm),
+                                radius * ConversionFactor, (c as SvgArcSegment).Size == SvgArcSize.Large,
+                                (c as SvgArcSegment).Sweep == SvgArcSweep.Negative);
+                        }
+                        else
+                        {
+                            profileBuilder.AddSegment(
+                                new XyPoint(c.Start.X * ConversionFactor, c.Start.Y * ConversionFactor + verticalOffsetMm),
+                                new XyPoint(c.End.X * ConversionFactor, c.End.Y * ConversionFactor + verticalOffsetMm));
+                        }
+                    }
+                }
+            }
+
+            if (removeClosingElementOnYAxis)
+                profileBuilder.RemoveClosingSegmentOnYAxis();
+
+            if (profileBuilder.GetDirection() < 0)
+                profileBuilder.Reverse();
+
+            return profileBuilder.GetItems().ToList();
+        }
+    }
+    public class ProfileArc : ProfileElement
+    {
+        public double Radius { get; set; }
+        public bool IsLargeArc { get; set; }
+        public bool IsSweep { get; set; }
+
+        public void GetParameters(out XyPoint center, out double startAngle, out double endAngle)
+        {
+            var direction = new XyVector(StartPoint, EndPoint).Normalize();
+            var mid = new XyPoint((StartPoint.X + EndPoint.X) / 2, (StartPoint.Y + EndPoint.Y) / 2);
+
+            var heigth = Math.Sqrt(NumericExtensions.Squared(Radius) - NumericExtensions.Squared(Geom.GetDistance(StartPoint, mid)));
+            var heigthXy = direction.Rotate90(!IsSweep) * heigth;
+            center = mid.Translate(heigthXy);
+
+            var v1 = new XyVector(center, StartPoint);
+            var v2 = new XyVector(center, EndPoint);
+            var start = v1.Angle;
+            var end = Geom.AdjustAngleTo2Pi(v2.Angle - start);
+
+            startAngle = start;
+            endAngle = start + end;
+            if (end < Math.PI && IsLargeArc || (end >= Math.PI && !IsLargeArc))
+                endAngle -= 2 * Math.PI;
+
+
+        }
+
+        public override void Reverse()
+        {
+            IsSweep = !IsSweep;
+            var p = StartPoint;
+            StartPoint = EndPoint;
+            EndPoint = p;
+
+
+        }
+
+    }
+}

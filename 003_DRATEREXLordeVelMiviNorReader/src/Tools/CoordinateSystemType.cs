@@ -1,0 +1,14 @@
+namespace DRATEREX.LordeVel.MiviNorReader.Tools
+{
+    public enum CoordinateSystemType
+    {
+        PCS,
+        MCS,
+        CSW,
+        CRP,
+        CIP,
+        CUT,
+        CCR,
+        Unknown
+    }
+}

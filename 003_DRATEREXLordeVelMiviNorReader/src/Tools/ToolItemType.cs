@@ -1,0 +1,35 @@
+namespace DRATEREX.LordeVel.MiviNorReader.Tools
+{
+    public enum ToolItemType
+    {
+        EndMill,
+        FaceMill,
+        CenterDrill,
+        Drill,
+        Tap,
+        Reamer,
+        BoringBar,
+        ThreadMill,
+        ChamferEndMill,
+        SlotMill,
+        CornerEndMill,
+        DovetailEndMill,
+        UnderCutMill,
+        TaperEndMill,
+        BallEndMill,
+        BullNoseEndMill,
+        CircleSegmentEndMill,
+        CustomMill,
+        TurningInsert,
+        GroovingInsert,
+        MiniTurningInsert,
+        MiniGroovingInsert,
+        MiniBoringInsert,
+        TopNotchInsert,
+        LaydownInsert,
+        CustomInsert,
+        CustomAdditive,
+        Probe,
+        AdaptiveItem
+    }
+}

@@ -1,0 +1,39 @@
+using DRATEREX.LordeVel.Converter.Errors;
+using DRATEREX.LordeVel.Errors;
+using Esprit;
+using DRATEREX.MiviNorExtension.Properties;
+
+namespace DRATEREX.MiviNorExtension.UI
+{
+    class EspritErrorReporter
+    {
+        private readonly EventWindow _espritEventWindow;
+
+        public EspritErrorReporter(EventWindow espritEventWindow)
+        {
+            _espritEventWindow = espritEventWindow;
+        }
+
+        public void ReportErrors(ErrorAggregator errorAggregator, string toolName)
+        {
+            foreach (var logMessage in errorAggregator.Errors)
+            {
+                var espErrorLevel = logMessage.ErrorLevel == ErrorLevel.Critical
+                    || logMessage.ErrorLevel == ErrorLevel.Error
+                    ? EspritConstants.espMessageType.espEMPError
+                    : logMessage.ErrorLevel == ErrorLevel.Warning
+                        ? EspritConstants.espMessageType.espWARNING
+                        : EspritConstants.espMessageType.espINFO;
+
+                string location = Resources.MiviNorImport;
+                if (!string.IsNullOrEmpty(toolName))
+                {
+                    location += @" (" + toolName + @")";
+                }
+                _espritEventWindow.AddMessage(espErrorLevel,
+                                              location,
+                                              logMessage.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System.ComponentModel;
+using DRATEREX.LordeVel.MiviNorReader.Features;
+
+namespace Esprit.MiviNor.Features
+{
+	[Category("Ptop or EspHole feature")]
+	public abstract class PtopOrHoleFeature : EspritFeature
+	{
+		[Category("Ptop or EspHole feature")]
+		public abstract bool Through { get; }
+		[Category("Ptop or EspHole feature")]
+		public abstract bool IsTapped { get; }
+		[Category("Ptop or EspHole feature")]
+		public abstract bool IsCounterBore { get; }
+		[Category("Ptop or EspHole feature")]
+		public abstract bool IsCounterSink { get; }
+		[Category("Ptop or EspHole feature")]
+		public abstract double HoleDiameter { get; }
+		[Category("Ptop or EspHole feature")]
+		public abstract double HoleBottomAngle { get; }
+		[Category("Ptop or EspHole feature")]
+		public abstract double HoleCountersunkDiameter { get; }
+		[Category("Ptop or EspHole feature")]
+		public abstract double HoleCountersunkAngle { get; }
+		[Category("Ptop or EspHole feature")]
+		public abstract double HoleCounterBoreDiameter { get; }
+		[Category("Ptop or EspHole feature")]
+		public abstract double HoleCounterBoreDepth { get; }
+		[Category("Ptop or EspHole feature")]
+		public override MachiningFeature.EnumFeatureType MachiningType
+		{
+			get
+			{
+				if (IsOverrideFeatureTypefromName(Feature, out var overridenType))
+				{
+					return overridenType;
+				}
+				if (IsTapped)
+				{
+					if (Through)
+					{
+						return MachiningFeature.EnumFeatureType.HoleTappedThroughCasette;
+					}
+					return MachiningFeature.EnumFeatureType.HoleTappedBoreCasette;
+				}
+
+				if (IsCounterBore)
+				{
+					if (Through)
+					{
+						return MachiningFeature.EnumFeatureType.HoleThroughCasetteSpotface;
+					}
+					return MachiningFeature.EnumFeatureType.HoleBlindCasetteSpotface;
+				}
+				if (IsCounterSink)
+				{
+					if (Through)
+					{
+						return MachiningFeature.EnumFeatureType.HoleThroughCasetteCountersink;
+					}
+					return MachiningFeature.EnumFeatureType.HoleBlindCasetteCountersink;
+				}
+
+				if (Through)
+				{
+					return MachiningFeature.EnumFeatureType.HoleThroughCasette;
+				}
+				return MachiningFeature.EnumFeatureType.HoleBlindBore;
+			}
+		}
+
+
+		protected PtopOrHoleFeature(GraphicObject feature, bool isMetric) : base(feature, isMetric)
+		{
+		}
+	}
+}
