@@ -30,6 +30,7 @@ namespace DRATEREX.LordeVel.MiviNorReader
         public string Owner => _attributes.FindAttributeStringValue("owner");
         public string ID => _attributes.FindAttributeStringValue("id");
         public string Target => _attributes.FindAttributeStringValue("target");
+        public string Language => _attributes.FindAttributeStringValue("language");
         public Version Version =>
             !Version.TryParse(_attributes.FindAttributeStringValue("serverVersion"), out var version)
             ? new Version() : version;

@@ -31,6 +31,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
             STL,
             GDML,
             SVG,
+            FCT,
         }
     }
 }

@@ -10,6 +10,11 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
         Insert,
         Cartridge,
         ToolItem,
+        Holder,
+        Adapter,
+        Extension,
+        Machine,
+        PostScreenInterference,
         Other
     }
 

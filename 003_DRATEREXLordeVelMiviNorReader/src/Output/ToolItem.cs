@@ -233,6 +233,29 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
       return itemRef != null ? CoordinateSystem.FromItem(itemRef) : null;
     }
 
+    public ReferencePoint GetReferenceItem(
+      Graphics.EnumComplexity inComplexity,
+      CoordinateSystemType inCoordinateSystemType)
+    {
+      Item itemRef = this._measurements.FindItem("CoordinateSystem", new Attributes()
+      {
+        new Tuple<string, string>("complexity", inComplexity.ToString()),
+        new Tuple<string, string>("type", inCoordinateSystemType.ToString())
+      });
+      return itemRef != null ? ReferencePoint.FromItem(itemRef) : null;
+    }
+
+    public ReferencePoint GetReferenceItemFromAnyComplexity(
+      Graphics.EnumComplexity inComplexity,
+      CoordinateSystemType inCoordinateSystemType)
+    {
+      Item itemRef = this._measurements.FindItem("CoordinateSystem", new Attributes()
+      {
+        new Tuple<string, string>("type", inCoordinateSystemType.ToString())
+      });
+      return this.GetReferenceItem(inComplexity, inCoordinateSystemType) ?? (itemRef != null ? ReferencePoint.FromItem(itemRef) : null);
+    }
+
     public List<CoordinateSystem> GetCoordinateSystems(
       Graphics.EnumComplexity inComplexity,
       CoordinateSystemType inCoordinateSystemType)

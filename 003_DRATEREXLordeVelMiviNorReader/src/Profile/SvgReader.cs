@@ -5,6 +5,7 @@ using Svg;
 using Svg.Pathing;
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 namespace DRATEREX.LordeVel.MiviNorReader.Profile
 {
@@ -44,24 +45,36 @@ namespace DRATEREX.LordeVel.MiviNorReader.Profile
                 }
                 else if (item is SvgPath path)
                 {
+                    // Svg 3.4.7 gives no segment start and relative end points: keep the current point here.
+                    var current = PointF.Empty;
+                    var figureStart = PointF.Empty;
                     foreach (var c in path.PathData)
                     {
+                        var start = current;
+                        current = c is SvgClosePathSegment ? figureStart
+                            : c.IsRelative ? new PointF(start.X + c.End.X, start.Y + c.End.Y) : c.End;
+                        if (c is SvgMoveToSegment)
+                        {
+                            figureStart = current;
+                            continue;
+                        }
+
                         if (c is SvgArcSegment)
                         {
                             double radius = (c as SvgArcSegment).RadiusX;
                             if (Math.Abs((c as SvgArcSegment).RadiusX - (c as SvgArcSegment).RadiusY) >= SegmentTolerance)
                                 radius = ((c as SvgArcSegment).RadiusX + (c as SvgArcSegment).RadiusY) / 2;
                             profileBuilder.AddArc(
-                                new XyPoint(c.Start.X * ConversionFactor, c.Start.Y * ConversionFactor + verticalOffsetMm),
-                                new XyPoint(c.End.X * ConversionFactor, c.End.Y * ConversionFactor + verticalOffsetMm),
+                                new XyPoint(start.X * ConversionFactor, start.Y * ConversionFactor + verticalOffsetMm),
+                                new XyPoint(current.X * ConversionFactor, current.Y * ConversionFactor + verticalOffsetMm),
                                 radius * ConversionFactor, (c as SvgArcSegment).Size == SvgArcSize.Large,
                                 (c as SvgArcSegment).Sweep == SvgArcSweep.Negative);
                         }
                         else
                         {
                             profileBuilder.AddSegment(
-                                new XyPoint(c.Start.X * ConversionFactor, c.Start.Y * ConversionFactor + verticalOffsetMm),
-                                new XyPoint(c.End.X * ConversionFactor, c.End.Y * ConversionFactor + verticalOffsetMm));
+                                new XyPoint(start.X * ConversionFactor, start.Y * ConversionFactor + verticalOffsetMm),
+                                new XyPoint(current.X * ConversionFactor, current.Y * ConversionFactor + verticalOffsetMm));
                         }
                     }
                 }

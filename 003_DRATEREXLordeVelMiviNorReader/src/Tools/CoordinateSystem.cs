@@ -1,5 +1,5 @@
 using System;
-using DRATEREX.LordeVel.MiviNorReader.Output.ToolAssembly;
+using static DRATEREX.LordeVel.MiviNorReader.Output.ToolAssembly;
 using DRATEREX.LordeVel.MiviNorReader.Xml;
 using System.Resources;
 using DRATEREX.LordeVel.Geometry;
@@ -8,13 +8,13 @@ using System.Numerics;
 
 namespace DRATEREX.LordeVel.MiviNorReader.Tools
 {
-    public class CoordinateSystem
+    public class CoordinateSystem : ReferencePoint
     {
         private const int UnitMetric = 71;
 
         public CoordinateSystem(string name)
+            : base(name)
         {
-            Name = name;
             U = new XyzVector(0, 0, 1);
             V = new XyzVector(1, 0, 0);
 
@@ -22,21 +22,14 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
 
 
 
-        public XyzPoint Origin { get; set; } = new XyzPoint(0, 0, 0);
-        public XyzPoint ImperialOrigin { get; set; } = new XyzPoint(0, 0, 0);
-
         public XyzVector U { get; set; } = new XyzVector(1, 0, 0);
         public XyzVector V { get; set; } = new XyzVector(0, 1, 0);
-        public string Name { get; set; }
-        public CoordinateSystemType Type { get; set; }
-        public string Description { get; set; }
-        public string EditDimensions { get; set; }
 
         public CoordinateSystem(string name, XyzVector u, XyzVector v)
+            : base(name)
         {
             U = u;
             V = v;
-            Name = name;
         }
 
         public static CoordinateSystem FromItem(Item item)
@@ -98,7 +91,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
         }
 
 
-        public CoordinateSystem Copy()
+        public override ReferencePoint Copy()
         {
             return new CoordinateSystem(Name)
             {
@@ -112,15 +105,6 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
         }
 
         public XyzVector W => XyzVector.CrossProduct(U, V);
-
-        public bool SameOrigin(CoordinateSystem other, UnitType unit = UnitType.Metric, double Metrictolerance = 0.001, double ImperialTolerance = 0.0001)
-        {
-            if (unit == UnitType.Metric)
-                return Origin.Equals(other.Origin, Metrictolerance);
-            else
-                return ImperialOrigin.Equals(other.ImperialOrigin, ImperialTolerance);
-
-        }
 
         public bool Equals(CoordinateSystem other, double tolerance)
         {
@@ -140,14 +124,6 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
                                                  (float)V.X, (float)V.Y, (float)V.Z, 0,
                                                  (float)W.X, (float)W.Y, (float)W.Z, 0,
                                                  (float)Origin.X, (float)Origin.Y, (float)Origin.Z, 1);
-        }
-
-        public System.Numerics.Vector4 GetOrigin(int unit)
-        {
-            if (unit == UnitMetric)
-                return new System.Numerics.Vector4((float)Origin.X, (float)Origin.Y, (float)Origin.Z, 1);
-
-            return new System.Numerics.Vector4((float)ImperialOrigin.X, (float)ImperialOrigin.Y, (float)ImperialOrigin.Z, 1);
         }
 
         public System.Numerics.Matrix4x4 GetMatrixUVW(int unit)

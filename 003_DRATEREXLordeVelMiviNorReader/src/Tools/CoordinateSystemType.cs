@@ -9,6 +9,13 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
         CIP,
         CUT,
         CCR,
+        EspritMCS,
+        EspritPCS,
+        IsoStandards,
+        Reference,
+        MachiningZero,
+        LCR,
+        RCR,
         Unknown
     }
 }

@@ -1,4 +1,4 @@
-using DRATEREX.LordeVel.MiviNorReader.Output.Graphics;
+using static DRATEREX.LordeVel.MiviNorReader.Output.Graphics;
 using System.Xml;
 using System;
 

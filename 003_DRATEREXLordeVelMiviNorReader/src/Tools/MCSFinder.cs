@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DRATEREX.LordeVel.MiviNorReader.Output.Graphics;
+using static DRATEREX.LordeVel.MiviNorReader.Output.Graphics;
 using System;
 
 namespace DRATEREX.LordeVel.MiviNorReader.Tools

@@ -1,7 +1,6 @@
 using DRATEREX.LordeVel.Geometry;
-using DRATEREX.LordeVel.MiviNorReader.Json;
 using DRATEREX.LordeVel.MiviNorReader.Output;
-using DRATEREX.LordeVel.MiviNorReader.Output.ToolAssembly;
+using static DRATEREX.LordeVel.MiviNorReader.Output.ToolAssembly;
 using DRATEREX.LordeVel.MiviNorReader.Properties;
 using DRATEREX.LordeVel.MiviNorReader.Xml;
 using System;
