@@ -5,7 +5,6 @@ using DRATEREX.EspritTool.IsoTools;
 using DRATEREX.EspritTool.Properties;
 using DRATEREX.LordeVel.Errors;
 using DRATEREX.LordeVel.MiviNorReader.Output;
-using DRATEREX.LordeVel.MiviNorReader.Output.ToolAssembly;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,7 +69,7 @@ namespace DRATEREX.EspritTool
             return etlTool;
         }
 
-        public EtlTool CreateDefaultTool(ToolAssembly toolAssembly, EspritEnums.ToolTechnologyType toolType,
+        public EtlTool CreateDefaultTool(ToolAssembly toolAssembly, Etl.EspritEnums.ToolTechnologyType toolType,
             ToolAssembly.UnitType toolUnit)
         {
             var etlTool = new EtlTool(toolType, toolAssembly.Name, toolUnit);
@@ -114,7 +113,7 @@ namespace DRATEREX.EspritTool
                     if (IncludeFeedsAndSpeedsInfoInComments)
                     {
                         commentBuilder.AppendLine();
-                        if (toolAssembly.DocumentUnit == ToolAssembly.UnitType.IMPERIAL)
+                        if (toolAssembly.DocumentUnit == ToolAssembly.UnitType.Inch)
                         {
                             if (paraeterValue.ImperialValue.HasValue &&
                                 !string.IsNullOrWhiteSpace(paraeterValue.ImperialUnit))
@@ -211,11 +210,11 @@ namespace DRATEREX.EspritTool
             }
 
             var nl = Environment.NewLine;
-            var result = string.Format(Resources.Publisher, string.Join(", ", publishers));
-            result += nl + string.Format(Resources.Components, string.Join(", ", catalogNumbers));
+            var result = string.Format("{0}: {1}", Resources.Publisher, string.Join(", ", publishers));
+            result += nl + string.Format("{0}: {1}", Resources.Components, string.Join(", ", catalogNumbers));
             if (includeOrderNumbers)
             {
-                result += nl + string.Format(Resources.EDPs, string.Join(", ", orderNumbers));
+                result += nl + string.Format("{0}: {1}", Resources.EDPs, string.Join(", ", orderNumbers));
             }
 
             return result;

@@ -1,5 +1,3 @@
-using DRATEREX.EspritTool.Etl.Output;
-using DRATEREX.EspritTool.Etl.Output.TemplateParameters.Tools;
 using DRATEREX.EspritTool.PropertyDefaults;
 using DRATEREX.LordeVel.MiviNorReader.Output;
 

@@ -1,4 +1,3 @@
-using DRATEREX.EspritTool.Etl.Output;
 using DRATEREX.EspritTool.PropertyDefaults;
 using DRATEREX.LordeVel.MiviNorReader.Output;
 

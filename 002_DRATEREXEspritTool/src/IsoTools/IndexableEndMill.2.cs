@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using DRATEREX.EspritTool.IsoTools.GlobalConstants;
 using DRATEREX.EspritTool.PropertyDefaults;
 using DRATEREX.LordeVel.MiviNorReader.Output;
 
@@ -155,15 +154,15 @@ namespace DRATEREX.EspritTool.IsoTools
         {
             switch (insertType)
             {
-                case MCType.MC_INSERT_OCTAGON_IML_43:
+                case MCType.INSERT_OCTOGONAL:
                     return 8;
-                case MCType.MC_INSERT_HEXAGON_IML_43:
+                case MCType.INSERT_HEXAGONAL:
                     return 6;
-                case MCType.MC_INSERT_PENTAGON_IML_43:
+                case MCType.INSERT_PENTAGONAL:
                     return 5;
-                case MCType.MC_INSERT_SQUARE_IML_43:
+                case MCType.INSERT_SQUARE:
                     return 4;
-                case MCType.MC_INSERT_TRIANGLE_IML_43:
+                case MCType.INSERT_TRIANGLE:
                     return 3;
                 default:
                     return null;
@@ -178,7 +177,7 @@ namespace DRATEREX.EspritTool.IsoTools
                 // 正多角形の内角
                 return 180 - 360d / numVal.Value;
             }
-            if (insertType == MCType.MC_INSERT_ROUND_IML_43)
+            if (insertType == MCType.INSERT_ROUND)
             {
                 // 円形は90とする
                 return 90;

@@ -42,7 +42,7 @@ namespace DRATEREX.EspritTool.IsoTools
             get
             {
                 var iType = GetInsertType();
-                if (iType.Value == MCType.MC_TP_IN_ROUND || GetInsertOldType() == ISOType.ISO_ROUND)
+                if (iType.Value == MCType.INSERT_ROUND || GetInsertOldType() == ISOType.ISO13399_201_R)
                 {
                     var ic = InsertProperties.GetDouble("IC", false);
                     return ValueExBase.CreateDependent(ic.Value / 2, ic, iType);

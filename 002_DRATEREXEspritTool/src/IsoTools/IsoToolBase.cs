@@ -2,19 +2,14 @@
 
 #region Referenced Assemblies
 
-using DRATEREX.LordeVel.Common.Converter;
-using DRATEREX.LordeVel.Common.Loggers;
 using DRATEREX.LordeVel.MiviNorReader.Interface;
 using DRATEREX.LordeVel.MiviNorReader.Output;
-using DRATEREX.LordeVel.MiviNorReader.Output.Graphics;
+using static DRATEREX.LordeVel.MiviNorReader.Output.Graphics;
 using DRATEREX.LordeVel.MiviNorReader.Tools;
 using DRATEREX.EspritTool.Etl;
 using DRATEREX.EspritTool.Etl.EspritEnums;
-using DRATEREX.EspritTool.Multileading;
 using DRATEREX.EspritTool.PropertyDefaults;
 using DRATEREX.EspritTool.Properties;
-using DRATEREX.Ict.ProductDataDefinition.Common;
-using DRATEREX.Ict.ProductDataDefinition.PropertyLookup;
 using System;
 using System.Linq;
 using System.Text;
@@ -141,7 +136,7 @@ namespace DRATEREX.EspritTool.IsoTools
                 lta = lta.Add( toolItemProperties.GetDouble( "LPR"));
             }
 
-            if( toolItem.ProductGroup == ProductGroupType.MillTool)
+            if( toolItem.ProductGroup == ProductGroupType.ToolItem)
             {
               var lzContour2 = toolItemProperties.GetDouble( "LTA,OHX,LPR,LF,THUB,OAL");
 
@@ -214,7 +209,7 @@ namespace DRATEREX.EspritTool.IsoTools
     {
       if (!IsValidInsert() || (CloudAssembly.Insert == null))
       {
-        return LordeVel.MiviNorReader.Output.ISOType.Unknown;
+        return LordeVel.MiviNorReader.Output.ISOType.None;
       }
 
       return CloudAssembly.Insert.ISOType;
@@ -227,14 +222,14 @@ namespace DRATEREX.EspritTool.IsoTools
           return CloudAssembly.Insert.MCType;
       }
 
-      return MCType.Unknown;
+      return MCType.None;
     }
 
     public DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType> GetInsertType()
     {
       if( !IsValidInsert() || CloudAssembly.Insert == null)
       {
-        return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.Unknown);
+        return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.None);
       }
 
       var productType = InsertProperties.GetString( "SC");
@@ -255,28 +250,28 @@ namespace DRATEREX.EspritTool.IsoTools
         case "E":
         case "M":
         case "V":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.SquareInsert);
+          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_SQUARE);
         case "L":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.RectangularInsert);
+          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_RECTANGULAR);
         case "A":
         case "B":
         case "K":
         case "N":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.TriangularInsert);
+          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_TRIANGLE);
         case "P":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.PentagonalInsert);
+          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_PENTAGONAL);
         case "O":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.OctagonalInsert);
+          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_OCTOGONAL);
         case "H":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.HexagonalInsert);
+          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_HEXAGONAL);
         case "W":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.TrigonalInsert);
+          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_TRIGON);
         case "R":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.RoundInsert);
+          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_ROUND);
         case "-":  // multiple type
           return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(CloudAssembly.Insert.MCType);
         default:
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.Unknown, "InsertType",
+          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.None, "InsertType",
                                                                     SubstituteReason.UnknownPropertyInterpretation,
                                                                     SubstituteWarningLevel.Warning, "None", 
                                                                     
@@ -290,7 +285,7 @@ namespace DRATEREX.EspritTool.IsoTools
     {
       if ((CloudAssembly?.MainTool == null))
       {
-        return MCType.Unknown;
+        return MCType.None;
       }
 
       return CloudAssembly.MainTool.MCType;
@@ -469,7 +464,7 @@ namespace DRATEREX.EspritTool.IsoTools
       get { return ToolProperties.GetInt( "NOF,ZEFF,ZNF,ZEFP", 2); }
     }
 
-    public double distanceZBetweenCS( UnitType targetUnit
+    public double distanceZBetweenCS( ToolAssembly.UnitType targetUnit
                            , ReferencePoint fromItem
                            , ReferencePoint toItem1
                            , ReferencePoint toItem2 = null)
@@ -489,7 +484,7 @@ namespace DRATEREX.EspritTool.IsoTools
 
       if ( from != null)
       {
-        if ( targetUnit == DRATEREX.EspritTool.Etl.EspritEnums.UnitType.Inch)
+        if ( targetUnit == ToolAssembly.UnitType.Inch)
         {
           return Math.Abs( from.ImperialOrigin.Z - fromItem.ImperialOrigin.Z);
         }
@@ -501,7 +496,7 @@ namespace DRATEREX.EspritTool.IsoTools
 
     public void getSTPLengthsByComplexity( ToolItem toolItem
                             , EnumComplexity complexity
-                                                 , UnitType targetUnit
+                                                 , ToolAssembly.UnitType targetUnit
                                                  , out double LPR
                                                  , out double LTA
                                                  , out double LF
@@ -527,11 +522,11 @@ namespace DRATEREX.EspritTool.IsoTools
                                    CoordinateSystemType.Reference) as CoordinateSystem;
       CoordinateSystem icstCs =
         toolItem.GetReferenceItem( complexity,
-                                   CoordinateSystemType.Cutting) as CoordinateSystem;
+                                   CoordinateSystemType.CUT) as CoordinateSystem;
       ReferencePoint refMcs = toolItem.GetReferenceItem( complexity, 
-                                                         CoordinateSystemType.Mcs);
+                                                         CoordinateSystemType.MCS);
       CoordinateSystem refCrp = toolItem.GetReferenceItem( complexity,
-                                                           CoordinateSystemType.CrpIso)
+                                                           CoordinateSystemType.CRP)
                                   as
                                   CoordinateSystem;
       LF = distanceZBetweenCS( targetUnit, isoCs, refMcs, icstCs);
@@ -559,7 +554,7 @@ namespace DRATEREX.EspritTool.IsoTools
     }
 
     public void getSTPLengths( ToolItem toolItem
-                             , UnitType targetUnit
+                             , ToolAssembly.UnitType targetUnit
                              , out double LPR
                              , out double LTA
                              , out double LF
@@ -577,9 +572,9 @@ namespace DRATEREX.EspritTool.IsoTools
         return;
       }
 
-      getSTPLengthsByComplexity( toolItem, EnumComplexity.Level1, targetUnit, out double lpr1
+      getSTPLengthsByComplexity( toolItem, EnumComplexity.RenderedModel, targetUnit, out double lpr1
                                  , out double lta1, out double lf1, out double lscms1, out double pl1);
-      getSTPLengthsByComplexity( toolItem, EnumComplexity.Level2, targetUnit, out double lpr2
+      getSTPLengthsByComplexity( toolItem, EnumComplexity.AntiCollision, targetUnit, out double lpr2
                                  , out double lta2, out double lf2, out double lscms2, out double pl2);
 
       if( lpr2 > 0)

@@ -1,7 +1,4 @@
 using System.Linq;
-using DRATEREX.EspritTool.Etl.Output;
-using DRATEREX.EspritTool.Etl.Output.TemplateParameters.Inserts;
-using DRATEREX.EspritTool.Etl.Output.TemplateParameters.Tools;
 using DRATEREX.EspritTool.PropertyDefaults;
 using DRATEREX.LordeVel.MiviNorReader.Output;
 

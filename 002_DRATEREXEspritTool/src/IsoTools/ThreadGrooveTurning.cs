@@ -1,6 +1,4 @@
-using DRATEREX.EspritTool.Etl;
-using DRATEREX.EspritTool.Etl.Output;
-using DRATEREX.EspritTool.Etl.Output.TemplateParameters.Tools;
+using EspritEnums = DRATEREX.EspritTool.Etl.EspritEnums;
 using DRATEREX.EspritTool.PropertyDefaults;
 using DRATEREX.LordeVel.MiviNorReader;
 using DRATEREX.LordeVel.MiviNorReader.Output;
@@ -79,7 +77,7 @@ namespace DRATEREX.EspritTool.IsoTools
             {
                 // This corresponds to NT in PDM
                 return new ValueEx<EspritEnums.HolderStyle>(EspritEnums.HolderStyle.TTBB,
-                                                            null,
+                                                            (ValueDependencies)null,
                                                             null);
             }
 

@@ -10,7 +10,7 @@ using DRATEREX.EspritTool.IsoTools.ToolDtos;
 using DRATEREX.EspritTool.PropertyDefaults;
 using DRATEREX.LordeVel.Geometry;
 using DRATEREX.LordeVel.MiviNorReader.Output;
-using DRATEREX.LordeVel.MiviNorReader.Output.Graphics;
+using static DRATEREX.LordeVel.MiviNorReader.Output.Graphics;
 using DRATEREX.LordeVel.MiviNorReader.Tools;
 using DRATEREX.LordeVel.Utilities;
 using CoordinateSystem = DRATEREX.LordeVel.MiviNorReader.Tools.CoordinateSystem;
@@ -73,7 +73,7 @@ namespace DRATEREX.EspritTool.IsoTools
             return new ValueEx<int>(1);
         }
 
-        protected void SetCommonHolderProperties(TurningHolder turningHolder, HolderType holderType)
+        public void SetCommonHolderProperties(TurningHolder turningHolder, HolderType holderType)
         {
             turningHolder.CatalogNumber = this.ToolCatalogNumber;
             turningHolder.HolderClampStyle = this.HolderClampStyle;
@@ -93,12 +93,12 @@ namespace DRATEREX.EspritTool.IsoTools
 
         public ReferencePoint? GetInsertItemFromAnyComplexity(CoordinateSystemType CoordinateSystemType)
         {
-            return this.CloudAssembly.Insert?.GetReferenceItemFromAnyComplexity(EnumComplexity.Simple, CoordinateSystemType);
+            return this.CloudAssembly.Insert?.GetReferenceItemFromAnyComplexity(EnumComplexity.AntiCollision, CoordinateSystemType);
         }
 
         public ReferencePoint? GetShankItemFromAnyComplexity(CoordinateSystemType CoordinateSystemType)
         {
-            return this.CloudAssembly.MainTool?.GetReferenceItemFromAnyComplexity(EnumComplexity.Simple, CoordinateSystemType);
+            return this.CloudAssembly.MainTool?.GetReferenceItemFromAnyComplexity(EnumComplexity.AntiCollision, CoordinateSystemType);
         }
 
         public virtual CoordinateSystem? getShankPCS()
@@ -155,7 +155,7 @@ namespace DRATEREX.EspritTool.IsoTools
             {
                 var mcsf = new MCSFinder(this.CloudAssembly.DetailedStructure);
                 var currID = this.CloudAssembly.MainTool.Id;
-                var foundMCSs = mcsf.FindMCS(currID, EnumComplexity.Simple);
+                var foundMCSs = mcsf.FindMCS(currID, EnumComplexity.AntiCollision);
                 if (foundMCSs.Count > 0)
                     return foundMCSs[0];
             }
@@ -761,7 +761,7 @@ namespace DRATEREX.EspritTool.IsoTools
                 return ValueExBase.CreateDependent(output.Value, toolLeadAngle);
             }
 
-            string sub = string.Format(Resources.ParamValueNotCorrespondHolderStyle, toolLeadAngle.Name, toolLeadAngle.Value);
+            string sub = string.Format(Resources.ParamValueNotCorrespondHolderStyle, toolLeadAngle.Name, toolLeadAngle.Value, this.ToolName);
             return ValueExBase.CreateDependentWithSubstitute(HolderStyle.EBB, toolLeadAngle,
                 new Substitute("HolderStyle", "HolderStyleEBB", SubstituteReason.UnknownPropertyInterpretation,
                     SubstituteWarningLevel.Warning, sub));
@@ -879,7 +879,7 @@ namespace DRATEREX.EspritTool.IsoTools
 
         public virtual ValueEx<HolderClearanceAngle> HolderClearanceAngle => this.EnumFromString<HolderClearanceAngle>(this.InsertClearanceAngleIsoLetter, Etl.EspritEnums.HolderClearanceAngle.N);
 
-        public virtual ValueEx<HolderHand> HolderHand => this.GetHolderHand(this.HolderHandIsoLetter);
+        public virtual ValueEx<HolderHand> HolderHand => GetHolderHand(this.HolderHandIsoLetter);
 
         public virtual ValueEx<double> ToolLeadAngle
         {
@@ -1009,7 +1009,7 @@ namespace DRATEREX.EspritTool.IsoTools
         ///     Retrieves the holder clamp style.
         /// </summary>
         /// <param name="isoLetter">The iso letter for the clamp style.</param>
-        private static ValueEx<HolderClampStyle> GetHolderClampStyle(ValueEx<string> isoLetter)
+        private ValueEx<HolderClampStyle> GetHolderClampStyle(ValueEx<string> isoLetter)
         {
             switch (isoLetter.Value)
             {
@@ -1031,7 +1031,7 @@ namespace DRATEREX.EspritTool.IsoTools
                     return ValueExBase.CreateDependent(Etl.EspritEnums.HolderClampStyle.Wedgelock, isoLetter);
             }
             var subs = new Substitute("HolderClampStyle", "HolderClampStyleWedgelock", SubstituteReason.UnknownPropertyInterpretation, SubstituteWarningLevel.Warning,
-                string.Format(Resources.ParamValueNotCorrespondToHolderClampStyle, isoLetter.Name, isoLetter.Value));
+                string.Format(Resources.ParamValueNotCorrespondToHolderClampStyle, isoLetter.Name, isoLetter.Value, this.ToolName));
             return ValueExBase.CreateDependentWithSubstitute(Etl.EspritEnums.HolderClampStyle.Wedgelock, isoLetter, subs);
         }
 
@@ -1064,7 +1064,7 @@ namespace DRATEREX.EspritTool.IsoTools
                     return ValueExBase.CreateDependent(Etl.EspritEnums.HolderHand.Right, isoLetter);
             }
             var subs = new Substitute("HolderHand", "Right", SubstituteReason.UnknownPropertyInterpretation, SubstituteWarningLevel.Warning,
-                string.Format(Resources.ParamValueNotEqualToRLN, isoLetter.Name, isoLetter.Value));
+                string.Format(Resources.ParamValueNotEqualToRLN, isoLetter.Name, isoLetter.Value, "R, L, N"));
             return ValueExBase.CreateDependentWithSubstitute(Etl.EspritEnums.HolderHand.Right, isoLetter, subs);
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using DRATEREX.LordeVel.MiviNorReader.Interface;
 using DRATEREX.LordeVel.MiviNorReader.Output;
-using DRATEREX.EspritTool.Etl;
 
 namespace DRATEREX.EspritTool.PropertyDefaults
 {
@@ -10,7 +9,7 @@ namespace DRATEREX.EspritTool.PropertyDefaults
     {
         private readonly string? _toolType;
 
-        public PropertyAccessor(IItems? properties, string? toolType, IPropertyDefaultsProvider defaultsProvider, EspritEnums.UnitType unit)
+        public PropertyAccessor(IItems? properties, string? toolType, IPropertyDefaultsProvider defaultsProvider, ToolAssembly.UnitType unit)
         {
             _toolType = toolType;
             this.DefaultsProvider = defaultsProvider;
@@ -18,7 +17,7 @@ namespace DRATEREX.EspritTool.PropertyDefaults
             this.Unit = unit;
         }
 
-        public PropertyAccessor(ToolItem toolItem, IPropertyDefaultsProvider defaultsProvider, EspritEnums.UnitType unit)
+        public PropertyAccessor(ToolItem toolItem, IPropertyDefaultsProvider defaultsProvider, ToolAssembly.UnitType unit)
         {
             var group = toolItem.ProductGroup;
             this._toolType = (group == ProductGroupType.None || group == ProductGroupType.Holder)
@@ -29,7 +28,7 @@ namespace DRATEREX.EspritTool.PropertyDefaults
             this.Unit = unit;
         }
 
-        public EspritEnums.UnitType Unit { get; set; }
+        public ToolAssembly.UnitType Unit { get; set; }
         public IItems? Properties { get; }
         public IPropertyDefaultsProvider DefaultsProvider { get; }
 
@@ -63,7 +62,7 @@ namespace DRATEREX.EspritTool.PropertyDefaults
 
         public ValueEx<double> GetMetricDouble(string propertyList, double defaultValue)
         {
-            if (this.Properties!.TryFindItemDoubleValue(propertyList, out var propName, out var value, (int)EspritEnums.UnitType.Metric))
+            if (this.Properties!.TryFindItemDoubleValue(propertyList, out var propName, out var value, (int)ToolAssembly.UnitType.Metric))
             {
                 var dependencies = CreateDependency(propertyList, propName!);
                 return new ValueEx<double>(value, dependencies, propName);
@@ -80,7 +79,7 @@ namespace DRATEREX.EspritTool.PropertyDefaults
 
         public ValueEx<double> GetInchDouble(string propertyList, double defaultValue)
         {
-            if (this.Properties!.TryFindItemDoubleValue(propertyList, out var propName, out var value, (int)EspritEnums.UnitType.Inch))
+            if (this.Properties!.TryFindItemDoubleValue(propertyList, out var propName, out var value, (int)ToolAssembly.UnitType.Inch))
             {
                 var dependencies = CreateDependency(propertyList, propName!);
                 return new ValueEx<double>(value, dependencies, propName);
@@ -105,7 +104,7 @@ namespace DRATEREX.EspritTool.PropertyDefaults
             }
 
             var substitutedDefaultValue = 0d;
-            if (this.Unit == EspritEnums.UnitType.Metric)
+            if (this.Unit == ToolAssembly.UnitType.Metric)
             {
                 substitutedDefaultValue = defaultMetricValue;
             }
@@ -150,7 +149,7 @@ namespace DRATEREX.EspritTool.PropertyDefaults
                 return otherAccessor.GetDouble(otherPropertyList);
             }
 
-            if (this.Unit == EspritEnums.UnitType.Metric)
+            if (this.Unit == ToolAssembly.UnitType.Metric)
             {
                 return ValueEx<double>.CreateDefault(defaultMetricValue,
                     code: propertyList,

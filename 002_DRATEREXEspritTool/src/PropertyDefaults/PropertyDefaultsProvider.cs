@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DRATEREX.LordeVel.Common.Utility;
 
 namespace DRATEREX.EspritTool.PropertyDefaults
 {

@@ -56,7 +56,7 @@ namespace DRATEREX.EspritTool.PropertyDefaults
             return CreateDependentWithSubstitute(value, valueEx, substitute);
         }
 
-        public static ValueEx<T> CreateDependent<T>(T value, ValueExBase?[]? dependsOnValues)
+        public static ValueEx<T> CreateDependent<T>(T value, params ValueExBase?[]? dependsOnValues)
         {
             var existingDependencies = new ValueDependencies(Enumerable.Empty<ParameterRequest>());
 

@@ -410,6 +410,23 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
         TURN_SOLID_SQUARE_GROOVE_EXTERNAL,
         TURN_SOLID_SQUARE_GROOVE_INTERNAL,
         TURN_SOLID_SQUARE_THREAD_EXTERNAL,
-        TURN_SOLID_SQUARE_THREAD_INTERNAL
+        TURN_SOLID_SQUARE_THREAD_INTERNAL,
+        ThreadCutterInsert,
+        ToolTipInsert,
+        Taper_Adapter,
+        Bore_Adapter,
+        Internal_Groove,
+        External_Groove,
+        Front_Face_Recess,
+        Flat_Turn_Cutting_Recess,
+        OD_Full_Radius,
+        ID_Full_Radius,
+        Parting,
+        OD,
+        ID_Turn,
+        Chamfer_Mill,
+        OD_CAM,
+        Parting_Tool,
+        External_Groove_Tool
     }
 }
