@@ -7,7 +7,6 @@ using DRATEREX.LordeVel.Converter.Domain;
 using DRATEREX.LordeVel.Converter.Errors;
 using DRATEREX.LordeVel.Converter.Properties;
 using DRATEREX.LordeVel.Errors;
-using DRATEREX.LordeVel.MiviNorReader.Input;
 using DRATEREX.LordeVel.MiviNorReader.Output;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,7 +58,7 @@ namespace DRATEREX.LordeVel.Converter
 
         public EtlTool BuildDefaultEtlTool(ToolAssembly toolAssembly, ToolTechnologyType toolType, IErrorLogger errorLogger, ToolAssembly.UnitType toolUnit)
         {
-            IsoToEtlConverter converter = new IsoToEtlConverter(importGeomAsCustom:true, importAssemblyAsCustom:true, errorLogger:errorLogger);
+            IsoToEtlConverter converter = new IsoToEtlConverter(includeOrderNumbersInComments:true, includeFeedsAndSpeedsInfoInComments:true, errorLogger:errorLogger);
             try
             {
                 return converter.CreateDefaultTool(toolAssembly, toolType, toolUnit);
@@ -115,14 +114,14 @@ namespace DRATEREX.LordeVel.Converter
         {
             switch (substitute.SubstituteReason)
             {
-                case SubstituteReason.FixedValue:
+                case SubstituteReason.MissingPropertyReplaceByDefault:
                     result = string.Format(Resources.McISOParamNotFoundAndReplacedWithDefault, substitute.Code, substitute.SubstituteValue);
                     break;
-                case SubstituteReason.AlternativeValue:
-                    result = string.Format(Resources.McISOParamNotFoundAndAlternativeMappingUsed, substitute.Code);
+                case SubstituteReason.MissingPropertyUsedAlternative:
+                    result = string.Format(Resources.McISOParamNotFoundAndAlternativeMappingUsed, substitute.Code, substitute.SubstituteValue);
                     break;
-                case SubstituteReason.ValueUnsupported:
-                    result = string.Format(Resources.McISOParamValueUnsupportedOrInvalid, substitute.Code);
+                case SubstituteReason.UnknownPropertyInterpretation:
+                    result = string.Format(Resources.McISOParamValueUnsupportedOrInvalid, substitute.Code, substitute.SubstituteValue);
                     break;
             }
         }
@@ -143,7 +142,7 @@ namespace DRATEREX.LordeVel.Converter
     private EtlTool Build(ToolAssembly toolAssembly, bool importAsCustomTool, IErrorLogger errorLogger)
         {
             IsoToolFactory factory = new IsoToolFactory(errorLogger);
-            IsoToEtlConverter converter = new IsoToEtlConverter(importGeomAsCustom:true, importAssemblyAsCustom: true,errorLogger:errorLogger);
+            IsoToEtlConverter converter = new IsoToEtlConverter(includeOrderNumbersInComments:true, includeFeedsAndSpeedsInfoInComments: true,errorLogger:errorLogger);
 
             IsoToolBase isoTool = factory.CreateIsoTool(toolAssembly, importAsCustomTool);
             if (isoTool == null)

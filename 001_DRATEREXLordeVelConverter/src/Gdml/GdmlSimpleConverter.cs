@@ -9,7 +9,7 @@ using DRATEREX.LordeVel.Converter.Domain;
 using DRATEREX.LordeVel.Errors;
 using DRATEREX.LordeVel.Geometry;
 using DRATEREX.LordeVel.MiviNorReader.Output;
-using DRATEREX.LordeVel.MiviNorReader.Output.Graphics;
+using static DRATEREX.LordeVel.MiviNorReader.Output.Graphics;
 using DRATEREX.LordeVel.MiviNorReader.Tools;
 using DRATEREX.LordeVel.Utilities;
 using Exception = System.Exception;
@@ -33,7 +33,7 @@ namespace DRATEREX.LordeVel.Converter.Gdml
 
         private EnumComplexity GetFallbackComplexity(EnumComplexity complexity)
         {
-            return complexity != EnumComplexity.LocatorModel ? EnumComplexity.LocatorModel : EnumComplexity.CollisionModel;
+            return complexity != EnumComplexity.RenderedModel ? EnumComplexity.RenderedModel : EnumComplexity.AntiCollision;
         }
 
         private CoordinateSystem GetValidCoordinateSystem(ToolItem toolItem, CoordinateSystemType coordinateSystemType, EnumComplexity complexity, int toolAssemblyId)
@@ -99,7 +99,7 @@ namespace DRATEREX.LordeVel.Converter.Gdml
                 {
                     foreach (var cs in cswCS)
                     {
-                        var connCount = toolAssembly.DetailedStructure.CountConnections(toolItem.Id, EnumComplexity.CollisionModel, cs.Name);
+                        var connCount = toolAssembly.DetailedStructure.CountConnections(toolItem.Id, EnumComplexity.AntiCollision, cs.Name);
                         if (connCount == 0)
                         {
                             connCount = 1; // Assume there is at least one connection.
@@ -183,7 +183,7 @@ namespace DRATEREX.LordeVel.Converter.Gdml
                     if (espritMCS != null && espritPCS != null)
                     {
                         pcs = espritPCS;
-                        Matrix4x4.Invert(espritPCS.GetMatrixUVW(ToolAssembly.UnitType.Metric), out var invertedMatrix);
+                        Matrix4x4.Invert(espritPCS.GetMatrixUVW((int)ToolAssembly.UnitType.Metric), out var invertedMatrix);
                         var offsetVector = new XyzVector(invertedMatrix.M14, invertedMatrix.M24, invertedMatrix.M34);
                         CoordinateSystem.CalculateRotation(workingPlaneCSW, espritMCS, out var theta, out var rotateAroundAxis);
                         double rotateAroundAxisDegrees = theta * 180 / Math.PI;
@@ -258,10 +258,10 @@ namespace DRATEREX.LordeVel.Converter.Gdml
             
             foreach (var toolItem in toolAssembly.ToolItems.Where(x => x.ProductGroup != ProductGroupType.PostScreenInterference))
             {
-                EnumComplexity complexity = EnumComplexity.LocatorModel;
+                EnumComplexity complexity = EnumComplexity.RenderedModel;
                 if (toolAssembly.MainTool != null && toolAssembly.MainTool.MCType.ToString().Contains("TURN_"))
                 {
-                    complexity = EnumComplexity.CollisionModel;
+                    complexity = EnumComplexity.AntiCollision;
                 }
 
                 var modelPath = toolItem.GetModelFullPath(complexity, EnumModelFormat.FCT);
@@ -269,7 +269,7 @@ namespace DRATEREX.LordeVel.Converter.Gdml
                 if (string.IsNullOrEmpty(modelPath))
                 {
                     complexity = GetFallbackComplexity(complexity);
-                    if (complexity == EnumComplexity.CollisionModel)
+                    if (complexity == EnumComplexity.AntiCollision)
                     {
                         _errorLogger.LogError(ErrorLevel.Warning,
                             string.Format(Properties.Resources.McAnticollisionModelNotFound, toolItem.UniqueId, complexity.ToString()), toolAssembly.ID);

@@ -1,0 +1,10 @@
+namespace DRATEREX.LordeVel.Converter.Assembly
+{
+    public enum JobToAssemblyExportStatus
+    {
+        NotStarted,
+        InProgress,
+        Done,
+        Error
+    }
+}
