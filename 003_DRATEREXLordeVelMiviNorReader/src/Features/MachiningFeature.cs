@@ -168,6 +168,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Features
             ID_General_Face_Groove = 84,
             OD_Rectangular_Groove = 1096,
             ID_Rectangular_Groove = 1098,
+            Hole_Circular_Interpolation = 1000,
         };
     }
 }

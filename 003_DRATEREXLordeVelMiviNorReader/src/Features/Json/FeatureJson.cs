@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 namespace DRATEREX.LordeVel.MiviNorReader.Features.Json
 {
@@ -18,16 +19,16 @@ namespace DRATEREX.LordeVel.MiviNorReader.Features.Json
 
     public enum JsonSurfaceFinish
     {
-        [JsonProperty("No Preference")]
+        [EnumMember(Value = "No Preference")]
         NoPreference,
         N7,
-        [JsonProperty("< N7")]
+        [EnumMember(Value = "< N7")]
         LessThanN7
     }
 
     public enum JsonCornerStyle
     {
-        [JsonProperty("Edge break")]
+        [EnumMember(Value = "Edge break")]
         Edgebreak,
         Square,
         Radius

@@ -237,7 +237,7 @@ namespace Esprit.MiviNor
 		{
 			if (IsSurfaceFeature(featureChain, Name))
 			{
-				return MachiningFeature.EnumFeatureType.Surface;
+				return MachiningFeature.EnumFeatureType.Planar_Surface;
 			}
 
 			EspritFeature.ClosedPocketType closedPocketType;
@@ -245,11 +245,11 @@ namespace Esprit.MiviNor
 			{
 				if (closedPocketType == EspritFeature.ClosedPocketType.Cylindrical)
 				{
-					return MachiningFeature.EnumFeatureType.CylindricalHole;
+					return MachiningFeature.EnumFeatureType.Cylindrical_Pocket;
 				}
 				else if (closedPocketType == EspritFeature.ClosedPocketType.GeneralClosed)
 				{
-					return MachiningFeature.EnumFeatureType.ClosedPocket;
+					return MachiningFeature.EnumFeatureType.General_Closed_Pocket;
 				}
 			}
 			else
@@ -261,42 +261,42 @@ namespace Esprit.MiviNor
 				{
 					if (shoulderType == EspritFeature.ShoulderType.Contoured)
 					{
-						return MachiningFeature.EnumFeatureType.ContouredShoulder;
+						return MachiningFeature.EnumFeatureType.Contoured_Shoulder;
 					}
 					else if (shoulderType == EspritFeature.ShoulderType.Straight)
 					{
-						return MachiningFeature.EnumFeatureType.Shoulder;
+						return MachiningFeature.EnumFeatureType.Straight_Shoulder;
 					}
 				}
 				else if (IsSlotFeature(featureChain, out slotType))
 				{
 					if (slotType == EspritFeature.SlotType.Straight)
 					{
-						return MachiningFeature.EnumFeatureType.Slot;
+						return MachiningFeature.EnumFeatureType.Straight_Slot;
 					}
 					else if (slotType == EspritFeature.SlotType.Curve)
 					{
-						return MachiningFeature.EnumFeatureType.CurvedSlot;
+						return MachiningFeature.EnumFeatureType.Curve_Slot;
 					}
 				}
 				else if (IsProfileFeature(featureChain, out profileType))
 				{
 					if (profileType == EspritFeature.ProfileType.ConvexContour)
 					{
-						return MachiningFeature.EnumFeatureType.ConvexProfile;
+						return MachiningFeature.EnumFeatureType.Convex_Contour_Surface;
 					}
 					else if (profileType == EspritFeature.ProfileType.GeneralContour)
 					{
-						return MachiningFeature.EnumFeatureType.GeneralProfile;
+						return MachiningFeature.EnumFeatureType.General_Contour_Surface;
 					}
 				}
 				else
 				{
-					return MachiningFeature.EnumFeatureType.OpenPocket;
+					return MachiningFeature.EnumFeatureType.General_Open_Pocket;
 				}
 			}
 
-			return MachiningFeature.EnumFeatureType.Unknown;
+			return MachiningFeature.EnumFeatureType.None;
 		}
 
 		public virtual MachiningFeature.EnumFeatureType MachiningType
@@ -314,17 +314,17 @@ namespace Esprit.MiviNor
 					case espGraphicObjectType.espFeatureChain:
 						return GetFeatureChainMachiningType((FeatureChain)Feature);
 					case espGraphicObjectType.espFeatureSet:
-						return MachiningFeature.EnumFeatureType.ClosedPocket;
+						return MachiningFeature.EnumFeatureType.General_Closed_Pocket;
 				}
 
-				return MachiningFeature.EnumFeatureType.Unknown;
+				return MachiningFeature.EnumFeatureType.None;
 			}
 		}
 
 		protected bool IsOverrideFeatureTypefromName(GraphicObject feature, out MachiningFeature.EnumFeatureType overrideType)
 		{
 			var espritFeature = Features.FeatureFactory.CreateFeature(feature, IsMetric);
-			overrideType = MachiningFeature.EnumFeatureType.Unknown;
+			overrideType = MachiningFeature.EnumFeatureType.None;
 			try
 			{
 				foreach (var typeName in Enum.GetNames(typeof(MachiningFeature.EnumFeatureType)))

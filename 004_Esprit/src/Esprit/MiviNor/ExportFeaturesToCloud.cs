@@ -102,7 +102,7 @@ namespace Esprit.MiviNor
 				var graphicObject = _espritDocument.Group[i];
 				if (graphicObject is FeatureChain || graphicObject is FeatureSet || graphicObject is FeaturePtop || graphicObject is HolesFeature || graphicObject is TurningFeatureChain)
 				{
-					features.Add(Features.FeatureFactory.CreateFeature((GraphicObject)graphicObject, _espritDocument.SystemUnit == espUnitType.espUnitMillimeter));
+					features.Add(Features.FeatureFactory.CreateFeature((GraphicObject)graphicObject, _espritDocument.SystemUnit == espUnitType.espUNITMETRIC));
 				}
 			}
 

@@ -4,7 +4,7 @@ using Esprit.MiviNor.Features;
 using Esprit.MiviNor.TNG.Features;
 using Newtonsoft.Json;
 using DRATEREX.LordeVel.MiviNorReader.Features.Json;
-using DRATEREX.LordeVel.MiviNorReader.Features.MachiningFeature;
+using static DRATEREX.LordeVel.MiviNorReader.Features.MachiningFeature;
 using System.Collections.Generic;
 using System.IO;
 using EspritConstants;
@@ -35,55 +35,54 @@ namespace DRATEREX.MiviNorExtension.Features
         {
             switch (feature.MachiningType)
             {
-                case EnumFeatureType.RectangularPocket_Stationary:
+                case EnumFeatureType.General_Closed_Pocket:
                     return CreateJsonRectangularPocket_Stationary(feature, JsonTypeOfPocket.Rectangular);
-                case EnumFeatureType.RectangularThroughPocket_Stationary:
+                case EnumFeatureType.General_Open_Pocket:
                     return CreateJsonRectangularPocket_Stationary(feature, JsonTypeOfPocket.RectangularThroughPocket);
-                case EnumFeatureType.CircularPocket_Stationary:
+                case EnumFeatureType.Cylindrical_Pocket:
                     return CreateJsonCircularPocket_Stationary(feature);
-                case EnumFeatureType.Shoulder_Stationary:
+                case EnumFeatureType.Straight_Shoulder:
+                case EnumFeatureType.Contoured_Shoulder:
                     return CreateJsonShoulder_Stationary(feature);
-                case EnumFeatureType.Contour_Stationary:
+                case EnumFeatureType.Convex_Contour_Surface:
+                case EnumFeatureType.General_Contour_Surface:
                     return CreateJsonContour_Stationary(feature);
-                case EnumFeatureType.RectangularSlot_Stationary:
-                case EnumFeatureType.ClosedRectangularSlot_Stationary:
+                case EnumFeatureType.Straight_Slot:
                     return CreateJsonRectangularSlot_Stationary(feature);
-                case EnumFeatureType.RectangularContouredSlot_Stationary:
-                case EnumFeatureType.ClosedRectangularContouredSlot_Stationary:
+                case EnumFeatureType.Curve_Slot:
                     return CreateJsonContour_Stationary(feature);
-                case EnumFeatureType.Face_Stationary:
+                case EnumFeatureType.Planar_Surface:
                     return CreateJsonFace_Stationary(feature);
-                case EnumFeatureType.StationaryCircularHole:
+                case EnumFeatureType.Simple_Blind_Hole:
+                case EnumFeatureType.Simple_Thru_Hole:
+                case EnumFeatureType.Countersunk_Blind_Hole:
+                case EnumFeatureType.Countersunk_Thru_Hole:
                     return CreateJsonCircularHole_Stationary((PtopOrHoleFeature)feature, JsonTypeOfHole.Straight);
-                case EnumFeatureType.OffsetCircularHole:
+                case EnumFeatureType.Hole_Circular_Interpolation:
                     return CreateJsonCircularHole_Stationary((PtopOrHoleFeature)feature, JsonTypeOfHole.Offset);
-                case EnumFeatureType.InclinedStationaryCircularHole:
-                case EnumFeatureType.InclinedOffsetCircularHole:
-                    return CreateJsonCounterboreHole_Stationary((PtopOrHoleFeature)feature, JsonTypeOfHole.Straight);
-                case EnumFeatureType.InclinedOffsetCounterboreHole:
-                case EnumFeatureType.InclinedStationaryCounterboreHole:
+                case EnumFeatureType.Counterbore_Blind_Hole:
+                case EnumFeatureType.Counterbore_Thru_Hole:
                     return CreateJsonCounterboreHole_Stationary((PtopOrHoleFeature)feature, JsonTypeOfHole.Offset);
-                case EnumFeatureType.StationaryInternalThread:
+                case EnumFeatureType.Threaded_Blind_Hole:
+                case EnumFeatureType.Threaded_Thru_Hole:
                     return CreateJsonInternalThread_Stationary((PtopOrHoleFeature)feature, JsonTypeOfHole.Straight);
-                case EnumFeatureType.OffsetInternalThread:
-                    return CreateJsonInternalThread_Stationary((PtopOrHoleFeature)feature, JsonTypeOfHole.Offset);
-                case EnumFeatureType.InternalCylSurface_Rotating:
+                case EnumFeatureType.ID_Taper_Profile:
                     return CreateJsonInternalCylSurface_Rotating((TurningFeature)feature);
-                case EnumFeatureType.ExternalCylSurface_Rotating:
-                case EnumFeatureType.ExternalFinishTurning_Rotating:
-                case EnumFeatureType.ExternalRoughTurning_Rotating:
-                case EnumFeatureType.ExternalThreadMilling_Rotating:
-                case EnumFeatureType.ExternalThreading_Rotating:
+                case EnumFeatureType.OD_Simple_Cylindrical_Surface:
+                case EnumFeatureType.OD_Cylindrical_Surface_with_Shoulder:
+                case EnumFeatureType.OD_Simple_Cylinder:
+                case EnumFeatureType.OD_General_Profile:
+                case EnumFeatureType.OD_Increasing_Profile:
                     return CreateJsonExternalCylSurface_Rotating((TurningFeature)feature);
-                case EnumFeatureType.ExternalFace_Rotating:
-                case EnumFeatureType.SteppedDiameter_Rotating:
+                case EnumFeatureType.OD_Planar_Face_From_Solid:
+                case EnumFeatureType.OD_Planar_Face_From_Tube:
                     return CreateJsonExternalFace_Rotating((TurningFeature)feature);
-                case EnumFeatureType.ExternalRadialGroove_Rotating:
-                case EnumFeatureType.ExternalRadialGrooveST_Rotating:
+                case EnumFeatureType.OD_Rectangular_Groove:
+                case EnumFeatureType.OD_VGroove:
                     return CreateJsonExternalRadialGroove_Rotating((TurningFeature)feature);
-                case EnumFeatureType.ExternalAxialGroove_Rotating:
+                case EnumFeatureType.OD_Rectangular_Face_Groove:
                     return CreateJsonExternalAxialGroove_Rotating((TurningFeature)feature);
-                case EnumFeatureType.InternalRadialGrooveST_Rotating:
+                case EnumFeatureType.ID_Rectangular_Groove:
                     return CreateJsonInternalRadialGroove_Rotating((TurningFeature)feature);
                 default:
                     return null;
@@ -368,11 +367,11 @@ namespace DRATEREX.MiviNorExtension.Features
         }
 
         private JsonCornerStyle GetCornerStyle(espFeatureMillBlendType blendType) {
-            if (blendType == espFeatureMillBlendType.espBlendIsToothRadius)
-                return JsonCornerStyle.Rounded;
-            if (blendType == espFeatureMillBlendType.espBlendIsChamfer)
-                return JsonCornerStyle.Chamfered;
-            return JsonCornerStyle.SquareCorner;
+            if (blendType == espFeatureMillBlendType.espFeatureMillBlendRound)
+                return JsonCornerStyle.Radius;
+            if (blendType == espFeatureMillBlendType.espFeatureMillBlendChamfer)
+                return JsonCornerStyle.Edgebreak;
+            return JsonCornerStyle.Square;
         }
 
         private JsonUnits GetUnits(EspritFeature feature)

@@ -44,86 +44,87 @@ namespace DRATEREX.MiviNorExtension.Features
             MachiningFeature.EnumFeatureType type = feature.MachiningType;
             switch (type)
             {
-                case MachiningFeature.EnumFeatureType.GeneralClosedPocket:
+                case MachiningFeature.EnumFeatureType.General_Closed_Pocket:
                     return CreateGeneralClosedPocketFeature(feature, type);
 
-                case MachiningFeature.EnumFeatureType.GeneralOpenPocket:
+                case MachiningFeature.EnumFeatureType.General_Open_Pocket:
                     return CreateGeneralOpenPocketFeature(feature, type);
 
-                case MachiningFeature.EnumFeatureType.CylindricalPocket:
+                case MachiningFeature.EnumFeatureType.Cylindrical_Pocket:
                     return CreateCylindricalPocketFeature(feature, type); 
 
-                case MachiningFeature.EnumFeatureType.StraightContouredShoulder:
+                case MachiningFeature.EnumFeatureType.Straight_Shoulder:
                     return CreateStraigthShoulderFeature(feature, type);
 
-                case MachiningFeature.EnumFeatureType.ContouredShoulder:
+                case MachiningFeature.EnumFeatureType.Contoured_Shoulder:
                     return CreateContouredShoulderFeature(feature, type);
 
-                case MachiningFeature.EnumFeatureType.StraightSlot:
+                case MachiningFeature.EnumFeatureType.Straight_Slot:
                     return CreateStraightSlotFeature(feature, type);
 
-                case MachiningFeature.EnumFeatureType.CurveSlot:
+                case MachiningFeature.EnumFeatureType.Curve_Slot:
                     return CreateCurveSlotFeature(feature, type);
 
-                case MachiningFeature.EnumFeatureType.ConvexShapedContourSurface:
+                case MachiningFeature.EnumFeatureType.Convex_Contour_Surface:
                     return CreateConvexContourSurfaceFeature(feature, type);
 
-                case MachiningFeature.EnumFeatureType.GeneralSingleSidedContourSurface:
+                case MachiningFeature.EnumFeatureType.General_Contour_Surface:
                     return CreateGeneralContourSurfaceFeature(feature, type);
 
-                case MachiningFeature.EnumFeatureType.PlanarSurface:
+                case MachiningFeature.EnumFeatureType.Planar_Surface:
                     return CreatePlanarSurfaceFeature(feature, type);
 
-                case MachiningFeature.EnumFeatureType.SimpleBlindHole:
+                case MachiningFeature.EnumFeatureType.Simple_Blind_Hole:
+                case MachiningFeature.EnumFeatureType.Hole_Circular_Interpolation:
                     return CreateSimpleBlindHole((PtopOrHoleFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.SimpleThroughHole:
+                case MachiningFeature.EnumFeatureType.Simple_Thru_Hole:
                     return CreateSimpleThruHole((PtopOrHoleFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.CountersunkBlindHole:
+                case MachiningFeature.EnumFeatureType.Countersunk_Blind_Hole:
                     return CreateCountersunkBlindHole((PtopOrHoleFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.CountersunkThroughHole:
+                case MachiningFeature.EnumFeatureType.Countersunk_Thru_Hole:
                     return CreateCountersunkThruHole((PtopOrHoleFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.CounterboreBlindHole:
+                case MachiningFeature.EnumFeatureType.Counterbore_Blind_Hole:
                     return CreateCounterboreBlindHole((PtopOrHoleFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.CounterboreThroughHole:
+                case MachiningFeature.EnumFeatureType.Counterbore_Thru_Hole:
                     return CreateCounterboreThruHole((PtopOrHoleFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.ThreadedBlindHole:
+                case MachiningFeature.EnumFeatureType.Threaded_Blind_Hole:
                     return CreateThreadedHole((PtopOrHoleFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.ThreadedThroughHole:
+                case MachiningFeature.EnumFeatureType.Threaded_Thru_Hole:
                     return CreateThreadedHole((PtopOrHoleFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.InternalThread:
+                case MachiningFeature.EnumFeatureType.ID_Taper_Profile:
                     return CreateTurningInnerTapperProfile((TurningFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.SimpleOuterThread:
-                case MachiningFeature.EnumFeatureType.GeneralOuterThread:
+                case MachiningFeature.EnumFeatureType.OD_Increasing_Profile:
+                case MachiningFeature.EnumFeatureType.OD_General_Profile:
                     return CreateTurningOuterProfile((TurningFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.ConeOrCylindricalSurfaceWithFlankSurface:
-                case MachiningFeature.EnumFeatureType.ContourLine:
+                case MachiningFeature.EnumFeatureType.OD_Cylindrical_Surface_with_Shoulder:
+                case MachiningFeature.EnumFeatureType.OD_Simple_Cylindrical_Surface:
                     return CreateTurningCylindricalSurface((TurningFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.CylindricalSurface:
+                case MachiningFeature.EnumFeatureType.OD_Simple_Cylinder:
                     return CreateTurningCylinder((TurningFeature)feature, type);
  
-                case MachiningFeature.EnumFeatureType.RadialSurface:
-                case MachiningFeature.EnumFeatureType.PlanarOuterFace:
+                case MachiningFeature.EnumFeatureType.OD_Planar_Face_From_Solid:
+                case MachiningFeature.EnumFeatureType.OD_Planar_Face_From_Tube:
                     return CreateTurningOuterPlanarSurface((TurningFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.ConvexSurfaceWithFlank://Profile 
-                case MachiningFeature.EnumFeatureType.ConvexSurfaceWithoutFlank://Profile 
+                case MachiningFeature.EnumFeatureType.OD_VGroove://Profile 
+                case MachiningFeature.EnumFeatureType.OD_Rectangular_Groove://Profile 
                     return CreateTurningOuterGroove((TurningFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.Groove:
+                case MachiningFeature.EnumFeatureType.OD_Rectangular_Face_Groove:
                     return CreateTurningOuterFaceGroove((TurningFeature)feature, type);
 
-                case MachiningFeature.EnumFeatureType.InnerGroove:
+                case MachiningFeature.EnumFeatureType.ID_Rectangular_Groove:
                     return CreateTurningInnerGroove((TurningFeature)feature, type);
 
                 default:
@@ -267,8 +268,8 @@ namespace DRATEREX.MiviNorExtension.Features
         {
             switch (type)
             {
-                case MachiningFeature.EnumFeatureType.ThreadedBlindHole:
-                case MachiningFeature.EnumFeatureType.ThreadedThroughHole:
+                case MachiningFeature.EnumFeatureType.Threaded_Blind_Hole:
+                case MachiningFeature.EnumFeatureType.Threaded_Thru_Hole:
 
                     MachiningFeature machiningFeature = new MachiningFeature();
                     SetGeneralFeatureProperties(machiningFeature, type, feature);
@@ -429,12 +430,12 @@ namespace DRATEREX.MiviNorExtension.Features
             FeatureParameter.AddParameter(inMachiningFeature, "Ws", feature.Width);
 
             // 20251110 Updated with new brochure-naming
-            if (feature.BlendType == espFeatureMillBlendType.espFEATUREMILL_BLEND_ROUND)
+            if (feature.BlendType == espFeatureMillBlendType.espFeatureMillBlendRound)
             {
                 FeatureParameter.AddParameter(inMachiningFeature, "Cs", "Corner Radius");
                 FeatureParameter.AddParameter(inMachiningFeature, "Rg", feature.BottomFilletRadius);
             }
-            else if (feature.BlendType == espFeatureMillBlendType.espFEATUREMILL_BLEND_SHARP)
+            else if (feature.BlendType == espFeatureMillBlendType.espFeatureMillBlendNone)
             {
                 FeatureParameter.AddParameter(inMachiningFeature, "Cs", "Square End");
             }
@@ -447,7 +448,7 @@ namespace DRATEREX.MiviNorExtension.Features
         private MachiningFeature CreateContouredShoulderFeature(EspritFeature feature, MachiningFeature.EnumFeatureType type)
         {
             MachiningFeature machiningFeature = new MachiningFeature();
-            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.ContouredShoulder, feature);
+            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.Contoured_Shoulder, feature);
             SetCommonShoulderProperties(machiningFeature, feature);
 
             return machiningFeature;
@@ -468,12 +469,12 @@ namespace DRATEREX.MiviNorExtension.Features
             FeatureParameter.AddParameter(inMachiningFeature, "Ws", feature.LargestOpenArea);
 
             // 20251110 Updated with new brochure-naming
-            if (feature.BlendType == espFeatureMillBlendType.espFEATUREMILL_BLEND_ROUND)
+            if (feature.BlendType == espFeatureMillBlendType.espFeatureMillBlendRound)
             {
                 FeatureParameter.AddParameter(inMachiningFeature, "Cs", "Corner Radius");
                 FeatureParameter.AddParameter(inMachiningFeature, "Rg", feature.BottomFilletRadius);
             }
-            else if (feature.BlendType == espFeatureMillBlendType.espFEATUREMILL_BLEND_SHARP)
+            else if (feature.BlendType == espFeatureMillBlendType.espFeatureMillBlendNone)
             {
                 FeatureParameter.AddParameter(inMachiningFeature, "Cs", "Square End");
             }
@@ -484,7 +485,7 @@ namespace DRATEREX.MiviNorExtension.Features
         private MachiningFeature CreateStraightSlotFeature(EspritFeature feature, MachiningFeature.EnumFeatureType type)
         {
             MachiningFeature machiningFeature = new MachiningFeature();
-            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.StraightSlot, feature);
+            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.Straight_Slot, feature);
             SetCommonSlotProperties(machiningFeature, feature);
             
             return machiningFeature;
@@ -493,7 +494,7 @@ namespace DRATEREX.MiviNorExtension.Features
         private MachiningFeature CreateCurveSlotFeature(EspritFeature feature, MachiningFeature.EnumFeatureType type)
         {
             MachiningFeature machiningFeature = new MachiningFeature();
-            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.CurveSlot, feature);
+            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.Curve_Slot, feature);
             SetCommonSlotProperties(machiningFeature, feature);
 
             FeatureParameter.AddParameter(machiningFeature, "Rm", feature.SmallestRadius);
@@ -519,7 +520,7 @@ namespace DRATEREX.MiviNorExtension.Features
         private MachiningFeature CreatePlanarSurfaceFeature(EspritFeature feature, MachiningFeature.EnumFeatureType type)
         {
             MachiningFeature machiningFeature = new MachiningFeature();
-            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.PlanarSurface, feature);
+            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.Planar_Surface, feature);
             SetCommonPlanarSurfaceProperties(ref machiningFeature, feature);
 
             return machiningFeature;
@@ -535,7 +536,7 @@ namespace DRATEREX.MiviNorExtension.Features
         private MachiningFeature CreateGeneralContourSurfaceFeature(EspritFeature feature, MachiningFeature.EnumFeatureType type)
         {
             MachiningFeature machiningFeature = new MachiningFeature();
-            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.GeneralSingleSidedContourSurface, feature);
+            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.General_Contour_Surface, feature);
             SetCommonProfileProperties(ref machiningFeature, feature);
 
             FeatureParameter.AddParameter(machiningFeature, "Rm", feature.SmallestRadius);
@@ -546,7 +547,7 @@ namespace DRATEREX.MiviNorExtension.Features
         private MachiningFeature CreateConvexContourSurfaceFeature(EspritFeature feature, MachiningFeature.EnumFeatureType type)
         {
             MachiningFeature machiningFeature = new MachiningFeature();
-            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.ConvexShapedContourSurface, feature);
+            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.Convex_Contour_Surface, feature);
             SetCommonProfileProperties(ref machiningFeature, feature);
 
             return machiningFeature;
@@ -558,12 +559,12 @@ namespace DRATEREX.MiviNorExtension.Features
             FeatureParameter.AddParameter(inMachiningFeature, "Rm", feature.SmallestRadius);
 
             // 20251110 Updated with new brochure-naming
-            if (feature.BlendType == espFeatureMillBlendType.espFEATUREMILL_BLEND_ROUND)
+            if (feature.BlendType == espFeatureMillBlendType.espFeatureMillBlendRound)
             {
                 FeatureParameter.AddParameter(inMachiningFeature, "Cs", "Corner Radius");
                 FeatureParameter.AddParameter(inMachiningFeature, "Rg", feature.BottomFilletRadius);
             }
-            else if (feature.BlendType == espFeatureMillBlendType.espFEATUREMILL_BLEND_SHARP)
+            else if (feature.BlendType == espFeatureMillBlendType.espFeatureMillBlendNone)
             {
                 FeatureParameter.AddParameter(inMachiningFeature, "Cs", "Square End");
             }
@@ -575,7 +576,7 @@ namespace DRATEREX.MiviNorExtension.Features
         private MachiningFeature CreateGeneralClosedPocketFeature(EspritFeature feature, MachiningFeature.EnumFeatureType type)
         {
             MachiningFeature machiningFeature = new MachiningFeature();
-            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.GeneralClosedPocket, feature);
+            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.General_Closed_Pocket, feature);
 
             SetCommonPocketProperties(machiningFeature, feature);
 
@@ -585,7 +586,7 @@ namespace DRATEREX.MiviNorExtension.Features
         private MachiningFeature CreateGeneralOpenPocketFeature(EspritFeature feature, MachiningFeature.EnumFeatureType type)
         {
             MachiningFeature machiningFeature = new MachiningFeature();
-            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.GeneralOpenPocket, feature);
+            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.General_Open_Pocket, feature);
             SetCommonPocketProperties(machiningFeature, feature);
 
             FeatureParameter.AddParameter(machiningFeature, "Wo", feature.LargestOpenArea);
@@ -596,7 +597,7 @@ namespace DRATEREX.MiviNorExtension.Features
         private MachiningFeature CreateCylindricalPocketFeature(EspritFeature feature, MachiningFeature.EnumFeatureType type)
         {
             MachiningFeature machiningFeature = new MachiningFeature();
-            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.CylindricalPocket, feature);
+            SetGeneralFeatureProperties(machiningFeature, MachiningFeature.EnumFeatureType.Cylindrical_Pocket, feature);
 
             SetCommonPocketProperties(machiningFeature, feature);
 
@@ -605,7 +606,7 @@ namespace DRATEREX.MiviNorExtension.Features
 
         private double InchOrMetric(double inchValue, double metricValue)
         {
-            if (_espritDocument.SystemUnit == espUnitType.espMetric)
+            if (_espritDocument.SystemUnit == espUnitType.espUNITMETRIC)
             {
                 return metricValue;
             }
@@ -624,7 +625,7 @@ namespace DRATEREX.MiviNorExtension.Features
             inMachiningFeature.Name = feature.Name;
             inMachiningFeature.ExternalId = feature.GraphicObjectType.ToString() + "," + feature.Key;
 
-            if (_espritDocument.SystemUnit == espUnitType.espMetric)
+            if (_espritDocument.SystemUnit == espUnitType.espUNITMETRIC)
             {
                 inMachiningFeature.Unit = "Metric";
             }
@@ -660,7 +661,7 @@ namespace DRATEREX.MiviNorExtension.Features
                 FeatureParameter.AddParameter(machiningFeature, "Sr", feature.RadialStock);
             }
 
-            if (featureType == MachiningFeature.EnumFeatureType.GeneralOuterThread)
+            if (featureType == MachiningFeature.EnumFeatureType.OD_General_Profile)
             {
                 FeatureParameter.AddParameter(machiningFeature, "Lc", feature.MinimumCylindricalLength);
                 FeatureParameter.AddParameter(machiningFeature, "Af", feature.FallingFlankAngle);
@@ -682,7 +683,7 @@ namespace DRATEREX.MiviNorExtension.Features
                 FeatureParameter.AddParameter(machiningFeature, "Sr", feature.RadialStock);
             }            
 
-            if (featureType == MachiningFeature.EnumFeatureType.ContourLine)
+            if (featureType == MachiningFeature.EnumFeatureType.OD_Simple_Cylindrical_Surface)
             {
                 FeatureParameter.AddParameter(machiningFeature, "Ar", feature.RisingFlankAngle);
                 FeatureParameter.AddParameter(machiningFeature, "Rc", feature.SmallestRadius);
@@ -721,7 +722,7 @@ namespace DRATEREX.MiviNorExtension.Features
             {
                 FeatureParameter.AddParameter(machiningFeature, "Lp", feature.MaximumDistanceFromWorkpiece);
             } 
-            if (featureType == MachiningFeature.EnumFeatureType.ConvexSurfaceWithFlank)
+            if (featureType == MachiningFeature.EnumFeatureType.OD_VGroove)
             {
                 FeatureParameter.AddParameter(machiningFeature, "Lc", feature.MinimumCylindricalLength);
                 FeatureParameter.AddParameter(machiningFeature, "Av", feature.VGrooveAngle);
@@ -744,7 +745,7 @@ namespace DRATEREX.MiviNorExtension.Features
             {
                 FeatureParameter.AddParameter(machiningFeature, "Sa", feature.MinimumDistanceFromWorkpiece);
             }
-            if (featureType == MachiningFeature.EnumFeatureType.PlanarOuterFace)
+            if (featureType == MachiningFeature.EnumFeatureType.OD_Planar_Face_From_Tube)
             {
                 FeatureParameter.AddParameter(machiningFeature, "Di", feature.MinimumDiameter);
             }

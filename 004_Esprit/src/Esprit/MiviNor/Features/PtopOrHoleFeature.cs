@@ -39,33 +39,33 @@ namespace Esprit.MiviNor.Features
 				{
 					if (Through)
 					{
-						return MachiningFeature.EnumFeatureType.HoleTappedThroughCasette;
+						return MachiningFeature.EnumFeatureType.Threaded_Thru_Hole;
 					}
-					return MachiningFeature.EnumFeatureType.HoleTappedBoreCasette;
+					return MachiningFeature.EnumFeatureType.Threaded_Blind_Hole;
 				}
 
 				if (IsCounterBore)
 				{
 					if (Through)
 					{
-						return MachiningFeature.EnumFeatureType.HoleThroughCasetteSpotface;
+						return MachiningFeature.EnumFeatureType.Counterbore_Thru_Hole;
 					}
-					return MachiningFeature.EnumFeatureType.HoleBlindCasetteSpotface;
+					return MachiningFeature.EnumFeatureType.Counterbore_Blind_Hole;
 				}
 				if (IsCounterSink)
 				{
 					if (Through)
 					{
-						return MachiningFeature.EnumFeatureType.HoleThroughCasetteCountersink;
+						return MachiningFeature.EnumFeatureType.Countersunk_Thru_Hole;
 					}
-					return MachiningFeature.EnumFeatureType.HoleBlindCasetteCountersink;
+					return MachiningFeature.EnumFeatureType.Countersunk_Blind_Hole;
 				}
 
 				if (Through)
 				{
-					return MachiningFeature.EnumFeatureType.HoleThroughCasette;
+					return MachiningFeature.EnumFeatureType.Simple_Thru_Hole;
 				}
-				return MachiningFeature.EnumFeatureType.HoleBlindBore;
+				return MachiningFeature.EnumFeatureType.Simple_Blind_Hole;
 			}
 		}
 

@@ -56,7 +56,7 @@ namespace Esprit.MiviNor.TNG.Features
 
 		public override double HoleCounterBoreDepth => Round(_commonHoleFeature.BoreDepth);
 
-		public override MachiningFeature.EnumFeatureType MachiningType => _commonHoleFeature.Type == espFeatureHoleType.espFeatureNormalHole ? MachiningFeature.EnumFeatureType.HoleCircularInterpolation : base.MachiningType;
+		public override MachiningFeature.EnumFeatureType MachiningType => _commonHoleFeature.Type == espFeatureHoleType.espFeatureNormalHole ? MachiningFeature.EnumFeatureType.Hole_Circular_Interpolation : base.MachiningType;
 
 		public virtual double ThreadDepth => Round(_commonHoleFeature.ThreadDepth);
 

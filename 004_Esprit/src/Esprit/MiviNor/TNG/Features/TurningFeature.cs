@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRATEREX.MiviNorExtension;
-using DRATEREX.LordeVel.Converter;
 using DRATEREX.LordeVel.MiviNorReader.Features;
 using DRATEREX.LordeVel.Utilities;
 using EspritConstants;
@@ -94,8 +93,8 @@ namespace Esprit.MiviNor.TNG.Features
         {
             switch (FeatureChain.ProfileType)
             {
-                case espTurningFeatureProfileType.espTurningFeatureProfileContour: return MachiningFeature.EnumFeatureType.UndercutNegative;
-                case espTurningFeatureProfileType.espTurningFeatureProfileGroove: return MachiningFeature.EnumFeatureType.GrooveNegative;
+                case espTurningFeatureProfileType.espTurningFeatureProfileContour: return MachiningFeature.EnumFeatureType.ID_Taper_Profile;
+                case espTurningFeatureProfileType.espTurningFeatureProfileGroove: return MachiningFeature.EnumFeatureType.ID_Rectangular_Groove;
                 default: return 0;
             }
         }
@@ -153,8 +152,8 @@ namespace Esprit.MiviNor.TNG.Features
             var startDistance = GetDistanceFromPointToLine(Segments.First().StartPoint, line);
 
             featureType = Segments.All(segment => GetDistanceFromPointToLine(segment.EndPoint, line) >= startDistance)
-                ? MachiningFeature.EnumFeatureType.ODProfileEndIncreaseFromAxis
-                : MachiningFeature.EnumFeatureType.ODProfileEndDecreaseFromAxis;
+                ? MachiningFeature.EnumFeatureType.OD_Increasing_Profile
+                : MachiningFeature.EnumFeatureType.OD_General_Profile;
 
             return true;
         }
@@ -163,14 +162,14 @@ namespace Esprit.MiviNor.TNG.Features
         {
             if (Segments.All(IsParallelToTurningAxis))
             {
-                featureType = MachiningFeature.EnumFeatureType.ODCylindricalSurfaceStartFromFront;
+                featureType = MachiningFeature.EnumFeatureType.OD_Simple_Cylindrical_Surface;
                 return true;
             }
 
             if (IsPerpendicularToTurningAxis(Segments.Last()) &&
                 Segments.Take(Segments.Length - 1).All(IsParallelToTurningAxis))
             {
-                featureType = MachiningFeature.EnumFeatureType.ODCylindricalSurfaceStartFromBack;
+                featureType = MachiningFeature.EnumFeatureType.OD_Cylindrical_Surface_with_Shoulder;
                 return true;
             }
 
@@ -183,7 +182,7 @@ namespace Esprit.MiviNor.TNG.Features
         {
             if (IsPerpendicularToTurningAxis(Segments.First()) && Segments.Skip(1).All(IsParallelToTurningAxis))
             {
-                featureType = MachiningFeature.EnumFeatureType.ODCylinder;
+                featureType = MachiningFeature.EnumFeatureType.OD_Simple_Cylinder;
                 return true;
             }
 
@@ -197,9 +196,9 @@ namespace Esprit.MiviNor.TNG.Features
             if (FeatureChain.ProfileType == espTurningFeatureProfileType.espTurningFeatureProfileGroove)
             {
                 if (Segments.Any(IsPerpendicularToTurningAxis))
-                    featureType = MachiningFeature.EnumFeatureType.ODGrooveFaceCurveRise;
+                    featureType = MachiningFeature.EnumFeatureType.OD_Rectangular_Groove;
                 else
-                    featureType = MachiningFeature.EnumFeatureType.ODGrooveCylinderCurveRise;
+                    featureType = MachiningFeature.EnumFeatureType.OD_VGroove;
 
                 return true;
             }
@@ -214,8 +213,8 @@ namespace Esprit.MiviNor.TNG.Features
             if (Segments.All(IsPerpendicularToTurningAxis))
             {
                 featureType = FeatureChain.MinimumDiameter.IsCloseTo(0, Tolerance) 
-                    ? MachiningFeature.EnumFeatureType.ODPlanarSurfaceNormalTour 
-                    : MachiningFeature.EnumFeatureType.ODPlanarSurfaceOblique;
+                    ? MachiningFeature.EnumFeatureType.OD_Planar_Face_From_Solid 
+                    : MachiningFeature.EnumFeatureType.OD_Planar_Face_From_Tube;
                 return true;
             }
 
@@ -228,7 +227,7 @@ namespace Esprit.MiviNor.TNG.Features
         {
             if (FeatureChain.ProfileType == espTurningFeatureProfileType.espTurningFeatureProfileGroove)
             {
-                featureType = MachiningFeature.EnumFeatureType.ODFaceGroove;
+                featureType = MachiningFeature.EnumFeatureType.OD_Rectangular_Face_Groove;
                 return true;
             }
 
@@ -380,8 +379,8 @@ namespace Esprit.MiviNor.TNG.Features
         private double ConvertUnitsFromMetric(double value)
         {
             return UnitsHelper.ConvertUnits(value,
-                espUnitType.espUnitTypeMetric,
-                IsMetric ? espUnitType.espUnitTypeMetric : espUnitType.espUnitTypeImperial);
+                espUnitType.espUNITMETRIC,
+                IsMetric ? espUnitType.espUNITMETRIC : espUnitType.espUNITINCH);
         }
 
         private IComPoint ProjectPointOnLine(IComPoint pt, IComLine line)
