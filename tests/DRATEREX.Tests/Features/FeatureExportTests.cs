@@ -52,11 +52,6 @@ namespace DRATEREX.Tests.Features
             return job.Descendants("machiningFeature").ToArray();
         }
 
-        private static string Parameter(XElement feature, string name)
-        {
-            return feature.Descendants("parameter").Single(p => (string)p.Attribute("name") == name).Value;
-        }
-
         [Fact]
         public void WriteFeatures_Json_HoldsOneObjectPerDetectedFeature()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 using DRATEREX.LordeVel.Errors;
 using Esprit;
 using EspritConstants;
@@ -64,6 +65,11 @@ namespace DRATEREX.Tests.Features
             }
 
             return chain;
+        }
+
+        public static string Parameter(XElement feature, string name)
+        {
+            return feature.Descendants("parameter").Single(p => (string)p.Attribute("name") == name).Value;
         }
 
         public static CustomProperties Properties(object customProperties)
