@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DRATEREX.MiviNorExtension.Features;
 using EspritConstants;
 using EspritFeatures;
@@ -47,12 +48,12 @@ namespace Esprit.MiviNor
 		/// <summary>
 		/// The shorter side of the chain's bounding box in XY
 		/// </summary>
-		public double Width => AbsRound(Math.Min(BoundingBoxSize()[0], BoundingBoxSize()[1]));
+		public double Width => AbsRound(BoundingBoxSize().Min());
 
 		/// <summary>
 		/// The longer side of the chain's bounding box in XY
 		/// </summary>
-		public double Length => AbsRound(Math.Max(BoundingBoxSize()[0], BoundingBoxSize()[1]));
+		public double Length => AbsRound(BoundingBoxSize().Max());
 
 		public double DraftAngle
 		{
