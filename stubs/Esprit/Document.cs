@@ -19,6 +19,7 @@ namespace Esprit
         public Group Group { get; } = new Group();
         public espUnitType SystemUnit { get; set; }
         public Dictionary<int, Part> Parts { get; } = new Dictionary<int, Part>();
+        public ToolAssemblies ToolAssemblies { get; } = new ToolAssemblies();
     }
 
     public class DocumentProperties
