@@ -1,6 +1,8 @@
 // Stand-in for the ESPRIT API: the document of Esprit, its selection group, parts and event window, in memory.
 using System.Collections.Generic;
+using System.Linq;
 using EspritConstants;
+using EspritTechnology;
 
 namespace Esprit
 {
@@ -20,6 +22,13 @@ namespace Esprit
         public espUnitType SystemUnit { get; set; }
         public Dictionary<int, Part> Parts { get; } = new Dictionary<int, Part>();
         public ToolAssemblies ToolAssemblies { get; } = new ToolAssemblies();
+        public IEnumerable<Technology> Tools => ToolAssemblies.Select(t => t.Tool);
+
+        /// <summary>
+        /// The technology on the technology page, and how it is edited.
+        /// </summary>
+        public Technology ActiveTechnology { get; set; }
+        public espTechEditType ActiveTechnologyEditType { get; set; }
     }
 
     public class DocumentProperties

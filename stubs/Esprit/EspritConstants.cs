@@ -19,6 +19,12 @@ namespace EspritConstants
         espUNITMETRIC
     }
 
+    public enum espTechEditType
+    {
+        espTechEditTypeOperation,
+        espTechEditTypeTool
+    }
+
     public enum espMessageType
     {
         espEMPError,

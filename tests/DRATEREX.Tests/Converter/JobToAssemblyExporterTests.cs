@@ -70,7 +70,7 @@ namespace DRATEREX.Tests.Converter
 
             var toolAssembly = Assert.Single(_document.ToolAssemblies);
             Assert.Equal("Shoulder mill assembly", toolAssembly.Name);
-            Assert.Equal("1", toolAssembly.CustomProperties.ValueByNameDefault("MiviNorAssemblyId", null));
+            Assert.Equal("1", toolAssembly.Tool.CustomProperties.ValueByNameDefault("MiviNorAssemblyId", null));
             Assert.Contains("ToolDiameter; 103; 24;", toolAssembly.EtlText);
             Assert.True(toolAssembly.Selected);
             Assert.Equal(Path.Combine(_folder, "Shoulder mill assembly_1.gdml"), toolAssembly.GdmlFile);

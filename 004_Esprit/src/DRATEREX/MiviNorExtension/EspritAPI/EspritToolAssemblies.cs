@@ -47,7 +47,7 @@ namespace DRATEREX.MiviNorExtension.EspritAPI
         {
             var id = miviNorAssemblyId.ToString(CultureInfo.InvariantCulture);
             return _document.ToolAssemblies.Where(t =>
-                t.CustomProperties.ValueByNameDefault(IsoToEtlConverter.MiviNorAssemblyIdCustomPropertyName, null)?.ToString() == id);
+                t.Tool.CustomProperties.ValueByNameDefault(IsoToEtlConverter.MiviNorAssemblyIdCustomPropertyName, null)?.ToString() == id);
         }
     }
 }

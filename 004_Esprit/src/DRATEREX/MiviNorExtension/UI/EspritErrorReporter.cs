@@ -18,7 +18,7 @@ namespace DRATEREX.MiviNorExtension.UI
         {
             foreach (var logMessage in errorAggregator.Errors)
             {
-                var espErrorLevel = logMessage.ErrorLevel == ErrorLevel.Critical
+                var espErrorLevel = logMessage.ErrorLevel == ErrorLevel.Fatal
                     || logMessage.ErrorLevel == ErrorLevel.Error
                     ? EspritConstants.espMessageType.espEMPError
                     : logMessage.ErrorLevel == ErrorLevel.Warning

@@ -521,7 +521,7 @@ namespace DRATEREX.MiviNorExtension.UI
                     var clCode1 = _currentTechnology.HasClCode(EspritTool.ClCode.OutputRoughPasses.Code);
 
                     var op1 = _currentTechnology.HasClCode(EspritTool.ClCode.FloorFinishOutputPasses.Code);
-                    var op2 = _currentTechnology.HasClCode(EspritTool.ClCode.FloorFinishOutputPasses.Code);
+                    var op2 = _currentTechnology.HasClCode(EspritTool.ClCode.WallFinishPass.Code);
 
                     if (op1 || op2)
                     {
@@ -559,7 +559,7 @@ namespace DRATEREX.MiviNorExtension.UI
 
                             if (floorFinishPass1 == true)
                             {
-                                operations.Add("Finish");
+                                operations.Add("Floor");
                                 op = FeedsAndSpeedsImporter.OperationPass.FloorFinish;
                             }
                         }
@@ -634,12 +634,12 @@ namespace DRATEREX.MiviNorExtension.UI
 
                 string version = $"{EspritApplication.MajorVersion}.{EspritApplication.MinorVersion}";
                 var availableToolTypes = new ToolTypesAvailableForManualImport(_espritToolTypes).GetToolTypesAvailableForManualImport().ToList();
-                var systemUnit = DRATEREX.LordeVel.MiviNorReader.Output.ToolAssembly.UnitType.METRIC;
+                var systemUnit = DRATEREX.LordeVel.MiviNorReader.Output.ToolAssembly.UnitType.Metric;
                 if (EspritDocument != null)
                 {
                     if (EspritDocument.SystemUnit == espUnitType.espUNITINCH)
                     {
-                        systemUnit = DRATEREX.LordeVel.MiviNorReader.Output.ToolAssembly.UnitType.INCH;
+                        systemUnit = DRATEREX.LordeVel.MiviNorReader.Output.ToolAssembly.UnitType.Inch;
                     }
                 }
 

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using DRATEREX.EspritTool;
+using DRATEREX.EspritTool.FeedsAndSpeeds;
+using EspritTechnology;
+
+namespace DRATEREX.MiviNorExtension.FeedsAndSpeeds
+{
+    /// <summary>
+    /// Fills the feed and speed CL codes of a technology, from the feeds-and-speeds custom properties of its tool
+    /// or from a MiviNor result grid. The values come in millimeters and are written in the document's unit.
+    /// </summary>
+    public class FeedsAndSpeedsImporter
+    {
+        public enum OperationPass
+        {
+            Rough,
+            WallFinish,
+            FloorFinish
+        }
+
+        private const double MillimetersPerInch = 25.4;
+        private const double MetersPerFoot = 0.3048;
+
+        /// <summary>
+        /// The CL code of the technology that names the tool of its rough pass.
+        /// </summary>
+        public readonly int _roughToolPropertyCode = ClCode.ToolId.Code;
+
+        private readonly IFeedsAndSpeedsCallback _callback;
+
+        public FeedsAndSpeedsImporter(IFeedsAndSpeedsCallback callback)
+        {
+            _callback = callback;
+        }
+
+        /// <summary>
+        /// After the tool named by a CL code changed: the pass of that tool gets the tool's feeds and speeds.
+        /// </summary>
+        /// <param name="feeds">the feed written, or null</param>
+        /// <param name="speed">the speed written, or null</param>
+        public void UpdateFeedsAndSpeeds(Technology tech, int clCode, out string feeds, out string speed)
+        {
+            feeds = null;
+            speed = null;
+
+            var tool = GetTool(tech, clCode);
+            if (tool == null)
+            {
+                return;
+            }
+
+            var values = new Dictionary<string, double>();
+            foreach (var symbol in new[] { FeedSpeedPropertyName.SpindleSpeed, FeedSpeedPropertyName.CuttingSpeed, FeedSpeedPropertyName.FeedRate,
+                         FeedSpeedPropertyName.FeedPerTooth, FeedSpeedPropertyName.FeedPerRevolution })
+            {
+                if (double.TryParse(Convert.ToString(tool.CustomProperties.ValueByNameDefault(symbol, null), CultureInfo.InvariantCulture),
+                        NumberStyles.Float, CultureInfo.InvariantCulture, out var value))
+                {
+                    values[symbol] = value;
+                }
+            }
+
+            var pass = clCode == ClCode.FinishToolId.Code ? OperationPass.WallFinish
+                : clCode == ClCode.FloorFinishToolId.Code ? OperationPass.FloorFinish
+                : OperationPass.Rough;
+            var written = Write(tech, pass, values);
+            feeds = written.FirstOrDefault(v => v.Key == FeedSpeedPropertyName.FeedRate || v.Key == FeedSpeedPropertyName.FeedPerTooth
+                                                || v.Key == FeedSpeedPropertyName.FeedPerRevolution).Value;
+            speed = written.FirstOrDefault(v => v.Key == FeedSpeedPropertyName.SpindleSpeed || v.Key == FeedSpeedPropertyName.CuttingSpeed).Value;
+        }
+
+        /// <summary>
+        /// Writes the values of a result grid (symbol without brackets → metric value) into a pass of the technology.
+        /// </summary>
+        public void UpdateFeedsAndSpeedsFromAPI(Technology tech, OperationPass op, Dictionary<string, double> fns)
+        {
+            Write(tech, op, fns);
+        }
+
+        /// <summary>
+        /// The tool in the document that a CL code of the technology names.
+        /// </summary>
+        public Technology GetTool(Technology tech, int code)
+        {
+            var toolId = Convert.ToString(tech?[code.ToString(CultureInfo.InvariantCulture)]?.Value, CultureInfo.InvariantCulture);
+            if (string.IsNullOrEmpty(toolId) || _callback.EspritDocument == null)
+            {
+                return null;
+            }
+
+            return _callback.EspritDocument.Tools.FirstOrDefault(t =>
+                Convert.ToString(t[ClCode.ToolId.Code.ToString(CultureInfo.InvariantCulture)]?.Value, CultureInfo.InvariantCulture) == toolId);
+        }
+
+        public void GetPublisherOrderNumber(Technology tool, out string publisher, out string orderNumber)
+        {
+            publisher = tool?.CustomProperties.ValueByNameDefault(IsoToEtlConverter.MiviNorPublisherCustomPropertyName, null) as string;
+            orderNumber = tool?.CustomProperties.ValueByNameDefault(IsoToEtlConverter.MiviNorOrderNumberCustomPropertyName, null) as string;
+        }
+
+        /// <returns>The symbols written, with the values as written.</returns>
+        private List<KeyValuePair<string, string>> Write(Technology tech, OperationPass op, Dictionary<string, double> fns)
+        {
+            var isMetric = _callback.IsMetric();
+            var targets = new List<(string Symbol, ClCode ClCode, double PerInch)>
+            {
+                (FeedSpeedPropertyName.SpindleSpeed, op == OperationPass.Rough ? ClCode.SpindleSpeedRpm : op == OperationPass.WallFinish ? ClCode.FinishSpindleSpeedRpm : ClCode.FloorFinishSpindleSpeedRpm, 1),
+                (FeedSpeedPropertyName.CuttingSpeed, op == OperationPass.Rough ? ClCode.SpindleSpeedSpm : op == OperationPass.WallFinish ? ClCode.FinishSpindleSpeedSpm : ClCode.FloorFinishSpindleSpeedSpm, MetersPerFoot),
+                (FeedSpeedPropertyName.FeedRate, op == OperationPass.Rough ? ClCode.XyFeedratePm : op == OperationPass.WallFinish ? ClCode.FinishXyFeedratePm : ClCode.FloorFinishXyFeedratePm, MillimetersPerInch),
+                (FeedSpeedPropertyName.FeedPerTooth, op == OperationPass.Rough ? ClCode.XyFeedratePt : op == OperationPass.WallFinish ? ClCode.FinishXyFeedratePt : ClCode.FloorFinishXyFeedratePt, MillimetersPerInch),
+                (FeedSpeedPropertyName.FeedPerRevolution, op == OperationPass.Rough ? ClCode.FeedratePr : op == OperationPass.WallFinish ? ClCode.FinishXyFeedratePt : ClCode.FloorFinishXyFeedratePt, MillimetersPerInch)
+            };
+
+            var written = new List<KeyValuePair<string, string>>();
+            foreach (var target in targets)
+            {
+                var parameter = tech[target.ClCode.Code.ToString(CultureInfo.InvariantCulture)];
+                if (parameter == null || !fns.TryGetValue(target.Symbol, out var value)
+                    || (target.Symbol == FeedSpeedPropertyName.FeedPerRevolution && fns.ContainsKey(FeedSpeedPropertyName.FeedPerTooth)))
+                {
+                    continue;
+                }
+
+                parameter.Value = isMetric ? value : value / target.PerInch;
+                _callback.DoModify(target.ClCode.Code);
+                written.Add(new KeyValuePair<string, string>(target.Symbol, Convert.ToString(parameter.Value, CultureInfo.InvariantCulture)));
+            }
+
+            return written;
+        }
+    }
+}
