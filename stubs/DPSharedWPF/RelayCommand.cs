@@ -1,4 +1,4 @@
-// Stand-in for DPSharedWPF.Common.RelayCommand of ESPRIT's shared WPF library (holds no WPF type).
+// Stand-in for DPSharedWPF.Common.RelayCommand of ESPRIT's shared WPF library (holds no field of a WPF type).
 using System;
 using System.Windows.Input;
 
@@ -20,10 +20,13 @@ namespace DPSharedWPF.Common
             _execute = execute;
         }
 
+        /// <summary>
+        /// Raised when WPF asks the commands to check again whether they can run (the window's state changed).
+        /// </summary>
         public event EventHandler CanExecuteChanged
         {
-            add { }
-            remove { }
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
         }
 
         public bool CanExecute(object parameter)

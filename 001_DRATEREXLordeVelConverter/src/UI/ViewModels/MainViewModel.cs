@@ -187,7 +187,7 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
             var ofd = new OpenFileDialog
             {
                 // ReSharper disable once LocalizableElement
-                Filter = Mcl.McJobReportsZipFileFilter + "|*.zip"
+                Filter = Mcl.McJobReportsZipFileFilter + "|" + Mcl.McJobReportsXmlFileFilter
             };
 
             if (ofd.ShowDialog() != true)
@@ -209,7 +209,7 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
                 bool replaceTools = true;
                 if (_job != null) 
                 {
-                    replaceTools = this._messageService.ShowQuestion(this.Title, Mcl.McDoYouWantReplaceTools, false) == true;
+                    replaceTools = this._messageService.ShowQuestion(this.Title, string.Format(Mcl.McDoYouWantReplaceTools, " " + this.JobName), false) == true;
                 }
 
                 if (replaceTools)

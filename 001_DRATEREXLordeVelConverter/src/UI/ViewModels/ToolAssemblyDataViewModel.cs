@@ -26,7 +26,7 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
 
         public void SelectToolItem()
         {
-            ToolItemViewModel selectedItem = ToolItems.FirstOrDefault(ti => ti.ProductGroup == ProductGroupType.Tool);
+            ToolItemViewModel selectedItem = ToolItems.FirstOrDefault(ti => ti.ProductGroup == ProductGroupType.ToolItem);
             selectedItem ??= ToolItems.LastOrDefault();
             SelectedItem = selectedItem;
         }

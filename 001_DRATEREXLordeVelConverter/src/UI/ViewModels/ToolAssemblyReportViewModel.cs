@@ -266,7 +266,7 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
             ErrorLevel? errorLevel = null;
             foreach (var issue in issues)
             {
-                errorLevel = ErrorHelper.MaxError(errorLevel, issue.SubstituteWarningLevel == EspritTool.PropertyDefaults.SubstituteWarningLevel.NotOK ? ErrorLevel.Warning : ErrorLevel.Info);
+                errorLevel = ErrorHelper.MaxError(errorLevel, issue.SubstituteWarningLevel == EspritTool.PropertyDefaults.SubstituteWarningLevel.Warning ? ErrorLevel.Warning : ErrorLevel.Info);
             }
 
             parameterInfo.ParametersUsed = string.Join(",", parametersUsed);

@@ -86,7 +86,7 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
                 var unit = performance.Unit;
                 var value = performance.Value;
 
-                if (Unit == ToolAssembly.UnitType.imperial && performance.ImperialUnit != null && performance.ImperialValue != null)
+                if (Unit == ToolAssembly.UnitType.Inch && performance.ImperialUnit != null && performance.ImperialValue != null)
                 {
                     unit = performance.ImperialUnit;
                     value = performance.ImperialValue;
