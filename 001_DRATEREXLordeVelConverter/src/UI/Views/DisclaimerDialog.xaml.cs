@@ -1,0 +1,25 @@
+using System.Windows;
+
+namespace DRATEREX.LordeVel.Converter.UI.Views
+{
+    /// <summary>
+    ///     The disclaimer that the user agrees to before feeds and speeds are fetched from the web.
+    /// </summary>
+    public partial class DisclaimerDialog : Window
+    {
+        public DisclaimerDialog()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Whether "Don't show this again" is checked; the caller keeps it as the standing agreement that skips this dialog.
+        /// </summary>
+        public bool ShouldShowAgain => DontShowAgain.IsChecked == true;
+
+        private void Agree_OnClick(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
+    }
+}
