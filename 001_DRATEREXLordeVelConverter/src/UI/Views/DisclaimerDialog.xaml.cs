@@ -13,9 +13,9 @@ namespace DRATEREX.LordeVel.Converter.UI.Views
         }
 
         /// <summary>
-        /// Whether "Don't show this again" is checked; the caller keeps it as the standing agreement that skips this dialog.
+        /// Whether the dialog is to be shown next time: "Don't show this again" is not checked.
         /// </summary>
-        public bool ShouldShowAgain => DontShowAgain.IsChecked == true;
+        public bool ShouldShowAgain => DontShowAgain.IsChecked != true;
 
         private void Agree_OnClick(object sender, RoutedEventArgs e)
         {

@@ -195,7 +195,7 @@ namespace DRATEREX.MiviNorExtension.UI
                     if (result.HasValue && result.Value)
                     {
                         //check and Save to disclaimer property
-                        SaveDisclaimerAgreement(disclaimerDialog.ShouldShowAgain);
+                        SaveDisclaimerAgreement(!disclaimerDialog.ShouldShowAgain);
                         this.ProceedToFnSURL();
                     }
                     else
