@@ -53,6 +53,7 @@ namespace DRATEREX.Tests.Converter
             var boringHead = await Validate(EtlConversionTests.LoadTool(5));
             Assert.Equal(new[] { ErrorLevel.Warning, ErrorLevel.Warning }, boringHead.EtlErrors.Select(e => e.ErrorLevel).ToArray());
             Assert.Equal(new[] { ErrorLevel.Fatal, ErrorLevel.Error }, boringHead.GdmlErrors.Select(e => e.ErrorLevel).ToArray());
+            Assert.Equal("Conversion from McCloud to GDML failed: Boring head", boringHead.GdmlErrors.Last().Message);
             Assert.True(boringHead.HasGdmlErrors);
             Assert.True(boringHead.HasIssues);
 

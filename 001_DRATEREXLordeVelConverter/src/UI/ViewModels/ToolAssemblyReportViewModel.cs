@@ -217,7 +217,7 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
                 {
                     if (!gdmlConverter.ConvertToGdml(tempFile.FilePath, toolAssembly, etlTool, errorAggregator))
                     {
-                        throw new Exception(Resources.LordeVelConversionFailed);
+                        throw new Exception(string.Format(Resources.LordeVelConversionFailed, toolAssembly.ID, tempFile.FilePath, toolAssembly.Name));
                     }
                 }
                 catch (Exception e)
