@@ -237,23 +237,27 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
       Graphics.EnumComplexity inComplexity,
       CoordinateSystemType inCoordinateSystemType)
     {
-      Item itemRef = this._measurements.FindItem("CoordinateSystem", new Attributes()
+      return this.FindReferenceItem(new Attributes()
       {
         new Tuple<string, string>("complexity", inComplexity.ToString()),
         new Tuple<string, string>("type", inCoordinateSystemType.ToString())
       });
-      return itemRef != null ? ReferencePoint.FromItem(itemRef) : null;
     }
 
     public ReferencePoint GetReferenceItemFromAnyComplexity(
       Graphics.EnumComplexity inComplexity,
       CoordinateSystemType inCoordinateSystemType)
     {
-      Item itemRef = this._measurements.FindItem("CoordinateSystem", new Attributes()
+      return this.GetReferenceItem(inComplexity, inCoordinateSystemType) ?? this.FindReferenceItem(new Attributes()
       {
         new Tuple<string, string>("type", inCoordinateSystemType.ToString())
       });
-      return this.GetReferenceItem(inComplexity, inCoordinateSystemType) ?? (itemRef != null ? ReferencePoint.FromItem(itemRef) : null);
+    }
+
+    private ReferencePoint FindReferenceItem(Attributes attributes)
+    {
+      Item itemRef = this._measurements.FindItem("CoordinateSystem", attributes);
+      return itemRef != null ? ReferencePoint.FromItem(itemRef) : null;
     }
 
     public List<CoordinateSystem> GetCoordinateSystems(

@@ -25,6 +25,28 @@ namespace DRATEREX.MiviNorExtension.FeedsAndSpeeds
         private const double MetersPerFoot = 0.3048;
 
         /// <summary>
+        /// The symbols of the feeds and speeds, with their value per inch (or foot) in an inch document.
+        /// </summary>
+        private static readonly (string Symbol, double PerInch)[] Symbols =
+        {
+            (FeedSpeedPropertyName.SpindleSpeed, 1),
+            (FeedSpeedPropertyName.CuttingSpeed, MetersPerFoot),
+            (FeedSpeedPropertyName.FeedRate, MillimetersPerInch),
+            (FeedSpeedPropertyName.FeedPerTooth, MillimetersPerInch),
+            (FeedSpeedPropertyName.FeedPerRevolution, MillimetersPerInch)
+        };
+
+        /// <summary>
+        /// The CL codes of each pass, in the order of <see cref="Symbols"/>.
+        /// </summary>
+        private static readonly Dictionary<OperationPass, ClCode[]> PassClCodes = new Dictionary<OperationPass, ClCode[]>
+        {
+            [OperationPass.Rough] = new[] { ClCode.SpindleSpeedRpm, ClCode.SpindleSpeedSpm, ClCode.XyFeedratePm, ClCode.XyFeedratePt, ClCode.FeedratePr },
+            [OperationPass.WallFinish] = new[] { ClCode.FinishSpindleSpeedRpm, ClCode.FinishSpindleSpeedSpm, ClCode.FinishXyFeedratePm, ClCode.FinishXyFeedratePt, ClCode.FinishXyFeedratePt },
+            [OperationPass.FloorFinish] = new[] { ClCode.FloorFinishSpindleSpeedRpm, ClCode.FloorFinishSpindleSpeedSpm, ClCode.FloorFinishXyFeedratePm, ClCode.FloorFinishXyFeedratePt, ClCode.FloorFinishXyFeedratePt }
+        };
+
+        /// <summary>
         /// The CL code of the technology that names the tool of its rough pass.
         /// </summary>
         public readonly int _roughToolPropertyCode = ClCode.ToolId.Code;
@@ -53,8 +75,7 @@ namespace DRATEREX.MiviNorExtension.FeedsAndSpeeds
             }
 
             var values = new Dictionary<string, double>();
-            foreach (var symbol in new[] { FeedSpeedPropertyName.SpindleSpeed, FeedSpeedPropertyName.CuttingSpeed, FeedSpeedPropertyName.FeedRate,
-                         FeedSpeedPropertyName.FeedPerTooth, FeedSpeedPropertyName.FeedPerRevolution })
+            foreach (var symbol in Symbols.Select(s => s.Symbol))
             {
                 if (double.TryParse(Convert.ToString(tool.CustomProperties.ValueByNameDefault(symbol, null), CultureInfo.InvariantCulture),
                         NumberStyles.Float, CultureInfo.InvariantCulture, out var value))
@@ -105,28 +126,21 @@ namespace DRATEREX.MiviNorExtension.FeedsAndSpeeds
         private List<KeyValuePair<string, string>> Write(Technology tech, OperationPass op, Dictionary<string, double> fns)
         {
             var isMetric = _callback.IsMetric();
-            var targets = new List<(string Symbol, ClCode ClCode, double PerInch)>
-            {
-                (FeedSpeedPropertyName.SpindleSpeed, op == OperationPass.Rough ? ClCode.SpindleSpeedRpm : op == OperationPass.WallFinish ? ClCode.FinishSpindleSpeedRpm : ClCode.FloorFinishSpindleSpeedRpm, 1),
-                (FeedSpeedPropertyName.CuttingSpeed, op == OperationPass.Rough ? ClCode.SpindleSpeedSpm : op == OperationPass.WallFinish ? ClCode.FinishSpindleSpeedSpm : ClCode.FloorFinishSpindleSpeedSpm, MetersPerFoot),
-                (FeedSpeedPropertyName.FeedRate, op == OperationPass.Rough ? ClCode.XyFeedratePm : op == OperationPass.WallFinish ? ClCode.FinishXyFeedratePm : ClCode.FloorFinishXyFeedratePm, MillimetersPerInch),
-                (FeedSpeedPropertyName.FeedPerTooth, op == OperationPass.Rough ? ClCode.XyFeedratePt : op == OperationPass.WallFinish ? ClCode.FinishXyFeedratePt : ClCode.FloorFinishXyFeedratePt, MillimetersPerInch),
-                (FeedSpeedPropertyName.FeedPerRevolution, op == OperationPass.Rough ? ClCode.FeedratePr : op == OperationPass.WallFinish ? ClCode.FinishXyFeedratePt : ClCode.FloorFinishXyFeedratePt, MillimetersPerInch)
-            };
-
             var written = new List<KeyValuePair<string, string>>();
-            foreach (var target in targets)
+            for (var i = 0; i < Symbols.Length; i++)
             {
-                var parameter = tech[target.ClCode.Code.ToString(CultureInfo.InvariantCulture)];
-                if (parameter == null || !fns.TryGetValue(target.Symbol, out var value)
-                    || (target.Symbol == FeedSpeedPropertyName.FeedPerRevolution && fns.ContainsKey(FeedSpeedPropertyName.FeedPerTooth)))
+                var (symbol, perInch) = Symbols[i];
+                var clCode = PassClCodes[op][i];
+                var parameter = tech[clCode.Code.ToString(CultureInfo.InvariantCulture)];
+                if (parameter == null || !fns.TryGetValue(symbol, out var value)
+                    || (symbol == FeedSpeedPropertyName.FeedPerRevolution && fns.ContainsKey(FeedSpeedPropertyName.FeedPerTooth)))
                 {
                     continue;
                 }
 
-                parameter.Value = isMetric ? value : value / target.PerInch;
-                _callback.DoModify(target.ClCode.Code);
-                written.Add(new KeyValuePair<string, string>(target.Symbol, Convert.ToString(parameter.Value, CultureInfo.InvariantCulture)));
+                parameter.Value = isMetric ? value : value / perInch;
+                _callback.DoModify(clCode.Code);
+                written.Add(new KeyValuePair<string, string>(symbol, Convert.ToString(parameter.Value, CultureInfo.InvariantCulture)));
             }
 
             return written;
