@@ -1,4 +1,4 @@
-// Stand-in for the ESPRIT host API: the asynchronous command of ESPRIT.Wpf.Commands (holds no WPF type).
+// Stand-in for the ESPRIT host API: the asynchronous command of ESPRIT.Wpf.Commands (holds no field of a WPF type).
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -18,6 +18,7 @@ namespace ESPRIT.Wpf.Commands
         private readonly Func<Task> _execute;
         private readonly Func<bool> _canExecute;
         private bool _isExecuting;
+        private EventHandler _canExecuteChanged;
 
         public AsyncDelegateCommand(Func<Task> execute, Func<bool> canExecute)
         {
@@ -25,7 +26,14 @@ namespace ESPRIT.Wpf.Commands
             _canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        /// <summary>
+        /// Raised around its own run, and whenever WPF asks its commands to be queried again.
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add { _canExecuteChanged += value; CommandManager.RequerySuggested += value; }
+            remove { _canExecuteChanged -= value; CommandManager.RequerySuggested -= value; }
+        }
 
         public bool CanExecute(object parameter)
         {
@@ -59,7 +67,7 @@ namespace ESPRIT.Wpf.Commands
         private void SetExecuting(bool isExecuting)
         {
             _isExecuting = isExecuting;
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            _canExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -101,6 +101,19 @@ namespace DRATEREX.Tests.Features
         }
 
         [Fact]
+        public void StraightWallOfColinearClosedSides_IsAStraightShoulderWithItsDepthAndLength()
+        {
+            var wall = Arcs("W", "CC", new Segment(new Point(0, 0, 0), new Point(40, 0, 0)), new Segment(new Point(40, 0, 0), new Point(80, 0, 0)));
+            Create(true, wall);
+
+            var feature = FeatureFactory.CreateFeature(wall, true);
+
+            Assert.Equal(EnumFeatureType.Straight_Shoulder, feature.MachiningType);
+            var xml = ExportBoth(feature, true, new ErrorLog()).Xml[0];
+            Assert.Equal(("5", "80"), (Parameter(xml, "Ds"), Parameter(xml, "Ls")));
+        }
+
+        [Fact]
         public void InchDocument_WritesInchUnitsAndUnifiedThreads()
         {
             var hole = Holes("Tap", h => { h.Type = espFeatureHoleType.espFeatureThreadedHole; h.HoleDiameter = 0.2; h.ThreadDiameter = 0.25; h.ThreadPitch = 0.05; });

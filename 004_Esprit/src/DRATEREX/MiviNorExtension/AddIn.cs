@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Reflection;
 using DRATEREX.MiviNorExtension.UI;
 
 namespace DRATEREX.MiviNorExtension
@@ -11,6 +14,8 @@ namespace DRATEREX.MiviNorExtension
 
         public void OnConnection(Esprit.Application application)
         {
+            // ESPRIT.exe has no binding redirect for the reader of the preserialized resources, built against 4.0.0.0: take the one beside the add-in.
+            AppDomain.CurrentDomain.AssemblyResolve += ResolveResourcesExtensions;
             _mainApplication = new MainApplication(application);
         }
 
@@ -18,6 +23,18 @@ namespace DRATEREX.MiviNorExtension
         {
             _mainApplication?.Dispose();
             _mainApplication = null;
+            AppDomain.CurrentDomain.AssemblyResolve -= ResolveResourcesExtensions;
+        }
+
+        private static Assembly ResolveResourcesExtensions(object sender, ResolveEventArgs args)
+        {
+            var name = new AssemblyName(args.Name).Name;
+            if (name != "System.Resources.Extensions")
+            {
+                return null;
+            }
+
+            return Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(typeof(AddIn).Assembly.Location), name + ".dll"));
         }
     }
 }

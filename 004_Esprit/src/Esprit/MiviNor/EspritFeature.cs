@@ -958,7 +958,7 @@ namespace Esprit.MiviNor
 			}
 
 			var lst = segmentedElements.Count - 1;
-			if (segmentedElements[0].Open == segmentedElements[lst].Open)
+			if (lst > 0 && segmentedElements[0].Open == segmentedElements[lst].Open)
 			{
 				for (var i = segmentedElements[lst].Items.Count - 1; i >= 0; i += -1)
 				{

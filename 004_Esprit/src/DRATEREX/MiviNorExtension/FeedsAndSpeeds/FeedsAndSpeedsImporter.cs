@@ -59,7 +59,7 @@ namespace DRATEREX.MiviNorExtension.FeedsAndSpeeds
         }
 
         /// <summary>
-        /// After the tool named by a CL code changed: the pass of that tool gets the tool's feeds and speeds.
+        /// After the tool named by a CL code changed: the rough pass gets the tool's feeds and speeds.
         /// </summary>
         /// <param name="feeds">the feed written, or null</param>
         /// <param name="speed">the speed written, or null</param>
@@ -84,10 +84,7 @@ namespace DRATEREX.MiviNorExtension.FeedsAndSpeeds
                 }
             }
 
-            var pass = clCode == ClCode.FinishToolId.Code ? OperationPass.WallFinish
-                : clCode == ClCode.FloorFinishToolId.Code ? OperationPass.FloorFinish
-                : OperationPass.Rough;
-            var written = Write(tech, pass, values);
+            var written = Write(tech, OperationPass.Rough, values);
             feeds = written.FirstOrDefault(v => v.Key == FeedSpeedPropertyName.FeedRate || v.Key == FeedSpeedPropertyName.FeedPerTooth
                                                 || v.Key == FeedSpeedPropertyName.FeedPerRevolution).Value;
             speed = written.FirstOrDefault(v => v.Key == FeedSpeedPropertyName.SpindleSpeed || v.Key == FeedSpeedPropertyName.CuttingSpeed).Value;

@@ -39,13 +39,12 @@ namespace DRATEREX.MiviNorExtension.UI
 
             EnableRibbonButtons(EspritApplication.Document != null);
 
+            _instance = this;
             _espritEvents = new EspritEventHandler(EspritApplication);
             _espritEvents.DocumentOpen += EspritEventsOnDocumentOpen;
             _espritEvents.DocumentClose += EspritEventsOnDocumentClose;
             _espritEvents.MainWindowActivated += EspritEventsOnMainWindowActivated;
             _espritEvents.MainWindowDeactivated += EspritEventsOnMainWindowDeactivated;
-
-            _instance = this;
         }
 
 
