@@ -36,7 +36,7 @@ namespace DRATEREX.LordeVel.Converter
             }
             catch (Exception)
             {
-                
+                FnSDataTable = new DataTable();
             }
         }
     }

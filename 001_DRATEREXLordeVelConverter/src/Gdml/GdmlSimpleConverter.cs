@@ -139,7 +139,7 @@ namespace DRATEREX.LordeVel.Converter.Gdml
             else
             {
                 var workingPlaneCS = GetValidCoordinateSystem(toolItem, CoordinateSystemType.EspritMCS, complexity, toolAssemblyId);
-                if (coordinateSystemPCS != null)
+                if (workingPlaneCS != null)
                 {
                     espritMCS = workingPlaneCS;
                 }
@@ -156,8 +156,8 @@ namespace DRATEREX.LordeVel.Converter.Gdml
             }
             else
             {
-                var workingPlaneCS = GetValidCoordinateSystem(toolItem, CoordinateSystemType.EspritMCS, complexity, toolAssemblyId);
-                if (coordinateSystemPCS != null)
+                var workingPlaneCS = GetValidCoordinateSystem(toolItem, CoordinateSystemType.EspritPCS, complexity, toolAssemblyId);
+                if (workingPlaneCS != null)
                 {
                     espritPCS = workingPlaneCS;
                 }

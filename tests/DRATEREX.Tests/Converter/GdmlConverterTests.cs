@@ -71,6 +71,25 @@ namespace DRATEREX.Tests.Converter
         }
 
         [Fact]
+        public void ConvertToGdml_ClampsATurningHolderAtItsPcs()
+        {
+            var file = TestData.WriteJob("<job><toolAssemblies><assembly id=\"8\" name=\"Turning\">"
+                + "<toolItem id=\"1\" productGroup=\"Machine\" mcType=\"TURN_HOLDER_EXTERNAL_SQUARE_SHANK\" description=\"Holder\">"
+                + "<graphics><model complexity=\"RenderedModel\" format=\"FCT\">" + TestData.PathOf("job", "holder.fct") + "</model></graphics>"
+                + "<measurements><CoordinateSystem name=\"EspritPCS\" type=\"EspritPCS\" complexity=\"RenderedModel\" description=\"\" origin=\"0 0 -50\" imperialValue=\"0 0 0\" u-axis=\"0 0 1\" v-axis=\"1 0 0\"/>"
+                + "<CoordinateSystem name=\"EspritMCS\" type=\"EspritMCS\" complexity=\"RenderedModel\" description=\"\" origin=\"0 0 0\" imperialValue=\"0 0 0\" u-axis=\"0 0 1\" v-axis=\"1 0 0\"/></measurements>"
+                + "</toolItem><assemblyStructure><root toolItemId=\"1\"/></assemblyStructure></assembly></toolAssemblies></job>");
+            var job = new Job();
+            job.LoadFromXML(file);
+            var gdmlFile = GdmlFile;
+
+            var (converted, _) = Convert(gdmlFile, job.ToolAssemblies[0]);
+
+            Assert.True(converted);
+            Assert.Equal(new[] { "Holder at 0 0 50" }, Placements(XDocument.Load(gdmlFile)));
+        }
+
+        [Fact]
         public void ConvertToGdml_LogsWhatIsMissing()
         {
             var noRoot = new Job();

@@ -201,10 +201,10 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
             try
             {
                 var fileName = ofd.FileName;
-                var directory = (!fileName.EndsWith(".zip")) ? Path.GetDirectoryName(fileName) ?? string.Empty : fileName;
+                var directory = (!fileName.EndsWith(".zip", StringComparison.OrdinalIgnoreCase)) ? Path.GetDirectoryName(fileName) ?? string.Empty : fileName;
 
                 // It can be .zip file or folder.
-                string reportFileName = fileName.EndsWith(".zip") ? "Report.xml" : Path.GetFileName(fileName);
+                string reportFileName = fileName.EndsWith(".zip", StringComparison.OrdinalIgnoreCase) ? "Report.xml" : Path.GetFileName(fileName);
 
                 bool replaceTools = true;
                 if (_job != null) 
@@ -734,6 +734,7 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
                 token.ThrowIfCancellationRequested();
 
                 // Mark the next as being imported.
+                var exportStatus = toolAssemblyViewModel.ExportStatus;
                 this.SetConvertingToolAssemblyStatus(toolAssemblyViewModel.Id, JobToAssemblyExportStatus.InProgress);
 
                 var toolAssembly = toolAssemblies.First(ta => ta.ID == toolAssemblyViewModel.Id);
@@ -743,7 +744,7 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
                     hasValidationIssues = true;
                 }
 
-                this.SetConvertingToolAssemblyStatus(toolAssemblyViewModel.Id, JobToAssemblyExportStatus.NotStarted);
+                this.SetConvertingToolAssemblyStatus(toolAssemblyViewModel.Id, exportStatus);
             }
 
             return hasValidationIssues;

@@ -110,6 +110,7 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
                 GdmlErrors.Clear();
                 ParameterInfos.Clear();
                 EtlErrors.Clear();
+                NotifyPropertyChanged(nameof(HasGdmlErrors));
 
                 var toolAssemblySettings = _settingsRepository.GetAssemblySetting(_toolAssembly.ID);
                 var errorAggregator = new ErrorAggregator();
