@@ -14,7 +14,7 @@ namespace DRATEREX.EspritTool
 
         public static ClCode GetClCode2(string clCodeName)
         {
-            return ClCode._clCodes[clCodeName];
+            return ClCode._clCodes2[clCodeName];
         }
 
         public static ClCode GetClCode(string clCodeName)

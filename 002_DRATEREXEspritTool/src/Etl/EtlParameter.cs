@@ -56,7 +56,7 @@ namespace DRATEREX.EspritTool.Etl
                     return string.Empty;
                 }
 
-                return DecimalValue.Value.ToString(CultureInfo.InvariantCulture);
+                return DecimalValue.Value.ToString(formatProvider);
             }
         }
 

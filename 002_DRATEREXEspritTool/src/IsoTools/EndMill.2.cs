@@ -101,7 +101,7 @@ namespace DRATEREX.EspritTool.IsoTools
             if ((m.Success))
             {
                 var value = m.Value;
-                if ((double.TryParse(value, out var AngleArg1)))
+                if ((double.TryParse(value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var AngleArg1)))
                 { 
                     return AngleArg1;
                 }

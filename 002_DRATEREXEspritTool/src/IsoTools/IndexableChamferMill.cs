@@ -60,7 +60,7 @@ namespace DRATEREX.EspritTool.IsoTools
                     return ValueExBase.CreateDependent(90.0 - prfa.Value / 2, prfa);
                 
                 // calculate from diameter and cutting length
-                var diff = CuttingDiameter.Value - TipDiameter.Value;
+                var diff = (CuttingDiameter.Value - TipDiameter.Value) / 2;
                 if (CuttingDiameter.Value.EqualsTo(TipDiameter.Value))
                     return ValueExBase.CreateDependent(90.0, CuttingDiameter, TipDiameter);
                 return ValueExBase.CreateDependent(Math.Atan(CuttingLength.Value / diff) / Math.PI * 180.0, CuttingLength,

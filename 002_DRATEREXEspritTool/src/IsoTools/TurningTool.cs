@@ -640,7 +640,7 @@ namespace DRATEREX.EspritTool.IsoTools
                 return 55;
             }
             Match match = Regex.Match(thft, @"\d+\.?\d*");
-            return match.Success && double.TryParse(match.Value, out double angle) ? angle : 0;
+            return match.Success && double.TryParse(match.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double angle) ? angle : 0;
         }
 
         public virtual ValueEx<double> OverallLength => this.ToolProperties.GetDouble("OAL");

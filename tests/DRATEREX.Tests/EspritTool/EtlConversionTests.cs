@@ -166,6 +166,20 @@ namespace DRATEREX.Tests.EspritTool
         }
 
         [Fact]
+        public void ChamferMill_WithoutAngles_TakesItsAngleFromTheRadialStep()
+        {
+            var job = new Job();
+            job.LoadFromXML(TestData.WriteJob("<job><toolAssemblies><assembly id=\"7\" name=\"Chamfer mill\">"
+                + "<toolItem id=\"1\" productGroup=\"ToolItem\" mcType=\"MILL_INDEX_CHAMFER\" description=\"Chamfer mill\"><properties>"
+                + "<parameter name=\"DC\" unit=\"mm\">10</parameter><parameter name=\"DCX\" unit=\"mm\">30</parameter><parameter name=\"APMX\" unit=\"mm\">10</parameter>"
+                + "</properties></toolItem></assembly></toolAssemblies></job>"));
+
+            var etlTool = Convert(job.ToolAssemblies[0], new ErrorList());
+
+            Assert.Equal("45", etlTool.Parameters.Single(p => p.ClCode == ClCode.ChamferAngle).ToString("0.####"));
+        }
+
+        [Fact]
         public void TurningHolder_GetsHolderStyleHandAndInsert()
         {
             var errors = new ErrorList();
