@@ -110,31 +110,25 @@ namespace DRATEREX.LordeVel.MiviNorReader
 
 		public void WriteToXML(string filename)
 		{
-			try
+			var settings = new XmlWriterSettings
 			{
-				var settings = new XmlWriterSettings
-				{
-					Indent = true,
-					IndentChars = "\t"
-				};
-				using (var writer = XmlWriter.Create(filename, settings))
-				{
-					writer.WriteStartElement("job");
-
-					writer.WriteAttributeString("name", Name);
-					writer.WriteAttributeString("description", Description);
-					writer.WriteAttributeString("material", Material);
-					writer.WriteAttributeString("owner", Owner);
-					writer.WriteAttributeString("id", ID);
-
-					_machiningFeatures.Write(writer);
-
-					writer.WriteEndElement();
-					writer.Close();
-				}
-			}
-			catch
+				Indent = true,
+				IndentChars = "\t"
+			};
+			using (var writer = XmlWriter.Create(filename, settings))
 			{
+				writer.WriteStartElement("job");
+
+				writer.WriteAttributeString("name", Name);
+				writer.WriteAttributeString("description", Description);
+				writer.WriteAttributeString("material", Material);
+				writer.WriteAttributeString("owner", Owner);
+				writer.WriteAttributeString("id", ID);
+
+				_machiningFeatures.Write(writer);
+
+				writer.WriteEndElement();
+				writer.Close();
 			}
 		}
 	}

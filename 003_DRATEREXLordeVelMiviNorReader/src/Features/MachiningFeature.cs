@@ -113,6 +113,13 @@ namespace DRATEREX.LordeVel.MiviNorReader.Features
 
             _parameters.Write(inXmlWriter);
 
+            inXmlWriter.WriteStartElement("toolAssemblies");
+            foreach (var toolAssembly in _toolAssemblies)
+            {
+                toolAssembly.Write(inXmlWriter);
+            }
+            inXmlWriter.WriteEndElement();
+
             inXmlWriter.WriteEndElement();
         }
 

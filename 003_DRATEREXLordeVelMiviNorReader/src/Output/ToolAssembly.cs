@@ -89,7 +89,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
 				{
 					if (this.MainTool.MCType.ToString().Contains("DRILL_INDEX"))
 					{
-						this.Insert = foundInserts.FirstOrDefault(x => x.MCType.ToString().Contains("INSERT_DRILL"));
+						this.Insert = foundInserts.FirstOrDefault(x => x.MCType.ToString().Contains("INSERT_DRILL")) ?? foundInserts.First();
 						return;
 					}
 				}
@@ -102,10 +102,11 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
 		{
 			while (inXmlReader.Read())
 			{
-				while (inXmlReader.MoveToNextAttribute())
-				{
-					this._attributes.AddOrReplace(inXmlReader.Name, inXmlReader.Value);
-				}
+				if (inXmlReader.Depth == 0)
+					while (inXmlReader.MoveToNextAttribute())
+					{
+						this._attributes.AddOrReplace(inXmlReader.Name, inXmlReader.Value);
+					}
 
 				if (inXmlReader.IsStartElement())
 				{

@@ -396,7 +396,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
         this.GetAttribute("catalogNumber"),
         this.GetAttribute("mcType"),
         this.GetAttribute("productGroup")
-      }.First<string>(s => !string.IsNullOrWhiteSpace(s));
+      }.FirstOrDefault<string>(s => !string.IsNullOrWhiteSpace(s)) ?? string.Empty;
     }
 
     private string GetUniqueId()

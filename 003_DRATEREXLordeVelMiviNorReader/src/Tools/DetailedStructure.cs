@@ -234,11 +234,12 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
             {
             }
 
-            while (inXmlReader.Read())
+            using var sideReader = inXmlReader.ReadSubtree();
+            while (sideReader.Read())
             {
-                if (inXmlReader.IsStartElement() && inXmlReader.Name == "CoordinateSystem")
+                if (sideReader.IsStartElement() && sideReader.Name == "CoordinateSystem")
                 {
-                    CoordinateSystem = ParseCoordinateSystem(inXmlReader);
+                    CoordinateSystem = ParseCoordinateSystem(sideReader);
 
                     break;
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace DRATEREX.LordeVel.MiviNorReader.Xml
@@ -77,16 +78,16 @@ namespace DRATEREX.LordeVel.MiviNorReader.Xml
                     }
                     try
                     {
-	                    double val = double.Parse(Value);
-	                    double valImp = double.Parse(ImperialValue);
+	                    double val = double.Parse(Value, CultureInfo.InvariantCulture);
+	                    double valImp = double.Parse(ImperialValue, CultureInfo.InvariantCulture);
 
 	                    //convert mm/in in case of unit difference
 	                    if (Unit == "mm")
 	                    {
 		                    if (val == 0 && valImp != 0)
-			                    Value = (valImp*25.4).ToString();
+			                    Value = (valImp*25.4).ToString(CultureInfo.InvariantCulture);
 		                    else if (valImp == 0 && val != 0)
-			                    ImperialValue = (val/25.4).ToString();
+			                    ImperialValue = (val/25.4).ToString(CultureInfo.InvariantCulture);
 	                    }
                     }
                     catch

@@ -153,15 +153,22 @@ namespace DRATEREX.LordeVel.MiviNorReader.Xml
 
                 foreach (var tmpItem in items)
                 {
-                    if (unit == 0x47)
+                    try
                     {
-                        doubleValue = Convert.ToDouble((tmpItem.Value.Replace(',', '.')), System.Globalization.CultureInfo.InvariantCulture);
+                        if (unit == 0x47)
+                        {
+                            doubleValue = Convert.ToDouble((tmpItem.Value.Replace(',', '.')), System.Globalization.CultureInfo.InvariantCulture);
+                        }
+                        else
+                        {
+                            doubleValue = tmpItem.ImperialValue != null
+                                ? Convert.ToDouble((tmpItem.ImperialValue.Replace(',', '.')), System.Globalization.CultureInfo.InvariantCulture)
+                                : Convert.ToDouble((tmpItem.Value.Replace(',', '.')), System.Globalization.CultureInfo.InvariantCulture);
+                        }
                     }
-                    else
+                    catch (FormatException)
                     {
-                        doubleValue = tmpItem.ImperialValue != null
-                            ? Convert.ToDouble((tmpItem.ImperialValue.Replace(',', '.')), System.Globalization.CultureInfo.InvariantCulture)
-                            : Convert.ToDouble((tmpItem.Value.Replace(',', '.')), System.Globalization.CultureInfo.InvariantCulture);
+                        doubleValue = null;
                     }
 
                     if (doubleValue != null)

@@ -1,3 +1,6 @@
+using System.Globalization;
+using System.Threading;
+using DRATEREX.LordeVel.MiviNorReader;
 using DRATEREX.LordeVel.MiviNorReader.Xml;
 using Xunit;
 
@@ -31,6 +34,28 @@ namespace DRATEREX.Tests.Reader
             Assert.True(properties.TryFindItemDoubleValue("APMX", out name, out var smallest, 71, true));
             Assert.Equal(("APMX_1", 9.0), (name, smallest));
             Assert.False(properties.TryFindItemDoubleValue("XX", out _, out _));
+        }
+
+        [Fact]
+        public void NumbersAreReadInTheInvariantCulture_AndATryLookupOfAWordFails()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var job = new Job();
+                job.LoadFromXML(TestData.WriteJob("<job><toolAssemblies><assembly id=\"1\" name=\"A\"><toolItem id=\"1\" productGroup=\"ToolItem\"><properties>"
+                    + "<parameter name=\"DC\" unit=\"mm\" imperialValue=\"0.5\">0</parameter><parameter name=\"NOF\" unit=\"\">four</parameter>"
+                    + "</properties></toolItem></assembly></toolAssemblies></job>"));
+                var properties = job.ToolAssemblies[0].MainTool.Properties;
+
+                Assert.Equal(12.7, properties.FindItemDoubleValue("DC"), 9);
+                Assert.False(properties.TryFindItemDoubleValue("NOF", out _, out _));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

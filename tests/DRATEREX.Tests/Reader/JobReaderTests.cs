@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using DRATEREX.LordeVel.MiviNorReader;
 using DRATEREX.LordeVel.MiviNorReader.Features;
 using DRATEREX.LordeVel.MiviNorReader.Output;
@@ -101,6 +103,37 @@ namespace DRATEREX.Tests.Reader
 
             Assert.Equal(1, structure.CountConnections(1, EnumComplexity.RenderedModel, "CSW"));
             Assert.Equal(0, structure.CountConnections(2, EnumComplexity.RenderedModel, "CSW"));
+        }
+
+        [Fact]
+        public void LoadFromXml_KeepsTheAssemblyIdBeforeItsToolItems_AndEachConnectionSide()
+        {
+            var job = new Job();
+            job.LoadFromXML(TestData.WriteJob("<job><toolAssemblies><assembly id=\"9\" name=\"Compact\"><toolItem id=\"1\" productGroup=\"ToolItem\" name=\"Mill\"/>"
+                + "<detailedStructure><assemblyModel complexity=\"RenderedModel\"><connections><connection><machineSide toolItemId=\"1\"/>"
+                + "<workpieceSide toolItemId=\"2\"><CoordinateSystem name=\"MCS\" origin=\"0 0 -50\" imperialValue=\"0 0 0\" u-axis=\"0 0 1\" v-axis=\"1 0 0\"/></workpieceSide>"
+                + "</connection></connections></assemblyModel></detailedStructure></assembly></toolAssemblies></job>"));
+
+            var assembly = job.ToolAssemblies.Single();
+            Assert.Equal((9, "Compact"), (assembly.ID, assembly.Name));
+            var connection = assembly.DetailedStructure.AssemblyModels.Single().DetailedConnections.Single();
+            Assert.Null(connection.MachineSide.CoordinateSystem);
+            Assert.Equal(2, connection.WorkpieceSide.Id);
+            Assert.Equal(-50, connection.WorkpieceSide.CoordinateSystem.Origin.Z);
+        }
+
+        [Fact]
+        public void WriteToXml_WritesTheFeaturesWithTheirToolAssemblies_AndFailsWhereItCannotWrite()
+        {
+            var job = TestData.LoadJob();
+            var file = Path.Combine(Path.GetDirectoryName(TestData.WriteJob("<job/>")), "Written.xml");
+
+            job.WriteToXML(file);
+
+            var feature = XDocument.Load(file).Root.Element("machiningFeatures").Element("machiningFeature");
+            Assert.Equal("27", feature.Attribute("featureId").Value);
+            Assert.Equal("2", feature.Element("toolAssemblies").Element("toolAssembly").Attribute("id").Value);
+            Assert.ThrowsAny<IOException>(() => job.WriteToXML(Path.Combine(file, "Written.xml")));
         }
 
         [Fact]
