@@ -30,6 +30,8 @@ namespace DRATEREX.Tests.Features
             ["shoulder around a corner"] = () => Chain("S", "CCOO", 0, 0, 40, 0, 40, 20, 0, 20),
             ["two walls, open sides unequal"] = () => Chain("P", "COCOC", 0, 0, 40, 0, 40, 20, 20, 30, 0, 20),
             ["two walls, material added"] = () => { var c = Chain("P", "COCOC", 0, 0, 40, 0, 40, 20, 20, 30, 0, 20); c.MaterialRemoval = espMaterialRemoval.espMatRemAddMaterial; return c; },
+            ["closed, material added"] = () => { var c = Chain("P", "CCCC", 0, 0, 40, 0, 40, 20, 0, 20); c.MaterialRemoval = espMaterialRemoval.espMatRemAddMaterial; return c; },
+            ["single wall"] = () => Arcs("W", "C", new Segment(new Point(0, 0, 0), new Point(80, 0, 0))),
             ["pocket named as a slot"] = () => Chain("My straight slot", "CCCC", 0, 0, 40, 0, 40, 20, 0, 20),
             ["feature set"] = () => new FeatureSet { Name = "Set", Key = "Set" },
             ["ptop through counterbore"] = () => Ptop("H", p => { p.Through = true; p.CounterBoreDiameter = 9; p.CounterBoreDepth = 4; }),
@@ -65,6 +67,8 @@ namespace DRATEREX.Tests.Features
         [InlineData("shoulder around a corner", EnumFeatureType.Contoured_Shoulder)]
         [InlineData("two walls, open sides unequal", EnumFeatureType.General_Open_Pocket)]
         [InlineData("two walls, material added", EnumFeatureType.Convex_Contour_Surface)]
+        [InlineData("closed, material added", EnumFeatureType.Convex_Contour_Surface)]
+        [InlineData("single wall", EnumFeatureType.Straight_Shoulder)]
         [InlineData("pocket named as a slot", EnumFeatureType.Straight_Slot)]
         [InlineData("feature set", EnumFeatureType.General_Closed_Pocket)]
         [InlineData("ptop through counterbore", EnumFeatureType.Counterbore_Thru_Hole)]
@@ -130,13 +134,13 @@ namespace DRATEREX.Tests.Features
         [Fact]
         public void ThreadWithoutDiameterOrPitch_IsWrittenFromTheHoleAndTheStandardPitch_WithWarnings()
         {
-            var hole = Holes("Tap", h => { h.Type = espFeatureHoleType.espFeatureThreadedHole; h.HoleDiameter = 8; });
+            var hole = Holes("Tap", h => { h.Type = espFeatureHoleType.espFeatureThreadedHole; h.HoleDiameter = 12; });
             Create(true, hole);
             var log = new ErrorLog();
 
             var xml = ExportBoth(FeatureFactory.CreateFeature(hole, true), true, log).Xml[0];
 
-            Assert.Equal(("8", "M8 X 0^75", "0.75"), (Parameter(xml, "Dn"), Parameter(xml, "Ts"), Parameter(xml, "Pi")));
+            Assert.Equal(("12", "M12 X 1^75", "1.75"), (Parameter(xml, "Dn"), Parameter(xml, "Ts"), Parameter(xml, "Pi")));
             Assert.Equal(2, log.Errors.Count);
             Assert.All(log.Errors, e => Assert.Equal(ErrorLevel.Warning, e.Level));
         }

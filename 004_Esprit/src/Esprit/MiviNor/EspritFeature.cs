@@ -105,7 +105,7 @@ namespace Esprit.MiviNor
 								return bottomFilletRadius;
 							}
 
-							return Math.Round(Convert.ToDouble(properties.ValueByNameDefault("Lower_FilletRadius", 0)), 3);
+							return Math.Round(Convert.ToDouble(properties.ValueByNameDefault("Lower_FilletRadius", 0)), RoundingDigits());
 						case espGraphicObjectType.espFeatureSet:
 							//Not sure how to read the bottom fillet radius, just return zero.                    
 							return bottomFilletRadius;
@@ -146,7 +146,7 @@ namespace Esprit.MiviNor
 								return bottomChamferLength;
 							}
 
-							return Math.Round(Convert.ToDouble(properties.ValueByNameDefault("Lower_ChamferLength", 0)), 3);
+							return Math.Round(Convert.ToDouble(properties.ValueByNameDefault("Lower_ChamferLength", 0)), RoundingDigits());
 						case espGraphicObjectType.espFeatureSet:
 							//Not sure how to read the bottom chamfer length, just return zero.                    
 							return bottomChamferLength;
@@ -257,7 +257,7 @@ namespace Esprit.MiviNor
 				EspritFeature.ShoulderType shoulderType;
 				EspritFeature.SlotType slotType;
 				EspritFeature.ProfileType profileType;
-				if (IsShoulderFeature(featureChain, out shoulderType))
+				if (!IsClosedContourFeature(featureChain) && IsShoulderFeature(featureChain, out shoulderType))
 				{
 					if (shoulderType == EspritFeature.ShoulderType.Contoured)
 					{
@@ -918,6 +918,10 @@ namespace Esprit.MiviNor
 					{
 						segmentedElement = new ContinuousElements(currentOpen);
 						segmentedElement.Items.Add((GraphicObject)feature[i]);
+						if (feature.Count == 1)
+						{
+							segmentedElements.Add(segmentedElement);
+						}
 					}
 					else if (i == feature.Count)
 					{

@@ -38,7 +38,7 @@ namespace Esprit.MiviNor
 
 		public void ExportMachiningFeatures()
 		{
-			var saveFileDialog = new SaveFileDialog
+			using var saveFileDialog = new SaveFileDialog
 			{
 				Title = Resources.ExportFeaturesToMiviNor,
 				Filter = "JSON Files (*.json)|*.json",

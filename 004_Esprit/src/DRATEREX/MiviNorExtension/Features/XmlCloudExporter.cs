@@ -391,7 +391,7 @@ namespace DRATEREX.MiviNorExtension.Features
             if (threadPitchesStandard != null)
             {
                 lastDifference = 100000;
-                double pitch = threadPitch;
+                double pitch = threadPitch.IsCloseTo(0.0) ? (double)threadPitchesStandard.Max() : threadPitch;
                 foreach (decimal pitchStandard in threadPitchesStandard)
                 {
                     double difference = Math.Abs(pitch - (double)pitchStandard);

@@ -171,8 +171,9 @@ namespace DRATEREX.MiviNorExtension.UI
                         break;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                new MessageService().ShowError(Resources.AddInCaption, ex.Message);
             }
         }
 
@@ -246,7 +247,7 @@ namespace DRATEREX.MiviNorExtension.UI
 
                     _webView.Loaded += (sender, e) =>
                     {
-                        string url = "https://mivinor.com/app/en/fsapi/?publishers=" + publisher + "&orderNumbers=" + orderNumber + "&sendTo=ESPRIT%20EDGE";
+                        string url = "https://mivinor.com/app/en/fsapi/?publishers=" + Uri.EscapeDataString(publisher) + "&orderNumbers=" + Uri.EscapeDataString(orderNumber) + "&sendTo=ESPRIT%20EDGE";
 
                         _webView.LoadUrl(url);
                     };
@@ -430,8 +431,9 @@ namespace DRATEREX.MiviNorExtension.UI
                     this.Load_FnS_From_ResultDictionary(FnSDataDict);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                new MessageService().ShowError(Resources.AddInCaption, ex.Message);
             }
         }
         //feeds and speeds stuff
@@ -462,7 +464,10 @@ namespace DRATEREX.MiviNorExtension.UI
             {
                 try
                 {
-                    double.TryParse(Convert.ToString(techTool[clCode.ToString(CultureInfo.InvariantCulture)].Value), out ToolValue);
+                    if (!double.TryParse(Convert.ToString(techTool[clCode.ToString(CultureInfo.InvariantCulture)].Value), out ToolValue))
+                    {
+                        ToolValue = -1;
+                    }
                 }
                 catch (Exception)
                 {
@@ -506,8 +511,9 @@ namespace DRATEREX.MiviNorExtension.UI
                     this.Load_FnS_From_ResultDictionary(FnSDataDict);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                new MessageService().ShowError(Resources.AddInCaption, ex.Message);
             }
         }
         private void Load_FnS_From_ResultDictionary(Dictionary<string, double> FnSDataDict)
@@ -612,8 +618,9 @@ namespace DRATEREX.MiviNorExtension.UI
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                new MessageService().ShowError(Resources.AddInCaption, ex.Message);
             }
         }
 
@@ -802,6 +809,7 @@ namespace DRATEREX.MiviNorExtension.UI
             {
                 case MessageBoxResult.Yes: return true;
                 case MessageBoxResult.No: return false;
+                case MessageBoxResult.Cancel: return null;
             }
 
             return false;

@@ -125,6 +125,10 @@ namespace DRATEREX.MiviNorExtension.UI
 
         private void RemoveRibbonUi()
         {
+            if (_ribbon.Tabs.Contains(@"ContextTab.CreateTechPage") && _ribbon.Tabs.Item("ContextTab.CreateTechPage").Groups.Contains(@"ESPRIT.MiviNor.MiviNorFnSGroup"))
+            {
+                _ribbon.Tabs.Item("ContextTab.CreateTechPage").Groups.Remove(@"ESPRIT.MiviNor.MiviNorFnSGroup");
+            }
             if (!_ribbon.Tabs.Contains(@"Tab.Tooling"))
             {
                 return;
