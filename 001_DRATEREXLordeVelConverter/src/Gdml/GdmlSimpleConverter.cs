@@ -12,8 +12,6 @@ using DRATEREX.LordeVel.MiviNorReader.Output;
 using static DRATEREX.LordeVel.MiviNorReader.Output.Graphics;
 using DRATEREX.LordeVel.MiviNorReader.Tools;
 using DRATEREX.LordeVel.Utilities;
-using Exception = System.Exception;
-using Path = System.IO.Path;
 
 namespace DRATEREX.LordeVel.Converter.Gdml
 {
@@ -79,7 +77,7 @@ namespace DRATEREX.LordeVel.Converter.Gdml
         {
             Transformation clampingTransformation = Transformation.ZeroTransformation;
             List<Transformation> fcsTransformations = new List<Transformation>();
-            Transformation mesaureOffsetTransformation = Transformation.ZeroTransformation;
+            Transformation measureOffsetTransformation = Transformation.ZeroTransformation;
             CoordinateSystem workingPlaneCS = GetValidCoordinateSystem(toolItem, CoordinateSystemType.EspritMCS, complexity, toolAssembly.ID);
             var cswCS = GetCoordinateSystems(toolItem, CoordinateSystemType.CSW, complexity);
 
@@ -118,7 +116,7 @@ namespace DRATEREX.LordeVel.Converter.Gdml
             }
 
             return componentBuilder.CreateHolderComponentFromFaceMesh(facemeshFilePath, clampingTransformation, fcsTransformations, 
-                mesaureOffsetTransformation, toolItem.Id, toolItem.GetDisplayName(), toolItem.UniqueId, toolItem.Hand, isNcdSpecialType);
+                measureOffsetTransformation, toolItem.Id, toolItem.GetDisplayName(), toolItem.UniqueId, toolItem.Hand, isNcdSpecialType);
         }
 
         private Transformation GetAdapterTransformation(CoordinateSystem coordinateSystemMCS, CoordinateSystem coordinateSystemCSW)
@@ -170,22 +168,22 @@ namespace DRATEREX.LordeVel.Converter.Gdml
             Transformation clampingTransformation = Transformation.ZeroTransformation;
             List<Transformation> fcsTransformations = new List<Transformation>();
             CoordinateSystem pcs = GetValidCoordinateSystem(toolItem, CoordinateSystemType.EspritPCS, complexity, toolAssembly.ID) ?? new CoordinateSystem("PCS");
-            Transformation mesaureOffsetTransformation;
+            Transformation measureOffsetTransformation;
 
             if (toolItem.MCType.ToString().StartsWith("TURN_HOLDER_"))
             {
-                var workingPlaneCSW = GetValidCoordinateSystem(toolItem, CoordinateSystemType.EspritPCS, complexity, toolAssembly.ID);
-                if (workingPlaneCSW != null)
+                var workingPlanePCS = GetValidCoordinateSystem(toolItem, CoordinateSystemType.EspritPCS, complexity, toolAssembly.ID);
+                if (workingPlanePCS != null)
                 {
-                    CoordinateSystem espritMCS = GetESPRIT_MCS_CS(toolItem, complexity, toolAssembly.ID, workingPlaneCSW);
-                    CoordinateSystem espritPCS = GetESPRIT_PCS_CS(toolItem, complexity, toolAssembly.ID, workingPlaneCSW);
+                    CoordinateSystem espritMCS = GetESPRIT_MCS_CS(toolItem, complexity, toolAssembly.ID, workingPlanePCS);
+                    CoordinateSystem espritPCS = GetESPRIT_PCS_CS(toolItem, complexity, toolAssembly.ID, workingPlanePCS);
                     
                     if (espritMCS != null && espritPCS != null)
                     {
                         pcs = espritPCS;
                         Matrix4x4.Invert(espritPCS.GetMatrixUVW((int)ToolAssembly.UnitType.Metric), out var invertedMatrix);
                         var offsetVector = new XyzVector(invertedMatrix.M14, invertedMatrix.M24, invertedMatrix.M34);
-                        CoordinateSystem.CalculateRotation(workingPlaneCSW, espritMCS, out var theta, out var rotateAroundAxis);
+                        CoordinateSystem.CalculateRotation(workingPlanePCS, espritMCS, out var theta, out var rotateAroundAxis);
                         double rotateAroundAxisDegrees = theta * 180 / Math.PI;
                         clampingTransformation = new Transformation(offsetVector, XyzPoint.Origin, rotateAroundAxis, rotateAroundAxisDegrees);
                     }
@@ -197,12 +195,12 @@ namespace DRATEREX.LordeVel.Converter.Gdml
                 fcsTransformations.Add(Transformation.ZeroTransformation);
             }
 
-            mesaureOffsetTransformation = GetClampingTransformation(toolItem, complexity, toolAssembly, pcs);
+            measureOffsetTransformation = GetClampingTransformation(toolItem, complexity, toolAssembly, pcs);
 
             var componentDisplayName = toolItem.Description;
             if (componentDisplayName == "") componentDisplayName = toolItem.UniqueId;
             
-            var holderComponent = componentBuilder.CreateHolderComponentFromFaceMesh(facemeshFilePath, mesaureOffsetTransformation, 
+            var holderComponent = componentBuilder.CreateHolderComponentFromFaceMesh(facemeshFilePath, measureOffsetTransformation, 
                 fcsTransformations, clampingTransformation, toolItem.Id, componentDisplayName, toolItem.UniqueId, toolItem.Hand, false);
 
             if (toolItem == toolAssembly.MainTool && etlTool != null)
@@ -291,7 +289,7 @@ namespace DRATEREX.LordeVel.Converter.Gdml
             }
         }
 
-        private StationInfo ArrangeСomponentsOnStation(IEnumerable<ComponentInfo> components, AssemblyStructure assemblyStructure)
+        private StationInfo ArrangeComponentsOnStation(IEnumerable<ComponentInfo> components, AssemblyStructure assemblyStructure)
         {
             var items = components.ToList();
             var rootComponent = items.SingleOrDefault(x => x.Id == assemblyStructure.Root) ?? 
@@ -338,7 +336,7 @@ namespace DRATEREX.LordeVel.Converter.Gdml
                 var allComponents = GetComponents(toolAssembly, etlTool, outputGdmlFolder).ToList();
                 
                 //Arrange Station
-                StationInfo stationInfo = ArrangeСomponentsOnStation(allComponents, assemblyStructure);
+                StationInfo stationInfo = ArrangeComponentsOnStation(allComponents, assemblyStructure);
 
                 //gdml assembly
                 var assemblyGdml = new AssemblyGdml("Tool", "1.1");

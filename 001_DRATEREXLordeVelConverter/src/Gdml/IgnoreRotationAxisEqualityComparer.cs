@@ -23,12 +23,12 @@ namespace DRATEREX.LordeVel.Converter.Gdml
                 return false;
             }
             
-            if (!((ReferencePoint)x).Origin.Equals(((ReferencePoint)y).Origin, _coordinateSystemEqualityThreshold))
+            if (!x.Origin.Equals(y.Origin, _coordinateSystemEqualityThreshold))
             {
                 return false;
             }
 
-            if (!((XyzPoint)x.U).Equals((XyzPoint)y.U, _coordinateSystemEqualityThreshold))
+            if (!x.U.Equals(y.U, _coordinateSystemEqualityThreshold))
             {
                 return false;
             }
