@@ -96,12 +96,12 @@ namespace DRATEREX.LordeVel.Converter
 
             foreach (var parameterRequest in dependencies.ParameterRequests)
             {
-                var subtitute = parameterRequest.Substitute;
-                if (subtitute == null)
+                var substitute = parameterRequest.Substitute;
+                if (substitute == null)
                     continue;
 
-                var warningMessage = GetWarningMessageForSubstitute(subtitute);
-                yield return new EtlParameterIssue(etlParameter.ClCode, subtitute.SubstituteReason, subtitute.WarningLevel, warningMessage);
+                var warningMessage = GetWarningMessageForSubstitute(substitute);
+                yield return new EtlParameterIssue(etlParameter.ClCode, substitute.SubstituteReason, substitute.WarningLevel, warningMessage);
             }
 
 

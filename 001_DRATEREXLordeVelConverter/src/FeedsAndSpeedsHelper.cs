@@ -6,37 +6,37 @@ namespace DRATEREX.LordeVel.Converter
     internal class FeedsAndSpeedsHelper
     {
 
-        public void GetFnSDataFromResultGridString(string ResultGrid , out DataTable FnSDataTable)
+        public void GetFnSDataFromResultGridString(string resultGrid, out DataTable fnSDataTable)
         {
-            FnSDataTable = new DataTable();
+            fnSDataTable = new DataTable();
             try
             {
-                String[] tables = ResultGrid.Split('|');
+                String[] rows = resultGrid.Split('|');
 
-                String[] info = tables[0].Split(',');
-                int FirstRow;
+                String[] info = rows[0].Split(',');
+                int firstRow;
                 if (info[0] == "MiviNorResultGrid")
-                    FirstRow = 1;
+                    firstRow = 1;
                 else if (info[0] == "Property")
-                    FirstRow = 0;
+                    firstRow = 0;
                 else
                     return;
 
-                if (FirstRow >= tables.Length)
+                if (firstRow >= rows.Length)
                     return;
 
-                foreach (string cell in tables[FirstRow].Split(','))
-                    FnSDataTable.Columns.Add(cell);
+                foreach (string cell in rows[firstRow].Split(','))
+                    fnSDataTable.Columns.Add(cell);
 
-                for (Int32 inx = FirstRow + 1; inx < tables.Length; inx++)
+                for (Int32 i = firstRow + 1; i < rows.Length; i++)
                 {
-                    String[] cells = (tables[inx]).Split(',');
-                    FnSDataTable.Rows.Add(cells);
+                    String[] cells = rows[i].Split(',');
+                    fnSDataTable.Rows.Add(cells);
                 }
             }
             catch (Exception)
             {
-                FnSDataTable = new DataTable();
+                fnSDataTable = new DataTable();
             }
         }
     }

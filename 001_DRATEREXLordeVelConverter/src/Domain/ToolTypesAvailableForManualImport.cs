@@ -46,7 +46,7 @@ namespace DRATEREX.LordeVel.Converter.Domain
 
         public virtual IEnumerable<EspritToolType> GetToolTypesAvailableForManualImport()
         {
-            return DefaultToolTypesAvailableForManualImport.Select(toolName => _espritToolTypes.GetEspritToolType(toolName));
+            return DefaultToolTypesAvailableForManualImport.Select(toolType => _espritToolTypes.GetEspritToolType(toolType));
         }
     }
 }

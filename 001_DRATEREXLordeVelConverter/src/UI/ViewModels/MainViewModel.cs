@@ -47,14 +47,14 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
         /// <param name="messageService"> Provides information to user. </param>
         /// <param name="toolTypesForManualImport"> List of SupportedTurnTools. </param>
         /// <param name="espritVersion"> The version of the Esprit installation that shall import files exported from the converter. </param>
-        /// <param name="documentunit"> The document unit (inch/mm).</param>
+        /// <param name="documentUnit"> The document unit (inch/mm).</param>
         public MainViewModel(IWindow window, IEtlBuilder etlBuilder, IGdmlConverterFactory gdmlConverterFactory, 
             ISettingsRepository settingsRepository, IMessageService messageService, 
             IReadOnlyList<EspritToolType> toolTypesForManualImport, string espritVersion,
-            ToolAssembly.UnitType documentunit) 
+            ToolAssembly.UnitType documentUnit) 
             : base(window)
         {
-            _documentUnit = documentunit;
+            _documentUnit = documentUnit;
             _espritVersion = espritVersion;
             this._etlBuilder = etlBuilder;
             this._gdmlConverterFactory = gdmlConverterFactory;
@@ -321,8 +321,8 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
 
         private string GetJobFolder(string zipOrFolderPath)
         {
-            var z = File.GetAttributes(zipOrFolderPath);
-            var isDirectory = z.HasFlag(FileAttributes.Directory);
+            var attributes = File.GetAttributes(zipOrFolderPath);
+            var isDirectory = attributes.HasFlag(FileAttributes.Directory);
             string jobFolder = zipOrFolderPath;
             if (!isDirectory)
             {
@@ -350,10 +350,10 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
 
         private IEnumerable<ToolAssembly> LoadToolAssemblies(string zipOrFolderPath, string reportFileName)
         {
-            string xmlFilePath = GetJobFolder(zipOrFolderPath);
+            string jobFolder = GetJobFolder(zipOrFolderPath);
 
             var job = new Job();
-            job.LoadFromXML(Path.Combine(xmlFilePath, reportFileName), this._documentUnit);
+            job.LoadFromXML(Path.Combine(jobFolder, reportFileName), this._documentUnit);
             this.VerifyJob(job);
 
             return job.ToolAssemblies;
@@ -400,7 +400,7 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
             if (job.ToolAssemblies.Any(ta => ta.HasGDMLGraphics()))
             {
                 hasUnsupportedTools = true;
-                toolsMessageParts.Add(string.Format(Mcl.JobContainsGDML));
+                toolsMessageParts.Add(Mcl.JobContainsGDML);
             }
             
             if (hasUnsupportedTools || hasLimitedSupportTools)
@@ -644,15 +644,15 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
             // To preserve loading properties from the previous run.
             foreach (var newTa in job.ToolAssemblies)
             {
-                var temp = CreateToolAssemblyViewModel(newTa);
-                newTa.DocumentUnit = temp.Unit;
-                origToolAssemblies.Add(temp);
+                var newTaVm = CreateToolAssemblyViewModel(newTa);
+                newTa.DocumentUnit = newTaVm.Unit;
+                origToolAssemblies.Add(newTaVm);
 
                 if (toolAssembliesById.TryGetValue(newTa.ID, out var prevTa))
                 {
-                    temp.ExportStatus = prevTa.ExportStatus;
-                    temp.Errors.AddRange(prevTa.Errors);
-                    temp.IsSelectedForConversion = prevTa.IsSelectedForConversion;
+                    newTaVm.ExportStatus = prevTa.ExportStatus;
+                    newTaVm.Errors.AddRange(prevTa.Errors);
+                    newTaVm.IsSelectedForConversion = prevTa.IsSelectedForConversion;
                 }
             }
 
@@ -674,15 +674,15 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
 
         private ToolAssemblyViewModel CreateToolAssemblyViewModel(ToolAssembly toolAssembly)
         {
-            var tempVm = new ToolAssemblyViewModel(
+            var toolAssemblyVm = new ToolAssemblyViewModel(
                 toolAssembly.ID, toolAssembly.Name, this._documentUnit, toolAssembly.MainTool?.GetAttribute("mcType"), this._etlBuilder, this._gdmlConverterFactory, this._settingsRepository, this._toolTypesForManualImport);
 
             // Load model.
-            tempVm.LoadData(toolAssembly);
+            toolAssemblyVm.LoadData(toolAssembly);
 
-            tempVm.ToolAssemblyReport.PropertyChanged += ValidationOnPropertyChanged;
+            toolAssemblyVm.ToolAssemblyReport.PropertyChanged += ValidationOnPropertyChanged;
 
-            return tempVm;
+            return toolAssemblyVm;
         }
 
         private void ClearToolAssemblies()

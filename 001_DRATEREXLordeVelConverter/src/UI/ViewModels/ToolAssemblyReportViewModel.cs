@@ -85,13 +85,13 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
 
             await _validateTaskState.CancelAndWait();
 
-            var thisTaskCannellationTokenSource = new CancellationTokenSource();
-            using var combinedSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, thisTaskCannellationTokenSource.Token);
+            var thisTaskCancellationTokenSource = new CancellationTokenSource();
+            using var combinedSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, thisTaskCancellationTokenSource.Token);
             var token = combinedSource.Token;
 
             var validateTask = ValidateAsyncImpl(token);
 
-            _validateTaskState = new TaskStateController(thisTaskCannellationTokenSource, validateTask);
+            _validateTaskState = new TaskStateController(thisTaskCancellationTokenSource, validateTask);
 
             await validateTask;
         }
