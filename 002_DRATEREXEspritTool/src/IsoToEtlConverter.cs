@@ -105,27 +105,27 @@ namespace DRATEREX.EspritTool
             var hasFeedSpeeds = false;
             foreach (var feedSpeedParameter in allFeedsSpeeds)
             {
-                var paraeterValue = FeedSpeedConverter.ExtractFromToolAssembly(toolAssembly, feedSpeedParameter);
-                if (paraeterValue != null)
+                var parameterValue = FeedSpeedConverter.ExtractFromToolAssembly(toolAssembly, feedSpeedParameter);
+                if (parameterValue != null)
                 {
                     hasFeedSpeeds = true;
-                    etlTool.AddOrUpdateCustomProperty(FeedSpeedConverter.ConvertToCustomProperty(paraeterValue));
+                    etlTool.AddOrUpdateCustomProperty(FeedSpeedConverter.ConvertToCustomProperty(parameterValue));
                     if (IncludeFeedsAndSpeedsInfoInComments)
                     {
                         commentBuilder.AppendLine();
                         if (toolAssembly.DocumentUnit == ToolAssembly.UnitType.Inch)
                         {
-                            if (paraeterValue.ImperialValue.HasValue &&
-                                !string.IsNullOrWhiteSpace(paraeterValue.ImperialUnit))
+                            if (parameterValue.ImperialValue.HasValue &&
+                                !string.IsNullOrWhiteSpace(parameterValue.ImperialUnit))
                             {
                                 commentBuilder.Append(
-                                    $"{paraeterValue.FeedSpeedParameter.Caption} ({paraeterValue.FeedSpeedParameter.Symbol}): {paraeterValue.ImperialValue} {paraeterValue.ImperialUnit}");
+                                    $"{parameterValue.FeedSpeedParameter.Caption} ({parameterValue.FeedSpeedParameter.Symbol}): {parameterValue.ImperialValue} {parameterValue.ImperialUnit}");
                                 continue;
                             }
                         }
 
                         commentBuilder.Append(
-                            $"{paraeterValue.FeedSpeedParameter.Caption} ({paraeterValue.FeedSpeedParameter.Symbol}): {paraeterValue.Value} {paraeterValue.Unit}");
+                            $"{parameterValue.FeedSpeedParameter.Caption} ({parameterValue.FeedSpeedParameter.Symbol}): {parameterValue.Value} {parameterValue.Unit}");
                     }
                 }
             }
@@ -139,7 +139,7 @@ namespace DRATEREX.EspritTool
         private void SetMiviNorAssemblyId(EtlTool etlTool, int assemblyId)
         {
             etlTool.AddOrUpdateCustomProperty(new EtlCustomStringProperty(MiviNorAssemblyIdCustomPropertyName,
-                MiviNorAssemblyIdCustomPropertyName, (decimal)assemblyId));
+                MiviNorAssemblyIdCustomPropertyName, assemblyId));
         }
 
         private void SetMainToolKey(EtlTool etlTool, ToolAssembly toolAssembly)

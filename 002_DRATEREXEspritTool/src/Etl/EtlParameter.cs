@@ -5,17 +5,17 @@ namespace DRATEREX.EspritTool.Etl
 {
     public class EtlParameter
     {
-        public EtlParameter(ClCode clCode, string Value)
+        public EtlParameter(ClCode clCode, string value)
         {
            ClCode = clCode;
-           StringValue = Value;
+           StringValue = value;
            IsString = true;
         }
 
-        public EtlParameter(ClCode clCode, decimal? metricValue)
+        public EtlParameter(ClCode clCode, decimal? value)
         {
             ClCode = clCode;
-            DecimalValue = metricValue;
+            DecimalValue = value;
            IsString = false;
         }
 

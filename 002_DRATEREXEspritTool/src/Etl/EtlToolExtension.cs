@@ -17,24 +17,24 @@ namespace DRATEREX.EspritTool.Etl
                 return new EtlParameterEx(clCode, (decimal?)null, value.Dependencies);
             }
 
-            var valType = value.ValueType;
+            var valueType = value.ValueType;
 
-            if (valType.IsEnum)
+            if (valueType.IsEnum)
             {
-                var iv = (int)value.GetValue();
-                return new EtlParameterEx(clCode, iv, value.Dependencies);
+                var enumValue = (int)value.GetValue();
+                return new EtlParameterEx(clCode, enumValue, value.Dependencies);
             }
 
-            if (typeof(int?).IsAssignableFrom(valType))
+            if (typeof(int?).IsAssignableFrom(valueType))
             {
-                var iv = (int?)value.GetValue();
-                return new EtlParameterEx(clCode, iv, value.Dependencies);
+                var intValue = (int?)value.GetValue();
+                return new EtlParameterEx(clCode, intValue, value.Dependencies);
             }
 
-            if (typeof(double).IsAssignableFrom(valType))
+            if (typeof(double).IsAssignableFrom(valueType))
             {
-                var iv = (double?)value.GetValue();
-                return new EtlParameterEx(clCode, (decimal?)iv, value.Dependencies);
+                var doubleValue = (double?)value.GetValue();
+                return new EtlParameterEx(clCode, (decimal?)doubleValue, value.Dependencies);
             }
 
             if (decimal.TryParse(value.StringValue, out var dv))

@@ -6,7 +6,7 @@ using DRATEREX.LordeVel.Utilities;
 namespace DRATEREX.EspritTool.IsoTools
 {
     /// <summary>
-    ///     Center and twist drills.
+    ///     Indexable counterbore drill.
     /// </summary>
     public class DRILL_INDEX_CBORE : IndexableDrill
     {

@@ -21,9 +21,9 @@ namespace DRATEREX.EspritTool.IsoTools
         {
             get
             {
-                var tan = ToolProperties.GetDouble("KAPR", false);
-                if (tan.Value > 90) tan = tan.Transform(a => 180.0 - a);
-                return tan;
+                var angle = ToolProperties.GetDouble("KAPR", false);
+                if (angle.Value > 90) angle = angle.Transform(a => 180.0 - a);
+                return angle;
             }
         }
 

@@ -36,8 +36,8 @@ namespace DRATEREX.EspritTool.IsoTools
         {
             get
             {
-                var query = GetInsertThenItemDoublePropertyEx("SIG", "SIG,SIG_1", 180, true);
-                if (query.UsedDefaultValueSubstitutions())
+                var pointAngle = GetInsertThenItemDoublePropertyEx("SIG", "SIG,SIG_1", 180, true);
+                if (pointAngle.UsedDefaultValueSubstitutions())
                 {
                     // if insert's or item's SIG not defined, maybe its KAPR (bit angle) make sense
                     var kapr = ToolProperties.GetDouble("KAPR", false);
@@ -46,7 +46,7 @@ namespace DRATEREX.EspritTool.IsoTools
                 }
 
                 // if not KAPR nor insert nor item SIG there is nothing else we can do
-                return query;
+                return pointAngle;
             }
         }
 
@@ -80,14 +80,14 @@ namespace DRATEREX.EspritTool.IsoTools
         /// <returns></returns>
         public virtual ValueEx<double> GetPointLength()
         {
-            var query = ToolProperties.GetDouble("PL", false);
+            var pointLength = ToolProperties.GetDouble("PL", false);
             // if PL defined return that value
-            if (!query.UsedDefaultValueSubstitutions()) return query;
+            if (!pointLength.UsedDefaultValueSubstitutions()) return pointLength;
 
             // else calculate the PL
-            var pa = PointAngle;
-            var cd = CuttingDiameter;
-            if (!pa.UsedDefaultValueSubstitutions() && !cd.UsedDefaultValueSubstitutions())
+            var pointAngle = PointAngle;
+            var cuttingDiameter = CuttingDiameter;
+            if (!pointAngle.UsedDefaultValueSubstitutions() && !cuttingDiameter.UsedDefaultValueSubstitutions())
             {
                 /*
                  * Tip of a drill with point angle α (SIG), diameter d (DC) and point length l (PL):
@@ -95,15 +95,15 @@ namespace DRATEREX.EspritTool.IsoTools
                  * so
                  *      l = |d/2/tan(α/2)|
                 */
-                var pointAngleRadians = pa.Value * Math.PI / 180.0 / 2.0;
+                var pointAngleRadians = pointAngle.Value * Math.PI / 180.0 / 2.0;
                 if (Math.Tan(pointAngleRadians) != 0)
                 {
-                    double p = Math.Abs(cd.Value / 2 / Math.Tan(pointAngleRadians));
-                    if (p > 0) query = ValueExBase.CreateDependent(p, pa, cd);
+                    double p = Math.Abs(cuttingDiameter.Value / 2 / Math.Tan(pointAngleRadians));
+                    if (p > 0) pointLength = ValueExBase.CreateDependent(p, pointAngle, cuttingDiameter);
                 }
             }
 
-            return query;
+            return pointLength;
         }
 
         /// <summary>
@@ -118,72 +118,71 @@ namespace DRATEREX.EspritTool.IsoTools
         {
             get
             {
-                // part 1: lengths from STP data or from LF + PL.
+                // Lengths from STP data or from LF + PL.
                 var lf = ToolProperties.GetDouble("LF", false);
                 var pl = PointLength();
                 var insertLF = InsertProperties.GetDouble("LF", false);
-                var msrSys = ToolProperties.Unit;
+                var unit = ToolProperties.Unit;
 
-                getSTPLengths(CloudAssembly.MainTool, msrSys, out var stp_ip, out var stp_fr, out var stp_cut,
-                    out var stp_last, out var stp_cutEnd);
-                getSTPLengths(CloudAssembly.Insert, msrSys, out var stp_ip_i, out var stp_fr_i, out var stp_cut_i,
-                    out var stp_last_i, out var stp_cutEnd_i);
+                GetSTPLengths(CloudAssembly.MainTool, unit, out _, out _, out var stpLf,
+                    out _, out var stpPl);
+                GetSTPLengths(CloudAssembly.Insert, unit, out _, out _, out var insertStpLf,
+                    out _, out var insertStpPl);
 
-                var stp_sum = 0.0;
-                var stp_sum_ii = 0.0;
+                var stpLength = 0.0;
+                var lfPlLength = 0.0;
 
-                var hasStpValues1 = false;
-                var hasStpValues2 = false;
+                var hasStpLength = false;
+                var hasLfPlLength = false;
 
                 if (CloudAssembly.Insert != null)
                 {
-                    stp_sum = stp_cut + stp_cut_i + stp_cutEnd_i;
-                    if (stp_cut > 0 && stp_cut_i > 0 && stp_cutEnd_i > 0) hasStpValues1 = true;
+                    stpLength = stpLf + insertStpLf + insertStpPl;
+                    if (stpLf > 0 && insertStpLf > 0 && insertStpPl > 0) hasStpLength = true;
                 }
                 else
                 {
-                    stp_sum = stp_cut + stp_cutEnd;
-                    if (stp_cut > 0 && stp_cutEnd > 0) hasStpValues1 = true;
+                    stpLength = stpLf + stpPl;
+                    if (stpLf > 0 && stpPl > 0) hasStpLength = true;
                 }
 
                 if (!lf.UsedDefaultValueSubstitutions() && !pl.UsedDefaultValueSubstitutions())
                 {
-                    stp_sum_ii = lf.Value + pl.Value;
+                    lfPlLength = lf.Value + pl.Value;
                     if (CloudAssembly.Insert != null)
                     {
                         if (!insertLF.UsedDefaultValueSubstitutions())
                         {
-                            hasStpValues2 = true;
-                            stp_sum_ii += insertLF.Value;
+                            hasLfPlLength = true;
+                            lfPlLength += insertLF.Value;
                         }
                     }
                     else
                     {
-                        hasStpValues2 = true;
+                        hasLfPlLength = true;
                     }
                 }
 
-                if (!hasStpValues2 && hasStpValues1) return ValueExBase.CreateDependent(stp_sum, lf);
+                if (!hasLfPlLength && hasStpLength) return ValueExBase.CreateDependent(stpLength, lf);
 
-                if (hasStpValues2 && !hasStpValues1) return ValueExBase.CreateDependent(stp_sum_ii, lf);
+                if (hasLfPlLength && !hasStpLength) return ValueExBase.CreateDependent(lfPlLength, lf);
 
-                if (hasStpValues2)
-                    if (hasStpValues1)
-                        return ValueExBase.CreateDependent(stp_sum, lf);
+                if (hasLfPlLength && hasStpLength)
+                    return ValueExBase.CreateDependent(stpLength, lf);
 
-                // part 3: TOOL.LPR+line_tool_axis_length+shank_length_SCM
-                var lrp = ToolProperties.GetDouble("LPR", false);
-                if (!lrp.UsedDefaultValueSubstitutions())
-                    return lrp;
-                var olpr = ToolProperties.GetDouble("LTA", false);
-                if (!olpr.UsedDefaultValueSubstitutions())
+                // TOOL.LPR, else line_tool_axis_length + PL + shank_length_SCM
+                var lpr = ToolProperties.GetDouble("LPR", false);
+                if (!lpr.UsedDefaultValueSubstitutions())
+                    return lpr;
+                var lta = ToolProperties.GetDouble("LTA", false);
+                if (!lta.UsedDefaultValueSubstitutions())
                 {
-                    var oLSCMS = ToolProperties.GetDouble("LSCMS", false);
-                    // tool length = olpr + pl + oLSCMS
-                    return olpr.Add(pl).Add(oLSCMS);
+                    var lscms = ToolProperties.GetDouble("LSCMS", false);
+                    // tool length = lta + pl + lscms
+                    return lta.Add(pl).Add(lscms);
                 }
 
-                // part 4: TOOL.OAL
+                // TOOL.OAL
                 return ToolProperties.GetDouble("OAL", false); // tool length.
             }
         }

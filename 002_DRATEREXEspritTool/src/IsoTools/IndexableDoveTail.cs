@@ -20,9 +20,9 @@ namespace DRATEREX.EspritTool.IsoTools
         {
             get
             {
-                var tan = ToolProperties.GetDouble("KAPR", false);
-                if (tan.Value > 90) tan = tan.Transform(a => 180.0 - a);
-                return tan;
+                var angle = ToolProperties.GetDouble("KAPR", false);
+                if (angle.Value > 90) angle = angle.Transform(a => 180.0 - a);
+                return angle;
             }
         }
 
@@ -40,9 +40,7 @@ namespace DRATEREX.EspritTool.IsoTools
 
                 // fall back to the shank diameter
                 var deps = ValueDependencies.Merge(d.Dependencies.CloneNoSubstitutes(), sd.Dependencies);
-                ValueEx<double> ret;
-                ret = new ValueEx<double>(sd.Value, deps);
-                return ret;
+                return new ValueEx<double>(sd.Value, deps);
             }
         }
     }

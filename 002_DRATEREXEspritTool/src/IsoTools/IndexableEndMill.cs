@@ -41,11 +41,11 @@ namespace DRATEREX.EspritTool.IsoTools
         {
             get
             {
-                var iType = GetInsertType();
-                if (iType.Value == MCType.INSERT_ROUND || GetInsertOldType() == ISOType.ISO13399_201_R)
+                var insertType = GetInsertType();
+                if (insertType.Value == MCType.INSERT_ROUND || GetInsertOldType() == ISOType.ISO13399_201_R)
                 {
                     var ic = InsertProperties.GetDouble("IC", false);
-                    return ValueExBase.CreateDependent(ic.Value / 2, ic, iType);
+                    return ValueExBase.CreateDependent(ic.Value / 2, ic, insertType);
                 }
 
                 return InsertProperties.GetDouble("RE,RER,REL", false);
@@ -66,25 +66,25 @@ namespace DRATEREX.EspritTool.IsoTools
         {
             get
             {
-                var query = InsertProperties.GetDouble("EPSR", false);
-                if (!query.UsedDefaultValueSubstitutions())
-                    return query;
+                var epsr = InsertProperties.GetDouble("EPSR", false);
+                if (!epsr.UsedDefaultValueSubstitutions())
+                    return epsr;
 
                 // the angle in degrees between both edges of the insert (duplicating along cutting profile).
                 
                 // if angle is not defined, we try to retrieve it from insert type
-                var t = GetInsertType();
-                var nAngDeg = InsertHelper.GetInsertTipAngleDeg(t.Value);
-                if (nAngDeg.HasValue)
+                var insertType = GetInsertType();
+                var tipAngleDeg = InsertHelper.GetInsertTipAngleDeg(insertType.Value);
+                if (tipAngleDeg.HasValue)
                 {
                     // EPSR is missing, the angle known for the insert type is used instead
-                    query = query.ResetDefaultSubstituteValue("EPSR",
+                    epsr = epsr.ResetDefaultSubstituteValue("EPSR",
                         SubstituteReason.MissingPropertyUsedAlternative, SubstituteWarningLevel.Warning);
-                    return ValueExBase.CreateDependent(nAngDeg.Value, query, t);
+                    return ValueExBase.CreateDependent(tipAngleDeg.Value, epsr, insertType);
                 }
 
                 // fallback to default value anyway
-                return ValueExBase.CreateDependent(query.Value, query, t);
+                return ValueExBase.CreateDependent(epsr.Value, epsr, insertType);
             }
         }
 
@@ -114,7 +114,7 @@ namespace DRATEREX.EspritTool.IsoTools
         public virtual ValueEx<double> InsertLength => InsertProperties.GetDouble("INSL,L,LE", false);
 
         /// <summary>
-        ///     ORIENTATION_ANGLE: The angle between the local insert's frame?s "y" axis and the (profiled) cutting edge.
+        ///     ORIENTATION_ANGLE: The angle between the local insert's frame's "y" axis and the (profiled) cutting edge.
         /// </summary>
         public virtual ValueEx<double> OrientationAngle => ValueExBase.CreateDependent(
             180 - ToolCuttingEdgeAngle.Value - InsertIncludedAngle.Value,
@@ -122,7 +122,7 @@ namespace DRATEREX.EspritTool.IsoTools
     }
     
     /// <summary>
-    ///     Batch/group name: PRAGMA_INDEX_STRAIGHT_BALL_NOSE
+    ///     Batch/group name: MILL_INDEX_STRAIGHT_BALL_NOSE
     /// </summary>
     public class MILL_INDEX_STRAIGHT_BALL_NOSE : IndexableEndMill
     {
@@ -132,7 +132,7 @@ namespace DRATEREX.EspritTool.IsoTools
     }
 
     /// <summary>
-    ///     Batch/group name: PRAGMA_INDEX_DIE
+    ///     Batch/group name: MILL_INDEX_DIE
     /// </summary>
     public class MILL_INDEX_DIE : IndexableEndMill
     {
@@ -142,7 +142,7 @@ namespace DRATEREX.EspritTool.IsoTools
     }
 
     /// <summary>
-    ///     Batch/group name: PRAGMA_INDEX_VGROOVE
+    ///     Batch/group name: MILL_INDEX_VGROOVE
     /// </summary>
     public class MILL_INDEX_VGROOVE : IndexableEndMill
     {
@@ -152,7 +152,7 @@ namespace DRATEREX.EspritTool.IsoTools
     }
 
     /// <summary>
-    ///     Batch/group name: PRAGMA_INDEX_ROUND_END_MILL
+    ///     Batch/group name: MILL_INDEX_ROUND_END_MILL
     /// </summary>
     public class MILL_INDEX_ROUND_END_MILL : IndexableEndMill
     {
@@ -166,7 +166,7 @@ namespace DRATEREX.EspritTool.IsoTools
     }
 
     /// <summary>
-    ///     Batch/group name: PRAGMA_INDEX_HIGH_FEED
+    ///     Batch/group name: MILL_INDEX_HIGH_FEED
     /// </summary>
     public class MILL_INDEX_HIGH_FEED : IndexableEndMill
     {
@@ -176,7 +176,7 @@ namespace DRATEREX.EspritTool.IsoTools
     }
 
     /// <summary>
-    ///     Batch/group name: PRAGMA_INDEX_TSLOT
+    ///     Batch/group name: MILL_INDEX_TSLOT
     /// </summary>
     public class MILL_INDEX_TSLOT : IndexableEndMill
     {

@@ -54,11 +54,11 @@ namespace DRATEREX.EspritTool.IsoTools
             var insertTypeValueEx = this.GetInsertType();
             var insertInscribedDiameterEx = this.InscribedInsertDiameter;
             var insertEdgeLength = InsertHelper.GetPolygonInsertEdgeLength(insertTypeValueEx.Value, insertInscribedDiameterEx.Value);
-            if (insertEdgeLength.HasValue == true)
+            if (insertEdgeLength.HasValue)
             {
                 var angle = this.ToolCuttingEdgeAngle;
-                var data = toolDCValueEx.Value + 2 * insertEdgeLength.Value * Math.Cos(Math.PI * angle.Value / 180);
-                return ValueExBase.CreateDependent(data, insertTypeValueEx, insertInscribedDiameterEx, angle, toolDCValueEx);
+                var dcx = toolDCValueEx.Value + 2 * insertEdgeLength.Value * Math.Cos(Math.PI * angle.Value / 180);
+                return ValueExBase.CreateDependent(dcx, insertTypeValueEx, insertInscribedDiameterEx, angle, toolDCValueEx);
             }
             else
             {
@@ -171,11 +171,11 @@ namespace DRATEREX.EspritTool.IsoTools
 
         public static double? GetInsertTipAngleDeg(MCType insertType)
         {
-            var numVal = GetInsertPolygonNumber(insertType);
-            if(numVal.HasValue)
+            var cornerCount = GetInsertPolygonNumber(insertType);
+            if(cornerCount.HasValue)
             {
                 // 正多角形の内角
-                return 180 - 360d / numVal.Value;
+                return 180 - 360d / cornerCount.Value;
             }
             if (insertType == MCType.INSERT_ROUND)
             {
@@ -191,10 +191,10 @@ namespace DRATEREX.EspritTool.IsoTools
         /// </summary>
         public static double? GetPolygonInsertEdgeLength(MCType insertType, double inscribedDiameter)
         {
-            var numVal = GetInsertPolygonNumber(insertType);
-            if(numVal.HasValue)
+            var cornerCount = GetInsertPolygonNumber(insertType);
+            if(cornerCount.HasValue)
             {
-                return inscribedDiameter * Math.Tan(Math.PI / numVal.Value);
+                return inscribedDiameter * Math.Tan(Math.PI / cornerCount.Value);
             }
             return default;
         }

@@ -67,8 +67,7 @@ namespace DRATEREX.EspritTool.IsoTools
           return lta;
         }
 
-        double? zIscsCoordinate;
-        zIscsCoordinate = null;
+        double? zIscsCoordinate = null;
         var iscsCs = CloudAssembly.GetCrpCoordinateSystem();
 
         if( iscsCs == null)
@@ -138,7 +137,7 @@ namespace DRATEREX.EspritTool.IsoTools
 
             if( toolItem.ProductGroup == ProductGroupType.ToolItem)
             {
-              var lzContour2 = toolItemProperties.GetDouble( "LTA,OHX,LPR,LF,THUB,OAL");
+              var itemLength = toolItemProperties.GetDouble( "LTA,OHX,LPR,LF,THUB,OAL");
 
               if( toolItemProperties.Contains( "OAL") && toolItemProperties.Contains( "LSCMS"))
               {
@@ -146,9 +145,9 @@ namespace DRATEREX.EspritTool.IsoTools
               }
               else
               {
-                if( !lzContour2.UsedDefaultValueSubstitutions())
+                if( !itemLength.UsedDefaultValueSubstitutions())
                 {
-                  lta = lta.Add( lzContour2);
+                  lta = lta.Add( itemLength);
                   var pl = toolItemProperties.GetDouble( "PL");
 
                   if( pl.UsedDefaultValueSubstitutions())
@@ -162,10 +161,10 @@ namespace DRATEREX.EspritTool.IsoTools
                 }
                 else
                 {
-                  var oalLss = toolItemProperties.GetDouble( "OAL");
-                  var lssAdapter = toolItemProperties.GetDouble( "LS");
+                  var oal = toolItemProperties.GetDouble( "OAL");
+                  var ls = toolItemProperties.GetDouble( "LS");
 
-                  lta = lta.Add( oalLss).Subtract( lssAdapter);
+                  lta = lta.Add( oal).Subtract( ls);
                 }
               }
             }
@@ -205,11 +204,11 @@ namespace DRATEREX.EspritTool.IsoTools
       return ( CloudAssembly?.MainTool != null) && ( CloudAssembly.Insert != null);            
     }
 
-    public LordeVel.MiviNorReader.Output.ISOType GetInsertOldType()
+    public ISOType GetInsertOldType()
     {
       if (!IsValidInsert() || (CloudAssembly.Insert == null))
       {
-        return LordeVel.MiviNorReader.Output.ISOType.None;
+        return ISOType.None;
       }
 
       return CloudAssembly.Insert.ISOType;
@@ -225,53 +224,53 @@ namespace DRATEREX.EspritTool.IsoTools
       return MCType.None;
     }
 
-    public DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType> GetInsertType()
+    public ValueEx<MCType> GetInsertType()
     {
       if( !IsValidInsert() || CloudAssembly.Insert == null)
       {
-        return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.None);
+        return new ValueEx<MCType>(MCType.None);
       }
 
       var productType = InsertProperties.GetString( "SC");
       // No SC in INSERT definition use generic model
       if( productType.UsedDefaultValueSubstitutions())
       {
-        return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(CloudAssembly.Insert.MCType); 
+        return new ValueEx<MCType>(CloudAssembly.Insert.MCType); 
       }
       
       switch( productType.Value)
       {
         case "S":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.ThreadCutterInsert);
+          return new ValueEx<MCType>(MCType.ThreadCutterInsert);
         case "T":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.ToolTipInsert);
+          return new ValueEx<MCType>(MCType.ToolTipInsert);
         case "C":
         case "D":
         case "E":
         case "M":
         case "V":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_SQUARE);
+          return new ValueEx<MCType>(MCType.INSERT_SQUARE);
         case "L":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_RECTANGULAR);
+          return new ValueEx<MCType>(MCType.INSERT_RECTANGULAR);
         case "A":
         case "B":
         case "K":
         case "N":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_TRIANGLE);
+          return new ValueEx<MCType>(MCType.INSERT_TRIANGLE);
         case "P":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_PENTAGONAL);
+          return new ValueEx<MCType>(MCType.INSERT_PENTAGONAL);
         case "O":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_OCTOGONAL);
+          return new ValueEx<MCType>(MCType.INSERT_OCTOGONAL);
         case "H":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_HEXAGONAL);
+          return new ValueEx<MCType>(MCType.INSERT_HEXAGONAL);
         case "W":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_TRIGON);
+          return new ValueEx<MCType>(MCType.INSERT_TRIGON);
         case "R":
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.INSERT_ROUND);
+          return new ValueEx<MCType>(MCType.INSERT_ROUND);
         case "-":  // multiple type
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(CloudAssembly.Insert.MCType);
+          return new ValueEx<MCType>(CloudAssembly.Insert.MCType);
         default:
-          return new DRATEREX.EspritTool.PropertyDefaults.ValueEx<MCType>(MCType.None, "InsertType",
+          return new ValueEx<MCType>(MCType.None, "InsertType",
                                                                     SubstituteReason.UnknownPropertyInterpretation,
                                                                     SubstituteWarningLevel.Warning, "None", 
                                                                     
@@ -283,7 +282,7 @@ namespace DRATEREX.EspritTool.IsoTools
 
     public MCType GetToolType()
     {
-      if ((CloudAssembly?.MainTool == null))
+      if (CloudAssembly?.MainTool == null)
       {
         return MCType.None;
       }
@@ -464,7 +463,7 @@ namespace DRATEREX.EspritTool.IsoTools
       get { return ToolProperties.GetInt( "NOF,ZEFF,ZNF,ZEFP", 2); }
     }
 
-    public double distanceZBetweenCS( ToolAssembly.UnitType targetUnit
+    public double DistanceZBetweenCS( ToolAssembly.UnitType targetUnit
                            , ReferencePoint fromItem
                            , ReferencePoint toItem1
                            , ReferencePoint toItem2 = null)
@@ -475,26 +474,26 @@ namespace DRATEREX.EspritTool.IsoTools
         return 0;
       }
 
-      ReferencePoint from = toItem1;
+      ReferencePoint to = toItem1;
 
       if ( toItem1 == null)
       {
-        from = toItem2;
+        to = toItem2;
       }
 
-      if ( from != null)
+      if ( to != null)
       {
         if ( targetUnit == ToolAssembly.UnitType.Inch)
         {
-          return Math.Abs( from.ImperialOrigin.Z - fromItem.ImperialOrigin.Z);
+          return Math.Abs( to.ImperialOrigin.Z - fromItem.ImperialOrigin.Z);
         }
 
-        return Math.Abs( from.Origin.Z - fromItem.Origin.Z);
+        return Math.Abs( to.Origin.Z - fromItem.Origin.Z);
       }
       return 0;
     }
 
-    public void getSTPLengthsByComplexity( ToolItem toolItem
+    public void GetSTPLengthsByComplexity( ToolItem toolItem
                             , EnumComplexity complexity
                                                  , ToolAssembly.UnitType targetUnit
                                                  , out double LPR
@@ -520,7 +519,7 @@ namespace DRATEREX.EspritTool.IsoTools
       CoordinateSystem referenceCs =
         toolItem.GetReferenceItem( complexity,
                                    CoordinateSystemType.Reference) as CoordinateSystem;
-      CoordinateSystem icstCs =
+      CoordinateSystem cutCs =
         toolItem.GetReferenceItem( complexity,
                                    CoordinateSystemType.CUT) as CoordinateSystem;
       ReferencePoint refMcs = toolItem.GetReferenceItem( complexity, 
@@ -529,11 +528,11 @@ namespace DRATEREX.EspritTool.IsoTools
                                                            CoordinateSystemType.CRP)
                                   as
                                   CoordinateSystem;
-      LF = distanceZBetweenCS( targetUnit, isoCs, refMcs, icstCs);
-      LTA = distanceZBetweenCS( targetUnit, referenceCs, refMcs, icstCs);
-      LPR = distanceZBetweenCS( targetUnit, referenceCs, refCrp, icstCs);
-      LSCMS = distanceZBetweenCS( targetUnit, isoCs, referenceCs);
-      PL = distanceZBetweenCS( targetUnit, refMcs, refCrp);
+      LF = DistanceZBetweenCS( targetUnit, isoCs, refMcs, cutCs);
+      LTA = DistanceZBetweenCS( targetUnit, referenceCs, refMcs, cutCs);
+      LPR = DistanceZBetweenCS( targetUnit, referenceCs, refCrp, cutCs);
+      LSCMS = DistanceZBetweenCS( targetUnit, isoCs, referenceCs);
+      PL = DistanceZBetweenCS( targetUnit, refMcs, refCrp);
     }
 
     private void isMetricOrInchCloser( double metricRefValue, double unknownUnit
@@ -553,7 +552,7 @@ namespace DRATEREX.EspritTool.IsoTools
       }
     }
 
-    public void getSTPLengths( ToolItem toolItem
+    public void GetSTPLengths( ToolItem toolItem
                              , ToolAssembly.UnitType targetUnit
                              , out double LPR
                              , out double LTA
@@ -572,9 +571,9 @@ namespace DRATEREX.EspritTool.IsoTools
         return;
       }
 
-      getSTPLengthsByComplexity( toolItem, EnumComplexity.RenderedModel, targetUnit, out double lpr1
+      GetSTPLengthsByComplexity( toolItem, EnumComplexity.RenderedModel, targetUnit, out double lpr1
                                  , out double lta1, out double lf1, out double lscms1, out double pl1);
-      getSTPLengthsByComplexity( toolItem, EnumComplexity.AntiCollision, targetUnit, out double lpr2
+      GetSTPLengthsByComplexity( toolItem, EnumComplexity.AntiCollision, targetUnit, out double lpr2
                                  , out double lta2, out double lf2, out double lscms2, out double pl2);
 
       if( lpr2 > 0)

@@ -26,11 +26,10 @@ namespace DRATEREX.EspritTool.IsoTools
             {
                 var toolLengthRes = ToolProperties.GetDouble("LF");
                 var unit = ToolProperties.Unit;
-                getSTPLengths(CloudAssembly.MainTool, unit, out var _, out var _, out var ltCat, out var _, out var _);
-                if (ltCat > 0)
+                GetSTPLengths(CloudAssembly.MainTool, unit, out _, out _, out var stpLf, out _, out _);
+                if (stpLf > 0)
                 {
-                    toolLengthRes = ValueExBase.CreateDependent(ltCat, toolLengthRes);
-                    return toolLengthRes;
+                    return ValueExBase.CreateDependent(stpLf, toolLengthRes);
                 }
 
                 if (!toolLengthRes.UsedDefaultValueSubstitutions())
@@ -44,7 +43,7 @@ namespace DRATEREX.EspritTool.IsoTools
 
                 var lscRes = ToolProperties.GetDouble("LSCMS");
                 if (!ltaRes.UsedDefaultValueSubstitutions())
-                    return ValueExExtensions.Add(ltaRes, lscRes);
+                    return ltaRes.Add(lscRes);
                 return ToolProperties.GetDouble("OAL");
             }
         }
@@ -53,7 +52,6 @@ namespace DRATEREX.EspritTool.IsoTools
         ///     Gather the Thread Pitch from possible options
         /// </summary>
         /// <returns>A <see cref="ValueEx{T}" /> containing the thread pitch value</returns>
-        // code below started as a copy of the ToolPropertyProvider method GetItemThenInsertDeiameterFromPitchOrTpi
         public ValueEx<double> GetThreadPitch()
         {
             // if either TPI or TP is present, act on it, rather than look for both in the current location

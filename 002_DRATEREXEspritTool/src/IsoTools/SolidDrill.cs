@@ -38,10 +38,10 @@ namespace DRATEREX.EspritTool.IsoTools
         {
             get
             {
-                var depthEx = ValueExExtensions.Add(StepDiameterLength, PointLength());
-                if (depthEx.UsedDefaultValueSubstitutions() && ToolProperties.Contains("LU,LUX"))
-                    depthEx = ToolProperties.GetDouble("LU,LUX");
-                return depthEx;
+                var tipDepth = StepDiameterLength.Add(PointLength());
+                if (tipDepth.UsedDefaultValueSubstitutions() && ToolProperties.Contains("LU,LUX"))
+                    tipDepth = ToolProperties.GetDouble("LU,LUX");
+                return tipDepth;
             }
         }
     }

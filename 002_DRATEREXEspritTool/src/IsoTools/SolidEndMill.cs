@@ -47,9 +47,8 @@ namespace DRATEREX.EspritTool.IsoTools
                 var td = ToolProperties.GetDouble("TD");
                 if (!td.UsedDefaultValueSubstitutions()) return td;
                 var tdz = ThreadDiameterSize;
-                var dDiameter = 0.0;
-                if (!tdz.UsedDefaultValueSubstitutions() && TryParseThreadDiameterSize(tdz.Value, out dDiameter))
-                    return ValueExBase.CreateDependent(dDiameter, tdz);
+                if (!tdz.UsedDefaultValueSubstitutions() && TryParseThreadDiameterSize(tdz.Value, out var diameter))
+                    return ValueExBase.CreateDependent(diameter, tdz);
 
                 var tdIn = ToolProperties.GetDouble("TDIN");
                 if (tdIn.UsedDefaultValueSubstitutions())
@@ -74,10 +73,10 @@ namespace DRATEREX.EspritTool.IsoTools
                 var thftResult = ToolProperties.GetString("THFT");
                 if (thftResult.StringValue != null)
                 {
-                    var THFTAngle = ExtractPNA(thftResult.StringValue);
-                    if (THFTAngle > 0)
+                    var thftAngle = ExtractPNA(thftResult.StringValue);
+                    if (thftAngle > 0)
                     {
-                        result = result.Transform(V => THFTAngle).GetValidCopy();
+                        result = result.Transform(_ => thftAngle).GetValidCopy();
                     }
                 }
 
@@ -95,15 +94,15 @@ namespace DRATEREX.EspritTool.IsoTools
             }
 
             // all other forms are per ASME B94.19-1997 standard                           
-            var DigitOnlyRegex = new System.Text.RegularExpressions.Regex("\\d+\\.?\\d*");
-            var m = DigitOnlyRegex.Match(thft);
+            var digitsRegex = new System.Text.RegularExpressions.Regex("\\d+\\.?\\d*");
+            var m = digitsRegex.Match(thft);
 
-            if ((m.Success))
+            if (m.Success)
             {
                 var value = m.Value;
-                if ((double.TryParse(value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var AngleArg1)))
+                if (double.TryParse(value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var angle))
                 { 
-                    return AngleArg1;
+                    return angle;
                 }
             }
 

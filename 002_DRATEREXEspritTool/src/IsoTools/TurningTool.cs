@@ -91,57 +91,57 @@ namespace DRATEREX.EspritTool.IsoTools
             turningHolder.HolderDimensionF = new ValueEx<double>(0);
         }
 
-        public ReferencePoint? GetInsertItemFromAnyComplexity(CoordinateSystemType CoordinateSystemType)
+        public ReferencePoint? GetInsertItemFromAnyComplexity(CoordinateSystemType coordinateSystemType)
         {
-            return this.CloudAssembly.Insert?.GetReferenceItemFromAnyComplexity(EnumComplexity.AntiCollision, CoordinateSystemType);
+            return this.CloudAssembly.Insert?.GetReferenceItemFromAnyComplexity(EnumComplexity.AntiCollision, coordinateSystemType);
         }
 
-        public ReferencePoint? GetShankItemFromAnyComplexity(CoordinateSystemType CoordinateSystemType)
+        public ReferencePoint? GetShankItemFromAnyComplexity(CoordinateSystemType coordinateSystemType)
         {
-            return this.CloudAssembly.MainTool?.GetReferenceItemFromAnyComplexity(EnumComplexity.AntiCollision, CoordinateSystemType);
+            return this.CloudAssembly.MainTool?.GetReferenceItemFromAnyComplexity(EnumComplexity.AntiCollision, coordinateSystemType);
         }
 
-        public virtual CoordinateSystem? getShankPCS()
+        public virtual CoordinateSystem? GetShankPCS()
         {
             return this.GetShankItemFromAnyComplexity(CoordinateSystemType.PCS) as CoordinateSystem;
         }
 
-        public virtual CoordinateSystem? getShankCSW()
+        public virtual CoordinateSystem? GetShankCSW()
         {
             return this.GetShankItemFromAnyComplexity(CoordinateSystemType.CSW) as CoordinateSystem;
         }
 
-        public virtual ReferencePoint? getShankCRP(bool reverseHand = false)
+        public virtual ReferencePoint? GetShankCRP(bool reverseHand = false)
         {
-            ReferencePoint? output = this.GetShankItemFromAnyComplexity(CoordinateSystemType.CRP);
-            if (reverseHand && output is not null)
+            ReferencePoint? crp = this.GetShankItemFromAnyComplexity(CoordinateSystemType.CRP);
+            if (reverseHand && crp is not null)
             {
-                XyzPoint temp = output.Origin;
-                XyzPoint flipedOrigin = new(-temp.X, temp.Y, temp.Z);
-                XyzPoint tempibp = output.ImperialOrigin;
-                XyzPoint flipedOriginib = new(-tempibp.X, tempibp.Y, tempibp.Z);
-                output.Origin = flipedOrigin;
-                output.ImperialOrigin = flipedOriginib;
+                XyzPoint origin = crp.Origin;
+                XyzPoint flippedOrigin = new(-origin.X, origin.Y, origin.Z);
+                XyzPoint imperialOrigin = crp.ImperialOrigin;
+                XyzPoint flippedImperialOrigin = new(-imperialOrigin.X, imperialOrigin.Y, imperialOrigin.Z);
+                crp.Origin = flippedOrigin;
+                crp.ImperialOrigin = flippedImperialOrigin;
             }
-            return output;
+            return crp;
         }
 
-        public virtual CoordinateSystem? getShankLCR()
+        public virtual CoordinateSystem? GetShankLCR()
         {
             return this.GetShankItemFromAnyComplexity(CoordinateSystemType.LCR) as CoordinateSystem;
         }
 
-        public virtual CoordinateSystem? getShankRCR()
+        public virtual CoordinateSystem? GetShankRCR()
         {
             return this.GetShankItemFromAnyComplexity(CoordinateSystemType.RCR) as CoordinateSystem;
         }
 
-        public virtual CoordinateSystem? getShankMCS()
+        public virtual CoordinateSystem? GetShankMCS()
         {
-            CoordinateSystem? csw = this.getShankMCSFromDetailedStructure();
-            if (csw is not null)
+            CoordinateSystem? mcs = this.GetShankMCSFromDetailedStructure();
+            if (mcs is not null)
             {
-                return csw;
+                return mcs;
             }
             else
             {
@@ -149,13 +149,13 @@ namespace DRATEREX.EspritTool.IsoTools
             }
         }
 
-        public virtual CoordinateSystem? getShankMCSFromDetailedStructure()
+        public virtual CoordinateSystem? GetShankMCSFromDetailedStructure()
         {
             if (this.CloudAssembly.MainTool is not null)
             {
-                var mcsf = new MCSFinder(this.CloudAssembly.DetailedStructure);
-                var currID = this.CloudAssembly.MainTool.Id;
-                var foundMCSs = mcsf.FindMCS(currID, EnumComplexity.AntiCollision);
+                var mcsFinder = new MCSFinder(this.CloudAssembly.DetailedStructure);
+                var mainToolId = this.CloudAssembly.MainTool.Id;
+                var foundMCSs = mcsFinder.FindMCS(mainToolId, EnumComplexity.AntiCollision);
                 if (foundMCSs.Count > 0)
                     return foundMCSs[0];
             }
@@ -261,10 +261,10 @@ namespace DRATEREX.EspritTool.IsoTools
                 {
                     return epsr;
                 }
-                var sc = this.InsertShapeEx;
-                if (!sc.UsedDefaultValueSubstitutions())
+                var shape = this.InsertShapeEx;
+                if (!shape.UsedDefaultValueSubstitutions())
                 {
-                    double fromShape = this.EPSRfromSC(sc.Value);
+                    double fromShape = this.EPSRfromSC(shape.Value);
                     if (fromShape != 0)
                         return ValueExBase.CreateDependent(fromShape, this.InsertShapeEx);
                 }
@@ -275,19 +275,18 @@ namespace DRATEREX.EspritTool.IsoTools
                     var insertType = this.CloudAssembly.Insert.MCType;
                     var ic = this.GetInsertThenItemDoublePropertyEx("IC", "IC");
 
-                    var l = this.InsertLengthStrinclyL;
+                    var insertLength = this.InsertLengthStrictlyL;
 
-                    if (!ic.UsedDefaultValueSubstitutions() && !l.UsedDefaultValueSubstitutions())
+                    if (!ic.UsedDefaultValueSubstitutions() && !insertLength.UsedDefaultValueSubstitutions())
                     {
 
-                        epsrCalc = this.EPSRfrom_MCTYpe_L_IC_(insertType, ic.Value, l.Value);
+                        epsrCalc = this.EPSRfromMCTypeLAndIC(insertType, ic.Value, insertLength.Value);
                         if (epsrCalc != 0)
-                            return ValueExBase.CreateDependent(epsrCalc, ic, l);
+                            return ValueExBase.CreateDependent(epsrCalc, ic, insertLength);
                     }
                 }
                 // we still don't know, so return default fallback
-                double defaultVal = EPSRfromSC(sc.Value);
-                return ValueExBase.CreateDependent(defaultVal, this.InsertShapeEx);
+                return ValueExBase.CreateDependent(EPSRfromSC(shape.Value), this.InsertShapeEx);
             }
         }
 
@@ -341,7 +340,7 @@ namespace DRATEREX.EspritTool.IsoTools
             return Epsr;
 
         }
-        private double EPSRfrom_MCTYpe_L_IC_(MCType MCType, double IC, double L)
+        private double EPSRfromMCTypeLAndIC(MCType MCType, double IC, double L)
         {
             double Epsr = 0;
             #region switch statement for cutter type
@@ -387,8 +386,7 @@ namespace DRATEREX.EspritTool.IsoTools
             double[] imperialList = { 5.0 / 32 / tan, 3.0 / 16 / tan, 1.0 / 4 / tan, 3.0 / 8 / tan, 1.0 / 2 / tan, 5.0 / 8 / tan };
 
             double[] widthList;
-            const int mm = 71;
-            if (unit == mm)
+            if (unit == (int)ToolAssembly.UnitType.Metric)
             {
                 widthList = metricList;
             }
@@ -428,8 +426,7 @@ namespace DRATEREX.EspritTool.IsoTools
             double[] imperialList = { 5.0 / 32, 3.0 / 16, 1.0 / 4, 3.0 / 8, 1.0 / 2, 5.0 / 8 };
 
             double[] widthList;
-            const int mm = 71;
-            if (unit == mm)
+            if (unit == (int)ToolAssembly.UnitType.Metric)
             {
                 widthList = metricList;
             }
@@ -575,7 +572,7 @@ namespace DRATEREX.EspritTool.IsoTools
 
         public virtual ValueEx<double> GrooveInsertLength => this.InsertProperties.GetDouble("L,INSL,IC", 20.0, 0.8);
 
-        public virtual ValueEx<double> InsertLengthStrinclyL => this.InsertProperties.GetDouble("L", 0.0, 0.0);
+        public virtual ValueEx<double> InsertLengthStrictlyL => this.InsertProperties.GetDouble("L", 0.0, 0.0);
 
         public virtual ValueEx<double> InsertProfileDepthInsert
         {
@@ -622,10 +619,10 @@ namespace DRATEREX.EspritTool.IsoTools
 
                 if (threadFormType.StringValue != null)
                 {
-                    double THFTAngle = ExtractPNA(threadFormType.StringValue);
-                    if (THFTAngle > 0)
+                    double thftAngle = ExtractPNA(threadFormType.StringValue);
+                    if (thftAngle > 0)
                     {
-                        angle = angle.Transform(V => THFTAngle ).GetValidCopy();
+                        angle = angle.Transform(_ => thftAngle).GetValidCopy();
                     }
                 }
 
@@ -773,41 +770,41 @@ namespace DRATEREX.EspritTool.IsoTools
         /// </summary>
         public virtual ValueEx<string> GetCEATC(double epsr, double psir)
         {
-            ValueEx<string> meis = ToolProperties.GetString("CEATC","");
+            ValueEx<string> ceatc = ToolProperties.GetString("CEATC","");
 
-            string stringCEATC = meis.Value;
+            string stringCEATC = ceatc.Value;
 
             if (stringCEATC == "E" || stringCEATC == "S" || stringCEATC == "B")
-                return meis;
+                return ceatc;
 
-            ValueEx<HolderHand> eohHand = this.HolderHand;
-            CoordinateSystem? csw = getShankCSW();
-            var HAND = eohHand.Value;
+            ValueEx<HolderHand> holderHand = this.HolderHand;
+            CoordinateSystem? csw = GetShankCSW();
+            var hand = holderHand.Value;
             double tolerance = 1;
-            double psirepspr = psir - epsr;
+            double psirMinusEpsr = psir - epsr;
             if (csw is not null && csw.W.Z != 0)
             {
                 double angle = Math.Abs(Math.Atan(csw.V.X / csw.V.Z) * 180 / Math.PI);
                 if (IsWithinTolerance(angle, psir, tolerance))
                 {
-                    if (HAND == Etl.EspritEnums.HolderHand.Left)
+                    if (hand == Etl.EspritEnums.HolderHand.Left)
                     {
-                        return ValueExBase.CreateDependent("E", meis);
+                        return ValueExBase.CreateDependent("E", ceatc);
                     }
 
-                    return ValueExBase.CreateDependent("S", meis);
+                    return ValueExBase.CreateDependent("S", ceatc);
                 }
-                else if (IsWithinTolerance(angle, psirepspr, tolerance))
+                else if (IsWithinTolerance(angle, psirMinusEpsr, tolerance))
                 {
-                    if (HAND == Etl.EspritEnums.HolderHand.Left)
+                    if (hand == Etl.EspritEnums.HolderHand.Left)
                     {
-                        return ValueExBase.CreateDependent("S", meis);
+                        return ValueExBase.CreateDependent("S", ceatc);
                     }
 
-                    return ValueExBase.CreateDependent("E", meis);
+                    return ValueExBase.CreateDependent("E", ceatc);
                 }
             }
-            return meis;
+            return ceatc;
         }
 
         public static bool IsWithinTolerance(double value1, double value2, double tolerance)
@@ -819,57 +816,57 @@ namespace DRATEREX.EspritTool.IsoTools
         {
             // Standard Holders Turning
             ValueEx<double> toolLeadAngle = this.ToolLeadAngle;
-            ValueEx<double> cez = this.ToolCuttingEdgeAngle;
-            ValueEx<string> meis = ToolProperties.GetString("CEATC","");
+            ValueEx<double> cuttingEdgeAngle = this.ToolCuttingEdgeAngle;
+            ValueEx<string> ceatc = ToolProperties.GetString("CEATC","");
             var shape = this.InsertShapeEx;
 
-            cez.RoundToDecimal(4);
-            decimal teda = toolLeadAngle.RoundToDecimal(4);
+            cuttingEdgeAngle.RoundToDecimal(4);
+            decimal leadAngle = toolLeadAngle.RoundToDecimal(4);
 
-            string stringCEATC = meis.Value;
+            string stringCEATC = ceatc.Value;
 
             if (this.IsRoundInsert)
             {
-                return ValueExBase.CreateDependent(HolderStyle.RA, toolLeadAngle, cez, shape);
+                return ValueExBase.CreateDependent(HolderStyle.RA, toolLeadAngle, cuttingEdgeAngle, shape);
             }
 
             string sub = string.Format(Resources.ParamValueNotCorrespondHolderStyle1,
                 toolLeadAngle.Name, toolLeadAngle.Value,
-                cez.Name, cez.Value,
-                meis.Name, meis.Value);
+                cuttingEdgeAngle.Name, cuttingEdgeAngle.Value,
+                ceatc.Name, ceatc.Value);
             if (stringCEATC == "S" || stringCEATC == "B" || stringCEATC == "P")
             {
-                Dictionary<int, HolderStyle> lengthsS = new Dictionary<int, HolderStyle>
+                Dictionary<int, HolderStyle> holderStylesS = new Dictionary<int, HolderStyle>
                 {
                     { -17, HolderStyle.Q }, { -5, HolderStyle.L }, { -3, HolderStyle.J }, { 0, HolderStyle.A }, { 15, HolderStyle.B },
                     { 17, HolderStyle.V }, { 27, HolderStyle.P }, { 30, HolderStyle.E }, { 40, HolderStyle.M }, { 45, HolderStyle.D },
                     { 50, HolderStyle.H }
                 };
-                int holderStyleKey = (int)teda;
-                if (lengthsS.ContainsKey(holderStyleKey))
+                int holderStyleKey = (int)leadAngle;
+                if (holderStylesS.ContainsKey(holderStyleKey))
                 {
-                    return ValueExBase.CreateDependent(lengthsS[holderStyleKey], toolLeadAngle, cez, meis);
+                    return ValueExBase.CreateDependent(holderStylesS[holderStyleKey], toolLeadAngle, cuttingEdgeAngle, ceatc);
                 }
             }
             if (stringCEATC == "E")
             {
-                Dictionary<int, HolderStyle> lengthsP = new Dictionary<int, HolderStyle>
+                Dictionary<int, HolderStyle> holderStylesE = new Dictionary<int, HolderStyle>
                 {
                     { 0, HolderStyle.C }, { 5, HolderStyle.Y }, { 15, HolderStyle.K }, { 30, HolderStyle.W }, { 45, HolderStyle.W }
                 };
 
-                if (lengthsP.ContainsKey((int)teda))
+                if (holderStylesE.ContainsKey((int)leadAngle))
                 {
-                    return ValueExBase.CreateDependent(lengthsP[(int)teda], toolLeadAngle, cez, meis);
+                    return ValueExBase.CreateDependent(holderStylesE[(int)leadAngle], toolLeadAngle, cuttingEdgeAngle, ceatc);
                 }
 
-                return ValueExBase.CreateDependentWithSubstitute(HolderStyle.C, new ValueExBase[] { toolLeadAngle, cez, meis },
+                return ValueExBase.CreateDependentWithSubstitute(HolderStyle.C, new ValueExBase[] { toolLeadAngle, cuttingEdgeAngle, ceatc },
                     new Substitute("HolderStyle", "HolderStyleC", SubstituteReason.UnknownPropertyInterpretation,
                         SubstituteWarningLevel.Warning, sub));
 
             }
 
-            return ValueExBase.CreateDependentWithSubstitute(HolderStyle.A, new ValueExBase[] { toolLeadAngle, cez, meis },
+            return ValueExBase.CreateDependentWithSubstitute(HolderStyle.A, new ValueExBase[] { toolLeadAngle, cuttingEdgeAngle, ceatc },
                 new Substitute("HolderStyle", "HolderStyleA", SubstituteReason.UnknownPropertyInterpretation,
                     SubstituteWarningLevel.Warning, sub));
         }

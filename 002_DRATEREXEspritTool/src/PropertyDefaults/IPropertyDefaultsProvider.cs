@@ -2,8 +2,8 @@ namespace DRATEREX.EspritTool.PropertyDefaults
 {
     public interface IPropertyDefaultsProvider
     {
-        double GetPropertyDefaultMetricValueDouble(string[] clCodes);
-        int GetPropertyDefaultMetricValueInt(string[] clCodes);
-        string GetPropertyDefaultMetricValueString(string[] clCodes);
+        double GetPropertyDefaultMetricValueDouble(string[] propertyCodes);
+        int GetPropertyDefaultMetricValueInt(string[] propertyCodes);
+        string GetPropertyDefaultMetricValueString(string[] propertyCodes);
     }
 }

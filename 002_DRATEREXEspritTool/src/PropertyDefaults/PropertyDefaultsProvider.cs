@@ -7,7 +7,7 @@ namespace DRATEREX.EspritTool.PropertyDefaults
     /// Provides substitute values for missing property values, when required to do so for Esprit Tool Engine specific reasons.
     /// </summary>
     /// <remarks>
-    /// This is a plugin-specific constraint for xml files generated with DRATEREX.CLReader (but independent of the actual CL source).
+    /// This is a plugin-specific constraint for xml files read by DRATEREX.LordeVel.MiviNorReader (but independent of the actual CL source).
     /// 
     /// The actual default values are always the ones which are assumed by Esprit.
     /// </remarks>
@@ -22,8 +22,6 @@ namespace DRATEREX.EspritTool.PropertyDefaults
             ["KAPR"] = 90,
             ["PRFA"] = 90,
             ["PSIR"] = 0,
-            ["TP"] = 1.0,
-            ["TPI"] = 1.0,
             ["RAL"] = 0,
             ["RAR"] = 0,
             ["TP"] = 1.0,
@@ -40,15 +38,15 @@ namespace DRATEREX.EspritTool.PropertyDefaults
         /// <summary>
         /// Returns the first property default available from the list (inch and metric are identical)
         /// </summary>
-        /// <param name="clCodes"></param>
+        /// <param name="propertyCodes"></param>
         /// <returns></returns>
-        public double GetPropertyDefaultMetricValueDouble(string[] clCodes)
+        public double GetPropertyDefaultMetricValueDouble(string[] propertyCodes)
         {
-            if (clCodes == null || clCodes.Length == 0) return DefaultForUnknownPropertyDouble;
+            if (propertyCodes == null || propertyCodes.Length == 0) return DefaultForUnknownPropertyDouble;
 
             double result = 0;
             var found = false;
-            foreach (var c in clCodes) { if (_defaultValuesDouble.ContainsKey(c)) { result = _defaultValuesDouble[c]; found = true; break; } }
+            foreach (var c in propertyCodes) { if (_defaultValuesDouble.ContainsKey(c)) { result = _defaultValuesDouble[c]; found = true; break; } }
             if (!found) result = DefaultForUnknownPropertyDouble;
             return result;
         }
@@ -56,16 +54,16 @@ namespace DRATEREX.EspritTool.PropertyDefaults
         /// <summary>
         /// Returns the first property default available from the list (inch and metric are identical)
         /// </summary>
-        /// <param name="clCodes"></param>
+        /// <param name="propertyCodes"></param>
         /// <returns></returns>
-        public double GetPropertyDefaultInchValueDouble(string[] clCodes)
+        public double GetPropertyDefaultInchValueDouble(string[] propertyCodes)
         {
-            if (clCodes == null || clCodes.Length == 0) return DefaultForUnknownPropertyDouble;
+            if (propertyCodes == null || propertyCodes.Length == 0) return DefaultForUnknownPropertyDouble;
 
 
             double result = 0;
             var found = false;
-            foreach (var c in clCodes) { if (_defaultValuesDouble.ContainsKey(c)) { result = _defaultValuesDouble[c]; found = true; break; } }
+            foreach (var c in propertyCodes) { if (_defaultValuesDouble.ContainsKey(c)) { result = _defaultValuesDouble[c]; found = true; break; } }
             if (!found) result = DefaultForUnknownPropertyDouble;
             return result;
         }
@@ -73,15 +71,15 @@ namespace DRATEREX.EspritTool.PropertyDefaults
         /// <summary>
         /// Returns the first property default available from the list (inch and metric are identical)
         /// </summary>
-        /// <param name="clCodes"></param>
+        /// <param name="propertyCodes"></param>
         /// <returns></returns>
-        public int GetPropertyDefaultMetricValueInt(string[] clCodes)
+        public int GetPropertyDefaultMetricValueInt(string[] propertyCodes)
         {
-            if (clCodes == null || clCodes.Length == 0) return DefaultForUnknownPropertyInt;
+            if (propertyCodes == null || propertyCodes.Length == 0) return DefaultForUnknownPropertyInt;
 
             var result = 0;
             var found = false;
-            foreach (var c in clCodes) { if (_defaultValuesInt.ContainsKey(c)) { result = _defaultValuesInt[c]; found = true; break; } }
+            foreach (var c in propertyCodes) { if (_defaultValuesInt.ContainsKey(c)) { result = _defaultValuesInt[c]; found = true; break; } }
             if (!found) result = DefaultForUnknownPropertyInt;
             return result;
         }
@@ -89,15 +87,15 @@ namespace DRATEREX.EspritTool.PropertyDefaults
         /// <summary>
         /// Returns the first property default available from the list (inch and metric are identical)
         /// </summary>
-        /// <param name="clCodes"></param>
+        /// <param name="propertyCodes"></param>
         /// <returns></returns>
-        public int GetPropertyDefaultInchValueInt(string[] clCodes)
+        public int GetPropertyDefaultInchValueInt(string[] propertyCodes)
         {
-            if (clCodes == null || clCodes.Length == 0) return DefaultForUnknownPropertyInt;
+            if (propertyCodes == null || propertyCodes.Length == 0) return DefaultForUnknownPropertyInt;
 
             var result = 0;
             var found = false;
-            foreach (var c in clCodes) { if (_defaultValuesInt.ContainsKey(c)) { result = _defaultValuesInt[c]; found = true; break; } }
+            foreach (var c in propertyCodes) { if (_defaultValuesInt.ContainsKey(c)) { result = _defaultValuesInt[c]; found = true; break; } }
             if (!found) result = DefaultForUnknownPropertyInt;
             return result;
         }
@@ -105,15 +103,15 @@ namespace DRATEREX.EspritTool.PropertyDefaults
         /// <summary>
         /// Returns the first property default available from the list (inch and metric are identical)
         /// </summary>
-        /// <param name="clCodes"></param>
+        /// <param name="propertyCodes"></param>
         /// <returns></returns>
-        public string GetPropertyDefaultMetricValueString(string[] clCodes)
+        public string GetPropertyDefaultMetricValueString(string[] propertyCodes)
         {
-            if (clCodes == null || clCodes.Length == 0) return DefaultForUnknownPropertyString;
+            if (propertyCodes == null || propertyCodes.Length == 0) return DefaultForUnknownPropertyString;
 
             string result = "";
             var found = false;
-            foreach (var c in clCodes) { if (_defaultValuesString.ContainsKey(c)) { result = _defaultValuesString[c]; found = true; break; } }
+            foreach (var c in propertyCodes) { if (_defaultValuesString.ContainsKey(c)) { result = _defaultValuesString[c]; found = true; break; } }
             if (!found) result = DefaultForUnknownPropertyString;
             return result;
         }
@@ -121,15 +119,15 @@ namespace DRATEREX.EspritTool.PropertyDefaults
         /// <summary>
         /// Returns the first property default available from the list (inch and metric are identical)
         /// </summary>
-        /// <param name="clCodes"></param>
+        /// <param name="propertyCodes"></param>
         /// <returns></returns>
-        public string GetPropertyDefaultInchValueString(string[] clCodes)
+        public string GetPropertyDefaultInchValueString(string[] propertyCodes)
         {
-            if (clCodes == null || clCodes.Length == 0) return DefaultForUnknownPropertyString;
+            if (propertyCodes == null || propertyCodes.Length == 0) return DefaultForUnknownPropertyString;
 
             string result = "";
             var found = false;
-            foreach (var c in clCodes) { if (_defaultValuesString.ContainsKey(c)) { result = _defaultValuesString[c]; found = true; break; } }
+            foreach (var c in propertyCodes) { if (_defaultValuesString.ContainsKey(c)) { result = _defaultValuesString[c]; found = true; break; } }
             if (!found) result = DefaultForUnknownPropertyString;
             return result;
         }
