@@ -83,16 +83,16 @@ namespace DRATEREX.LordeVel.MiviNorReader.Features
                     switch (inXmlReader.Name)
                     {
                         case "parameters":
-                            var rd1 = inXmlReader.ReadSubtree();
-                            rd1.Read();
-                            _parameters.Read(rd1);
-                            rd1.Close();
+                            var parametersReader = inXmlReader.ReadSubtree();
+                            parametersReader.Read();
+                            _parameters.Read(parametersReader);
+                            parametersReader.Close();
                             break;
                         case "toolAssemblies":
-                            var rd2 = inXmlReader.ReadSubtree();
-                            rd2.Read();
-                            _toolAssemblies.Read(rd2);
-                            rd2.Close();
+                            var toolAssembliesReader = inXmlReader.ReadSubtree();
+                            toolAssembliesReader.Read();
+                            _toolAssemblies.Read(toolAssembliesReader);
+                            toolAssembliesReader.Close();
                             break;
                     }
                 }

@@ -1,8 +1,10 @@
 namespace DRATEREX.LordeVel.MiviNorReader.Interface
 {
+    using DRATEREX.LordeVel.MiviNorReader.Output;
+
     public interface IItems
     {
-        double FindItemDoubleValue(string inParamName, double inMetricDefVal = 0d, double inInchDefVal = 0d, int inUnit = 71, bool ifMultipleValueGetMin = false);
+        double FindItemDoubleValue(string inParamName, double inMetricDefVal = 0d, double inInchDefVal = 0d, int inUnit = (int)ToolAssembly.UnitType.Metric, bool ifMultipleValueGetMin = false);
 
         double FindItemByAttributeDoubleValue(string attrName, string attrValue, double inDefVal = 0d);
 

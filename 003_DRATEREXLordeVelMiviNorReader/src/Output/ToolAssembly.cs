@@ -50,9 +50,9 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
 
 		private void UpdateMainTool()
 		{
-			var foundTool = null as ToolItem;
-			var foundCartridge = null as ToolItem;
-			var foundTool_sec = null as ToolItem;
+			ToolItem foundTool = null;
+			ToolItem foundCartridge = null;
+			ToolItem foundSecondaryTool = null;
 
 			foreach (var item in this.ToolItems)
 			{
@@ -64,7 +64,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
 					}
 					else
 					{
-						foundTool_sec = item;
+						foundSecondaryTool = item;
 					}
 				}
 
@@ -75,7 +75,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
 			}
 
 			MainTool = foundTool ?? foundCartridge;
-			SecondaryTool = foundTool_sec;
+			SecondaryTool = foundSecondaryTool;
 		}
 
 		public ToolItem Insert { get; private set; }
@@ -122,10 +122,10 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
 							break;
 						case "performance":
 							{
-								XmlReader readerPerformace = inXmlReader.ReadSubtree();
-								readerPerformace.Read();
-								this.Performances.Read(readerPerformace);
-								readerPerformace.Close();
+								XmlReader readerPerformance = inXmlReader.ReadSubtree();
+								readerPerformance.Read();
+								this.Performances.Read(readerPerformance);
+								readerPerformance.Close();
 							}
 							break;
 						case "graphics":

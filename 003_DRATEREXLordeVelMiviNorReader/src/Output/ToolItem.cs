@@ -105,7 +105,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
           if (strArray.Length != 0)
             isoType = ToolItem.GetIsoTypeFromIsoAttr(strArray[0]);
         }
-        if (isoType == default(ISOType) || isoType == ISOType.NA)
+        if (isoType == ISOType.None || isoType == ISOType.NA)
           isoType = ToolItem.GetIsoTypeFromIsoDescription(this.GetAttribute("isoDescription"));
         return isoType;
       }
@@ -123,7 +123,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
       }
     }
 
-    public bool isLimittedSupportTurning
+    public bool IsLimitedSupportTurning
     {
       get
       {
@@ -170,22 +170,22 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
           switch (inXmlReader.Name)
           {
             case "graphics":
-              XmlReader inXmlReader1 = inXmlReader.ReadSubtree();
-              inXmlReader1.Read();
-              this._graphics.Read(inXmlReader1);
-              inXmlReader1.Close();
+              XmlReader subtreeReader = inXmlReader.ReadSubtree();
+              subtreeReader.Read();
+              this._graphics.Read(subtreeReader);
+              subtreeReader.Close();
               continue;
             case "properties":
-              inXmlReader1 = inXmlReader.ReadSubtree();
-              inXmlReader1.Read();
-              this.Properties.Read(inXmlReader1);
-              inXmlReader1.Close();
+              subtreeReader = inXmlReader.ReadSubtree();
+              subtreeReader.Read();
+              this.Properties.Read(subtreeReader);
+              subtreeReader.Close();
               continue;
             case "measurements":
-              inXmlReader1 = inXmlReader.ReadSubtree();
-              inXmlReader1.Read();
-              this._measurements.Read(inXmlReader1);
-              inXmlReader1.Close();
+              subtreeReader = inXmlReader.ReadSubtree();
+              subtreeReader.Read();
+              this._measurements.Read(subtreeReader);
+              subtreeReader.Close();
               continue;
             default:
               continue;
@@ -277,7 +277,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
       string propertyNames,
       double defaultMetricValue = 0.0,
       double defaultInchValue = 0.0,
-      int unit = 71)
+      int unit = (int)ToolAssembly.UnitType.Metric)
     {
       return this.Properties.FindItemDoubleValue(propertyNames, defaultMetricValue, defaultInchValue, unit, false);
     }
@@ -319,7 +319,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
     private static ISOType GetIsoTypeFromIsoAttr(string inIsoTypeStr)
     {
       ISOType fromEnumString = ToolItem.GetIsoTypeFromEnumString(inIsoTypeStr);
-      if (fromEnumString != ISOType.NA && fromEnumString != default(ISOType))
+      if (fromEnumString != ISOType.NA && fromEnumString != ISOType.None)
         return fromEnumString;
       switch (inIsoTypeStr)
       {
@@ -401,12 +401,12 @@ namespace DRATEREX.LordeVel.MiviNorReader.Output
 
     private string GetUniqueId()
     {
-      string attribute1 = this.GetAttribute("publisher");
-      string attribute2 = this.GetAttribute("orderNumber");
-      string str = this.GetAttribute("customerPartNumber");
-      if (string.IsNullOrEmpty(str))
-        str = this.GetAttribute("catalogNumber");
-      return attribute1 + "_" + attribute2 + "_" + str;
+      string publisher = this.GetAttribute("publisher");
+      string orderNumber = this.GetAttribute("orderNumber");
+      string partNumber = this.GetAttribute("customerPartNumber");
+      if (string.IsNullOrEmpty(partNumber))
+        partNumber = this.GetAttribute("catalogNumber");
+      return publisher + "_" + orderNumber + "_" + partNumber;
     }
   }
 }

@@ -1,4 +1,5 @@
 using DRATEREX.LordeVel.Geometry;
+using DRATEREX.LordeVel.MiviNorReader.Output;
 using DRATEREX.LordeVel.Utilities;
 
 using Svg;
@@ -11,8 +12,8 @@ namespace DRATEREX.LordeVel.MiviNorReader.Profile
 {
     public class SvgReader
     {
-        private const int UnitMetric = 71;
-        private const int UnitImperial = 70;
+        private const int UnitMetric = (int)ToolAssembly.UnitType.Metric;
+        private const int UnitImperial = (int)ToolAssembly.UnitType.Inch;
         private const double MillimetersPerInch = 25.4;
 
         public double SegmentTolerance { get; set; } = 0.00001;
@@ -21,27 +22,27 @@ namespace DRATEREX.LordeVel.MiviNorReader.Profile
         /// from svg file to profile items.
         /// vertical offset should be 0 when reading MCS info from a shank profile.
         /// </summary>
-        public List<ProfileElement> ImportSvg(string filename, string groupName, double verticalOffsetMm = 0, bool removeClosingElementOnYAxis = false, int Unit = UnitMetric)
+        public List<ProfileElement> ImportSvg(string filename, string groupName, double verticalOffsetMm = 0, bool removeClosingElementOnYAxis = false, int unit = UnitMetric)
         {
-            double ConversionFactor = 1;
+            double conversionFactor = 1;
 
-            if (Unit == UnitImperial)
-                ConversionFactor = 1.0 / MillimetersPerInch;
+            if (unit == UnitImperial)
+                conversionFactor = 1.0 / MillimetersPerInch;
 
 
             var svg = SvgDocument.Open(filename);
-            var group = (svg as SvgElement).Children.OfType<SvgGroup>().FirstOrDefault(g => g.TryGetAttribute("name", out string val) && val == groupName);
+            var group = svg.Children.OfType<SvgGroup>().FirstOrDefault(g => g.TryGetAttribute("name", out string name) && name == groupName);
 
             if (group == null)
                 throw new Exception($"{groupName} section not found in svg profile");
 
             var profileBuilder = new ProfileBuilder(removeClosingElementOnYAxis);
 
-            foreach (var item in (group as SvgElement).Children)
+            foreach (var item in group.Children)
             {
                 if (item is SvgLine line)
                 {
-                    profileBuilder.AddSegment(new XyPoint(line.StartX.Value * ConversionFactor, line.StartY.Value * ConversionFactor + verticalOffsetMm), new XyPoint(line.EndX.Value * ConversionFactor, line.EndY.Value * ConversionFactor + verticalOffsetMm));
+                    profileBuilder.AddSegment(new XyPoint(line.StartX.Value * conversionFactor, line.StartY.Value * conversionFactor + verticalOffsetMm), new XyPoint(line.EndX.Value * conversionFactor, line.EndY.Value * conversionFactor + verticalOffsetMm));
                 }
                 else if (item is SvgPath path)
                 {
@@ -65,16 +66,16 @@ namespace DRATEREX.LordeVel.MiviNorReader.Profile
                             if (Math.Abs((c as SvgArcSegment).RadiusX - (c as SvgArcSegment).RadiusY) >= SegmentTolerance)
                                 radius = ((c as SvgArcSegment).RadiusX + (c as SvgArcSegment).RadiusY) / 2;
                             profileBuilder.AddArc(
-                                new XyPoint(start.X * ConversionFactor, start.Y * ConversionFactor + verticalOffsetMm),
-                                new XyPoint(current.X * ConversionFactor, current.Y * ConversionFactor + verticalOffsetMm),
-                                radius * ConversionFactor, (c as SvgArcSegment).Size == SvgArcSize.Large,
+                                new XyPoint(start.X * conversionFactor, start.Y * conversionFactor + verticalOffsetMm),
+                                new XyPoint(current.X * conversionFactor, current.Y * conversionFactor + verticalOffsetMm),
+                                radius * conversionFactor, (c as SvgArcSegment).Size == SvgArcSize.Large,
                                 (c as SvgArcSegment).Sweep == SvgArcSweep.Negative);
                         }
                         else
                         {
                             profileBuilder.AddSegment(
-                                new XyPoint(start.X * ConversionFactor, start.Y * ConversionFactor + verticalOffsetMm),
-                                new XyPoint(current.X * ConversionFactor, current.Y * ConversionFactor + verticalOffsetMm));
+                                new XyPoint(start.X * conversionFactor, start.Y * conversionFactor + verticalOffsetMm),
+                                new XyPoint(current.X * conversionFactor, current.Y * conversionFactor + verticalOffsetMm));
                         }
                     }
                 }
@@ -100,9 +101,9 @@ namespace DRATEREX.LordeVel.MiviNorReader.Profile
             var direction = new XyVector(StartPoint, EndPoint).Normalize();
             var mid = new XyPoint((StartPoint.X + EndPoint.X) / 2, (StartPoint.Y + EndPoint.Y) / 2);
 
-            var heigth = Math.Sqrt(NumericExtensions.Squared(Radius) - NumericExtensions.Squared(Geom.GetDistance(StartPoint, mid)));
-            var heigthXy = direction.Rotate90(!IsSweep) * heigth;
-            center = mid.Translate(heigthXy);
+            var height = Math.Sqrt(NumericExtensions.Squared(Radius) - NumericExtensions.Squared(Geom.GetDistance(StartPoint, mid)));
+            var heightXy = direction.Rotate90(!IsSweep) * height;
+            center = mid.Translate(heightXy);
 
             var v1 = new XyVector(center, StartPoint);
             var v2 = new XyVector(center, EndPoint);

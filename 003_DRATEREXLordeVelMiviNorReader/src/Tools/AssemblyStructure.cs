@@ -22,16 +22,16 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
             case "root":
               if (int.TryParse(inXmlReader.GetAttribute("toolItemId"), out result))
               {
-                this.Root = new int?(result);
+                this.Root = result;
                 continue;
               }
               continue;
             case "connections":
-              using (XmlReader inXmlReader1 = inXmlReader.ReadSubtree())
+              using (XmlReader subtreeReader = inXmlReader.ReadSubtree())
               {
                 this.Connections.Clear();
-                this.Connections.Read(inXmlReader1);
-                inXmlReader1.Close();
+                this.Connections.Read(subtreeReader);
+                subtreeReader.Close();
                 continue;
               }
             default:

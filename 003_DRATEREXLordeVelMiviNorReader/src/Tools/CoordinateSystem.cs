@@ -10,7 +10,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
 {
     public class CoordinateSystem : ReferencePoint
     {
-        private const int UnitMetric = 71;
+        private const int UnitMetric = (int)UnitType.Metric;
 
         public CoordinateSystem(string name)
             : base(name)
@@ -75,16 +75,16 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
             return coordinate;
         }
 
-        public static CoordinateSystem FromMatrix4x4(System.Numerics.Matrix4x4 MetricMatrix, System.Numerics.Matrix4x4 InchMatrix, string name, string description, CoordinateSystemType coordinateSystemType)
+        public static CoordinateSystem FromMatrix4x4(System.Numerics.Matrix4x4 metricMatrix, System.Numerics.Matrix4x4 inchMatrix, string name, string description, CoordinateSystemType coordinateSystemType)
         {
             CoordinateSystem coordinate = new CoordinateSystem(name)
             {
                 Description = description,
                 Type = coordinateSystemType,
-                Origin = new XyzPoint(MetricMatrix.M14, MetricMatrix.M24, MetricMatrix.M34),
-                ImperialOrigin = new XyzPoint(InchMatrix.M14, InchMatrix.M24, InchMatrix.M34),
-                U = new XyzVector(MetricMatrix.M13, MetricMatrix.M23, MetricMatrix.M33),
-                V = new XyzVector(MetricMatrix.M11, MetricMatrix.M21, MetricMatrix.M31)
+                Origin = new XyzPoint(metricMatrix.M14, metricMatrix.M24, metricMatrix.M34),
+                ImperialOrigin = new XyzPoint(inchMatrix.M14, inchMatrix.M24, inchMatrix.M34),
+                U = new XyzVector(metricMatrix.M13, metricMatrix.M23, metricMatrix.M33),
+                V = new XyzVector(metricMatrix.M11, metricMatrix.M21, metricMatrix.M31)
             };
 
             return coordinate;

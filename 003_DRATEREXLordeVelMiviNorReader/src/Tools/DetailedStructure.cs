@@ -28,7 +28,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
             }
         }
 
-        public int CountConnections(int toolItemId, EnumComplexity complexity, string CSWName)
+        public int CountConnections(int toolItemId, EnumComplexity complexity, string cswName)
         {
             int count = 0;
             foreach (var assemblyModel in AssemblyModels)
@@ -37,7 +37,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
                 {
                     if (connection.MachineSide.Id == toolItemId && assemblyModel.Complexity == complexity
                         && connection.MachineSide.CoordinateSystem != null
-                        && connection.MachineSide.CoordinateSystem.Name == CSWName)
+                        && connection.MachineSide.CoordinateSystem.Name == cswName)
                     {
                         count++;
                     }
@@ -171,7 +171,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
         }
     }
 
-    public class DetaConnections
+    public class DetailedConnections
     {
         public List<DetailedConnection> connections = new List<DetailedConnection>();
     }

@@ -13,7 +13,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
             detailedStructure = structure ?? throw new ArgumentNullException(nameof(structure));
         }
 
-        public List<CoordinateSystem> FindMCS(int Id, EnumComplexity complexity)
+        public List<CoordinateSystem> FindMCS(int toolItemId, EnumComplexity complexity)
         {
             bool alreadyTriedLower = false;
             List<CoordinateSystem> mcsList = new List<CoordinateSystem>();
@@ -24,14 +24,14 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
                 {
                     foreach (var connection in assemblyModel.DetailedConnections)
                     {
-                        if (connection.MachineSide.Id == Id && connection.MachineSide.Complexity == complexity
+                        if (connection.MachineSide.Id == toolItemId && connection.MachineSide.Complexity == complexity
                             && connection.MachineSide.CoordinateSystem != null
                             && connection.MachineSide.CoordinateSystem.Type == CoordinateSystemType.MCS)
                         {
                             mcsList.Add(connection.MachineSide.CoordinateSystem);
                         }
 
-                        if (connection.WorkpieceSide.Id == Id && connection.WorkpieceSide.Complexity == complexity
+                        if (connection.WorkpieceSide.Id == toolItemId && connection.WorkpieceSide.Complexity == complexity
                             && connection.WorkpieceSide.CoordinateSystem != null
                             && connection.WorkpieceSide.CoordinateSystem.Type == CoordinateSystemType.MCS)
                         {

@@ -46,7 +46,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
 
         public Vector4 GetOrigin(int unit)
         {
-            if (unit == 71)
+            if (unit == (int)UnitType.Metric)
             {
                 return new Vector4((float)Origin.X, (float)Origin.Y, (float)Origin.Z, 1);
             }
@@ -57,15 +57,15 @@ namespace DRATEREX.LordeVel.MiviNorReader.Tools
         }
 
         public bool SameOrigin(ReferencePoint other, UnitType unit = UnitType.Metric,
-            double Metrictolerance = 0.001, double ImperialTolerance = 0.0001)
+            double metricTolerance = 0.001, double imperialTolerance = 0.0001)
         {
             if (unit == UnitType.Metric)
             {
-                return Origin.Equals(other.Origin, Metrictolerance);
+                return Origin.Equals(other.Origin, metricTolerance);
             }
             else
             {
-                return ImperialOrigin.Equals(other.ImperialOrigin, ImperialTolerance);
+                return ImperialOrigin.Equals(other.ImperialOrigin, imperialTolerance);
             }
         }
 

@@ -5,6 +5,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Xml
     using System.Linq;
     using System.Xml;
     using DRATEREX.LordeVel.MiviNorReader.Interface;
+    using DRATEREX.LordeVel.MiviNorReader.Output;
 
     public class Items : List<Item>, IItems
     {
@@ -74,10 +75,10 @@ namespace DRATEREX.LordeVel.MiviNorReader.Xml
             return items;
         }
 
-        public double FindItemDoubleValue(string inParamName, double defaultMetricValue = 0.0, double defaultInchValue = 0.0, int unit = 71, bool ifMultipleValueGetMin = false)
+        public double FindItemDoubleValue(string inParamName, double defaultMetricValue = 0.0, double defaultInchValue = 0.0, int unit = (int)ToolAssembly.UnitType.Metric, bool ifMultipleValueGetMin = false)
         {
             var defaultValue = defaultMetricValue;
-            if (unit != 0x47)
+            if (unit != (int)ToolAssembly.UnitType.Metric)
             {
                 defaultValue = defaultInchValue;
             }
@@ -138,7 +139,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Xml
             }
         }
 
-        public bool TryFindItemDoubleValue(string propertyList, out string paramName, out double value, int unit = 71, bool ifMultipleValueGetMin = false)
+        public bool TryFindItemDoubleValue(string propertyList, out string paramName, out double value, int unit = (int)ToolAssembly.UnitType.Metric, bool ifMultipleValueGetMin = false)
         {
             paramName = string.Empty;
             value = double.MinValue;
@@ -155,7 +156,7 @@ namespace DRATEREX.LordeVel.MiviNorReader.Xml
                 {
                     try
                     {
-                        if (unit == 0x47)
+                        if (unit == (int)ToolAssembly.UnitType.Metric)
                         {
                             doubleValue = Convert.ToDouble((tmpItem.Value.Replace(',', '.')), System.Globalization.CultureInfo.InvariantCulture);
                         }

@@ -26,7 +26,7 @@ namespace DRATEREX.EspritTool.Converters
             if (svgFilename != null)
             {
                 etlTool.ToolGeometry = new SvgReader().ImportSvg(svgFilename, ToolProfileGroupName,
-                    removeClosingElementOnYAxis: true, Unit: (int)customMill.CloudAssembly.DocumentUnit);
+                    removeClosingElementOnYAxis: true, unit: (int)customMill.CloudAssembly.DocumentUnit);
                 etlTool.AddOrUpdateParameter(new EtlParameter(ClCode.ToolGeometry, (decimal?)null));
             }
 

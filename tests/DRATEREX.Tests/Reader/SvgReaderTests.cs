@@ -49,7 +49,7 @@ namespace DRATEREX.Tests.Reader
         [Fact]
         public void ImportSvg_ConvertsToInchAndOffsets()
         {
-            var elements = new SvgReader().ImportSvg(SvgFile, "tool", verticalOffsetMm: 1, Unit: 70);
+            var elements = new SvgReader().ImportSvg(SvgFile, "tool", verticalOffsetMm: 1, unit: 70);
 
             Assert.Equal(6, elements.Count);
             Assert.Equal(60 / 25.4 + 1, elements[2].EndPoint.Y, 9);

@@ -383,7 +383,7 @@ namespace DRATEREX.LordeVel.Converter.UI.ViewModels
             var toolsMessageParts = new List<string>();
 
             // Warn about limited support turning tools.
-            if (job.ToolAssemblies.Any(ta => ta.MainTool?.isLimittedSupportTurning == true))
+            if (job.ToolAssemblies.Any(ta => ta.MainTool?.IsLimitedSupportTurning == true))
             {
                 hasLimitedSupportTools = true;
                 toolsMessageParts.Add(Mcl.JobContainsLimittedSupportTurningTools);
