@@ -102,7 +102,7 @@ namespace DRATEREX.Tests.Extension
         {
             var importer = new FeedsAndSpeedsImporter(_callback);
 
-            importer.GetPublisherOrderNumber(importer.GetTool(_operation, importer._roughToolPropertyCode), out var publisher, out var orderNumber);
+            importer.GetPublisherOrderNumber(importer.GetTool(_operation, importer.RoughToolPropertyCode), out var publisher, out var orderNumber);
 
             Assert.Equal(("ACME", "M-200"), (publisher, orderNumber));
         }

@@ -38,12 +38,12 @@ namespace Esprit.MiviNor
 
 		protected double Round(double value)
 		{
-			return (double)Math.Round(value, RoundingDigits());
+			return Math.Round(value, RoundingDigits());
 		}
 
 		protected double AbsRound(double value)
 		{
-			return (double)Math.Round(Math.Abs(value), RoundingDigits());
+			return Math.Round(Math.Abs(value), RoundingDigits());
 		}
 
 		private FeatureChain FeatureChain
@@ -225,7 +225,7 @@ namespace Esprit.MiviNor
 						}
 					}
 
-					return (double)Math.Round(Math.Abs(largestOpenSideLength), RoundingDigits());
+					return Math.Round(Math.Abs(largestOpenSideLength), RoundingDigits());
 				}
 				catch { }
 				return 0;
@@ -304,7 +304,7 @@ namespace Esprit.MiviNor
 			get
 			{
 				MachiningFeature.EnumFeatureType overrideType;
-				if (IsOverrideFeatureTypefromName(Feature, out overrideType))
+				if (IsOverrideFeatureTypeFromName(Feature, out overrideType))
 				{
 					return overrideType;
 				}
@@ -321,7 +321,7 @@ namespace Esprit.MiviNor
 			}
 		}
 
-		protected bool IsOverrideFeatureTypefromName(GraphicObject feature, out MachiningFeature.EnumFeatureType overrideType)
+		protected bool IsOverrideFeatureTypeFromName(GraphicObject feature, out MachiningFeature.EnumFeatureType overrideType)
 		{
 			var espritFeature = Features.FeatureFactory.CreateFeature(feature, IsMetric);
 			overrideType = MachiningFeature.EnumFeatureType.None;
@@ -500,8 +500,8 @@ namespace Esprit.MiviNor
 			{
 				return true;
 			}
-			var lasRadious = (double)0;
-			var lastCenter = (Point)null;
+			double lastRadius = 0;
+			Point lastCenter = null;
 			for (var i = 1; i <= feature.Count; i++)
 			{
 				if (feature[i].GraphicObjectType != espGraphicObjectType.espArc)
@@ -512,12 +512,12 @@ namespace Esprit.MiviNor
 				var arc = (Arc)feature[i];
 				if (i == 1)
 				{
-					lasRadious = arc.Radius;
+					lastRadius = arc.Radius;
 					lastCenter = arc.CenterPoint;
 				}
 				else
 				{
-					if (!lasRadious.IsCloseTo(arc.Radius, tolerance: 1E-10))
+					if (!lastRadius.IsCloseTo(arc.Radius, tolerance: 1E-10))
 					{
 						return false;
 					}
@@ -554,11 +554,11 @@ namespace Esprit.MiviNor
 			public List<GraphicObject> Items { get; }
 			public bool Open { get; }
 
-			public bool Colinears
+			public bool AreCollinear
 			{
 				get
 				{
-					var util = new GeoUtility();
+					var geoUtility = new GeoUtility();
 					if (Items.Count == 1)
 					{
 						return Items[0].GraphicObjectType == espGraphicObjectType.espSegment;
@@ -576,11 +576,11 @@ namespace Esprit.MiviNor
 							return false;
 						}
 
-						var tgt1 = util.ExtremityTangent(ComGeoHelper.SegmentToComSegment((Segment)item), geoExtremityType.geoExtremityEnd);
+						var tgt1 = geoUtility.ExtremityTangent(ComGeoHelper.SegmentToComSegment((Segment)item), geoExtremityType.geoExtremityEnd);
 						tgt1.Normalize();
-						var tgt2 = util.ExtremityTangent(ComGeoHelper.SegmentToComSegment((Segment)nextItem), geoExtremityType.geoExtremityEnd);
+						var tgt2 = geoUtility.ExtremityTangent(ComGeoHelper.SegmentToComSegment((Segment)nextItem), geoExtremityType.geoExtremityEnd);
 						tgt2.Normalize();
-						var dotProduct = util.DotProduct(tgt1, tgt2);
+						var dotProduct = geoUtility.DotProduct(tgt1, tgt2);
 						if (!dotProduct.IsCloseTo(1.0, tolerance: 0.005) && !dotProduct.IsCloseTo(-1.0, tolerance: 0.005))
 						{
 							return false;
@@ -639,7 +639,7 @@ namespace Esprit.MiviNor
 			{
 				if (!item.Open)
 				{
-					if (item.Colinears)
+					if (item.AreCollinear)
 					{
 						shoulderType = ShoulderType.Straight;
 					}
@@ -773,7 +773,7 @@ namespace Esprit.MiviNor
 			{
 				if (!item.Open)
 				{
-					if (item.Colinears)
+					if (item.AreCollinear)
 					{
 						straightClosedElementCount++;
 					}
@@ -788,7 +788,7 @@ namespace Esprit.MiviNor
 				}
 			}
 
-			if (closedElementCount != 2 & openElementCount != 2)
+			if (closedElementCount != 2 && openElementCount != 2)
 			{
 				return false;
 			}
@@ -961,14 +961,14 @@ namespace Esprit.MiviNor
 				return segmentedElements;
 			}
 
-			var lst = segmentedElements.Count - 1;
-			if (lst > 0 && segmentedElements[0].Open == segmentedElements[lst].Open)
+			var last = segmentedElements.Count - 1;
+			if (last > 0 && segmentedElements[0].Open == segmentedElements[last].Open)
 			{
-				for (var i = segmentedElements[lst].Items.Count - 1; i >= 0; i += -1)
+				for (var i = segmentedElements[last].Items.Count - 1; i >= 0; i--)
 				{
-					segmentedElements[0].Items.Insert(0, segmentedElements[lst].Items[i]);
+					segmentedElements[0].Items.Insert(0, segmentedElements[last].Items[i]);
 				}
-				segmentedElements.RemoveAt(lst);
+				segmentedElements.RemoveAt(last);
 			}
 
 			return segmentedElements;

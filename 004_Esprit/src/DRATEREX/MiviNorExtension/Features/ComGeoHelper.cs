@@ -9,7 +9,7 @@ namespace DRATEREX.MiviNorExtension.Features
     /// <summary>
     /// Helper methods for ESPRIT COM geometry object creation and conversion.
     /// Provides factory methods for creating ESPRIT geometry objects and
-    /// conversion utilities between GDML geometry types and ESPRIT COM types.
+    /// conversion utilities between DRATEREX.LordeVel.Geometry types and ESPRIT COM types.
     /// </summary>
     public static class ComGeoHelper
     {
@@ -52,9 +52,9 @@ namespace DRATEREX.MiviNorExtension.Features
         }
 
         /// <summary>
-        /// Converts a GDML XyPoint to an ESPRIT COM Point.
+        /// Converts an XyPoint to an ESPRIT COM Point.
         /// </summary>
-        /// <param name="point">The GDML XyPoint to convert.</param>
+        /// <param name="point">The XyPoint to convert.</param>
         /// <returns>An ESPRIT COM Point geometry object with matching X and Y coordinates.</returns>
         /// <remarks>
         /// This is a direct coordinate conversion that preserves X and Y values as-is.
@@ -72,9 +72,9 @@ namespace DRATEREX.MiviNorExtension.Features
         }
 
         /// <summary>
-        /// Converts a GDML XyPoint to an ESPRIT COM Point with optional unit conversion.
+        /// Converts an XyPoint to an ESPRIT COM Point with optional unit conversion.
         /// </summary>
-        /// <param name="point">The GDML XyPoint to convert.</param>
+        /// <param name="point">The XyPoint to convert.</param>
         /// <param name="convertMetricToInches">
         /// If true, converts coordinates from millimeters to units.
         /// If false, preserves coordinates as-is without conversion.
@@ -107,12 +107,12 @@ namespace DRATEREX.MiviNorExtension.Features
         /// </remarks>
         public static System.Tuple<DRATEREX.LordeVel.Geometry.XyzPoint, DRATEREX.LordeVel.Geometry.XyzPoint> GetBoundingBox(IEnumerable<ComGeoBase> elements)
         {
-            double minV = 0.0;
-            double minV2 = 0.0;
-            double minV3 = 0.0;
-            double maxV = 0.0;
-            double maxV2 = 0.0;
-            double maxV3 = 0.0;
+            double minX = 0.0;
+            double minY = 0.0;
+            double minZ = 0.0;
+            double maxX = 0.0;
+            double maxY = 0.0;
+            double maxZ = 0.0;
             bool isFirst = true;
             foreach (ComGeoBase element in elements)
             {
@@ -124,50 +124,50 @@ namespace DRATEREX.MiviNorExtension.Features
                         if (isFirst)
                         {
                             isFirst = false;
-                            minV = box.Item1.X;
-                            minV2 = box.Item1.Y;
-                            minV3 = box.Item1.Z;
-                            maxV = box.Item2.X;
-                            maxV2 = box.Item2.Y;
-                            maxV3 = box.Item2.Z;
+                            minX = box.Item1.X;
+                            minY = box.Item1.Y;
+                            minZ = box.Item1.Z;
+                            maxX = box.Item2.X;
+                            maxY = box.Item2.Y;
+                            maxZ = box.Item2.Z;
                         }
                         else
                         {
-                            if (box.Item1.X < minV)
+                            if (box.Item1.X < minX)
                             {
-                                minV = box.Item1.X;
+                                minX = box.Item1.X;
                             }
 
-                            if (box.Item1.Y < minV2)
+                            if (box.Item1.Y < minY)
                             {
-                                minV2 = box.Item1.Y;
+                                minY = box.Item1.Y;
                             }
 
-                            if (box.Item1.Z < minV3)
+                            if (box.Item1.Z < minZ)
                             {
-                                minV3 = box.Item1.Z;
+                                minZ = box.Item1.Z;
                             }
 
-                            if (box.Item2.X > maxV)
+                            if (box.Item2.X > maxX)
                             {
-                                maxV = box.Item2.X;
+                                maxX = box.Item2.X;
                             }
 
-                            if (box.Item2.Y > maxV2)
+                            if (box.Item2.Y > maxY)
                             {
-                                maxV2 = box.Item2.Y;
+                                maxY = box.Item2.Y;
                             }
 
-                            if (box.Item2.Z > maxV3)
+                            if (box.Item2.Z > maxZ)
                             {
-                                maxV3 = box.Item2.Z;
+                                maxZ = box.Item2.Z;
                             }
                         }
                     }
                 }
             }
 
-            return new System.Tuple<DRATEREX.LordeVel.Geometry.XyzPoint, DRATEREX.LordeVel.Geometry.XyzPoint>(new DRATEREX.LordeVel.Geometry.XyzPoint(minV, minV2, minV3), new DRATEREX.LordeVel.Geometry.XyzPoint(maxV, maxV2, maxV3));
+            return new System.Tuple<DRATEREX.LordeVel.Geometry.XyzPoint, DRATEREX.LordeVel.Geometry.XyzPoint>(new DRATEREX.LordeVel.Geometry.XyzPoint(minX, minY, minZ), new DRATEREX.LordeVel.Geometry.XyzPoint(maxX, maxY, maxZ));
         }
 
         /// <summary>
@@ -177,15 +177,15 @@ namespace DRATEREX.MiviNorExtension.Features
         /// <returns>A tuple of minimum and maximum XYZ points, or null if the box cannot be computed.</returns>
         private static System.Tuple<DRATEREX.LordeVel.Geometry.XyzPoint, DRATEREX.LordeVel.Geometry.XyzPoint> GetBox(ComGeoBounded element)
         {
-            IComPoint point = null;
-            IComPoint point2 = null;
-            element.Box(ref point, ref point2);
-            if (point == null || point2 == null)
+            IComPoint min = null;
+            IComPoint max = null;
+            element.Box(ref min, ref max);
+            if (min == null || max == null)
             {
                 return null;
             }
 
-            return new System.Tuple<DRATEREX.LordeVel.Geometry.XyzPoint, DRATEREX.LordeVel.Geometry.XyzPoint>(new DRATEREX.LordeVel.Geometry.XyzPoint(point.X, point.Y, point.Z), new DRATEREX.LordeVel.Geometry.XyzPoint(point2.X, point2.Y, point2.Z));
+            return new System.Tuple<DRATEREX.LordeVel.Geometry.XyzPoint, DRATEREX.LordeVel.Geometry.XyzPoint>(new DRATEREX.LordeVel.Geometry.XyzPoint(min.X, min.Y, min.Z), new DRATEREX.LordeVel.Geometry.XyzPoint(max.X, max.Y, max.Z));
         }
 
     }

@@ -98,8 +98,8 @@ namespace DRATEREX.MiviNorExtension.Features
             jsonFeature.Length = feature.Length;
             jsonFeature.Width = feature.Width;
             jsonFeature.Notes = null;
-            jsonFeature.SurfaceFinish = default(JsonSurfaceFinish?);
-            jsonFeature.FinishWithIndex = default(JsonFinishWithIndex?);
+            jsonFeature.SurfaceFinish = null;
+            jsonFeature.FinishWithIndex = null;
 
             return jsonFeature;
         }
@@ -121,8 +121,8 @@ namespace DRATEREX.MiviNorExtension.Features
             jsonFeature.Notes = null;
             jsonFeature.Length = feature.Length;
             jsonFeature.MinCurveRadius = feature.SmallestRadius;
-            jsonFeature.SurfaceFinish = default(JsonSurfaceFinish?);
-            jsonFeature.FinishWithIndex = default(JsonFinishWithIndex?);
+            jsonFeature.SurfaceFinish = null;
+            jsonFeature.FinishWithIndex = null;
 
             return jsonFeature;
         }
@@ -244,11 +244,11 @@ namespace DRATEREX.MiviNorExtension.Features
             jsonFeature.Notes = null;
             jsonFeature.ShoulderCornerRadius_Lrng = null;
             jsonFeature.ShoulderCornerRadius_Urng = null;
-            jsonFeature.FeatureCornerStyle = default(JsonCornerStyle?);
-            jsonFeature.EntryAngle = default(double?);
-            jsonFeature.PointAngle = default(double?);
-            jsonFeature.PointAngle_Lrng = default(double?);
-            jsonFeature.PointAngle_Urng = default(double?);
+            jsonFeature.FeatureCornerStyle = null;
+            jsonFeature.EntryAngle = null;
+            jsonFeature.PointAngle = null;
+            jsonFeature.PointAngle_Lrng = null;
+            jsonFeature.PointAngle_Urng = null;
 
             return jsonFeature;
         }

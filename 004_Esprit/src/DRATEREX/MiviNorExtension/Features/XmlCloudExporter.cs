@@ -54,7 +54,7 @@ namespace DRATEREX.MiviNorExtension.Features
                     return CreateCylindricalPocketFeature(feature, type); 
 
                 case MachiningFeature.EnumFeatureType.Straight_Shoulder:
-                    return CreateStraigthShoulderFeature(feature, type);
+                    return CreateStraightShoulderFeature(feature, type);
 
                 case MachiningFeature.EnumFeatureType.Contoured_Shoulder:
                     return CreateContouredShoulderFeature(feature, type);
@@ -100,7 +100,7 @@ namespace DRATEREX.MiviNorExtension.Features
                     return CreateThreadedHole((PtopOrHoleFeature)feature, type);
 
                 case MachiningFeature.EnumFeatureType.ID_Taper_Profile:
-                    return CreateTurningInnerTapperProfile((TurningFeature)feature, type);
+                    return CreateTurningInnerTaperProfile((TurningFeature)feature, type);
 
                 case MachiningFeature.EnumFeatureType.OD_Increasing_Profile:
                 case MachiningFeature.EnumFeatureType.OD_General_Profile:
@@ -341,18 +341,18 @@ namespace DRATEREX.MiviNorExtension.Features
                 }
             }
 
-            List<ThreadUnSpec> threadsIdentifyed = InchSizes.Where(s => s.DVal == threadDiameterStandard).ToList();
+            List<ThreadUnSpec> matchingThreads = InchSizes.Where(s => s.DVal == threadDiameterStandard).ToList();
 
             // Look for closest pitch
-            if (threadsIdentifyed.Count > 0)
+            if (matchingThreads.Count > 0)
             {
                 lastDifference = 100000;
-                threadUnSpec = threadsIdentifyed[(threadsIdentifyed.Count - 1) / 2];
+                threadUnSpec = matchingThreads[(matchingThreads.Count - 1) / 2];
 
                 if (!threadPitch.IsCloseTo(0.0))
                 {
                     double tpi = 1.0 / threadPitch;
-                    foreach (ThreadUnSpec foundThread in threadsIdentifyed)
+                    foreach (ThreadUnSpec foundThread in matchingThreads)
                     {
                         double difference = Math.Abs(tpi - (double)foundThread.Tpi);
                         if (difference < lastDifference)
@@ -454,7 +454,7 @@ namespace DRATEREX.MiviNorExtension.Features
             return machiningFeature;
         }
 
-        private MachiningFeature CreateStraigthShoulderFeature(EspritFeature feature, MachiningFeature.EnumFeatureType type)
+        private MachiningFeature CreateStraightShoulderFeature(EspritFeature feature, MachiningFeature.EnumFeatureType type)
         {
             MachiningFeature machiningFeature = new MachiningFeature();
             SetGeneralFeatureProperties(machiningFeature, type, feature);
@@ -635,7 +635,7 @@ namespace DRATEREX.MiviNorExtension.Features
             }
         }
 
-        private MachiningFeature CreateTurningInnerTapperProfile(TurningFeature feature, MachiningFeature.EnumFeatureType featureType)
+        private MachiningFeature CreateTurningInnerTaperProfile(TurningFeature feature, MachiningFeature.EnumFeatureType featureType)
         {
             MachiningFeature machiningFeature = new MachiningFeature();
             SetGeneralFeatureProperties(machiningFeature, featureType, feature);

@@ -49,7 +49,7 @@ namespace DRATEREX.MiviNorExtension.FeedsAndSpeeds
         /// <summary>
         /// The CL code of the technology that names the tool of its rough pass.
         /// </summary>
-        public readonly int _roughToolPropertyCode = ClCode.ToolId.Code;
+        public readonly int RoughToolPropertyCode = ClCode.ToolId.Code;
 
         private readonly IFeedsAndSpeedsCallback _callback;
 
@@ -93,9 +93,9 @@ namespace DRATEREX.MiviNorExtension.FeedsAndSpeeds
         /// <summary>
         /// Writes the values of a result grid (symbol without brackets → metric value) into a pass of the technology.
         /// </summary>
-        public void UpdateFeedsAndSpeedsFromAPI(Technology tech, OperationPass op, Dictionary<string, double> fns)
+        public void UpdateFeedsAndSpeedsFromAPI(Technology tech, OperationPass pass, Dictionary<string, double> values)
         {
-            Write(tech, op, fns);
+            Write(tech, pass, values);
         }
 
         /// <summary>
@@ -120,17 +120,17 @@ namespace DRATEREX.MiviNorExtension.FeedsAndSpeeds
         }
 
         /// <returns>The symbols written, with the values as written.</returns>
-        private List<KeyValuePair<string, string>> Write(Technology tech, OperationPass op, Dictionary<string, double> fns)
+        private List<KeyValuePair<string, string>> Write(Technology tech, OperationPass pass, Dictionary<string, double> values)
         {
             var isMetric = _callback.IsMetric();
             var written = new List<KeyValuePair<string, string>>();
             for (var i = 0; i < Symbols.Length; i++)
             {
                 var (symbol, perInch) = Symbols[i];
-                var clCode = PassClCodes[op][i];
+                var clCode = PassClCodes[pass][i];
                 var parameter = tech[clCode.Code.ToString(CultureInfo.InvariantCulture)];
-                if (parameter == null || !fns.TryGetValue(symbol, out var value)
-                    || (symbol == FeedSpeedPropertyName.FeedPerRevolution && fns.ContainsKey(FeedSpeedPropertyName.FeedPerTooth)))
+                if (parameter == null || !values.TryGetValue(symbol, out var value)
+                    || (symbol == FeedSpeedPropertyName.FeedPerRevolution && values.ContainsKey(FeedSpeedPropertyName.FeedPerTooth)))
                 {
                     continue;
                 }

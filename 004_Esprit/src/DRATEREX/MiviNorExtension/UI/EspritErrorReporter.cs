@@ -18,7 +18,7 @@ namespace DRATEREX.MiviNorExtension.UI
         {
             foreach (var logMessage in errorAggregator.Errors)
             {
-                var espErrorLevel = logMessage.ErrorLevel == ErrorLevel.Fatal
+                var messageType = logMessage.ErrorLevel == ErrorLevel.Fatal
                     || logMessage.ErrorLevel == ErrorLevel.Error
                     ? EspritConstants.espMessageType.espEMPError
                     : logMessage.ErrorLevel == ErrorLevel.Warning
@@ -30,7 +30,7 @@ namespace DRATEREX.MiviNorExtension.UI
                 {
                     location += @" (" + toolName + @")";
                 }
-                _espritEventWindow.AddMessage(espErrorLevel,
+                _espritEventWindow.AddMessage(messageType,
                                               location,
                                               logMessage.Message);
             }

@@ -17,8 +17,6 @@ using DRATEREX.LordeVel.Converter.Settings;
 using DRATEREX.LordeVel.Converter.Errors;
 using DRATEREX.LordeVel.Converter.UI.Views;
 using EspritTechnology;
-using System.Collections.Generic;
-using DRATEREX.MiviNorExtension;
 using DRATEREX.MiviNorExtension.FeedsAndSpeeds;
 using DRATEREX.MiviNorExtension.Properties;
 
@@ -220,9 +218,9 @@ namespace DRATEREX.MiviNorExtension.UI
             return false;
         }
 
-        private void SaveDisclaimerAgreement(bool ShouldShowAgain)
+        private void SaveDisclaimerAgreement(bool agreement)
         {
-            Settings.Default.DisclaimerAgreement = ShouldShowAgain;
+            Settings.Default.DisclaimerAgreement = agreement;
             Settings.Default.Save();
         }
 
@@ -230,7 +228,7 @@ namespace DRATEREX.MiviNorExtension.UI
         {
             if (_currentTechnology != null)
             {
-                Technology tool = _feedsAndSpeedsImporter.GetTool(_currentTechnology, _feedsAndSpeedsImporter._roughToolPropertyCode);
+                Technology tool = _feedsAndSpeedsImporter.GetTool(_currentTechnology, _feedsAndSpeedsImporter.RoughToolPropertyCode);
                 _feedsAndSpeedsImporter.GetPublisherOrderNumber(tool, out string publisher, out string orderNumber);
 
                 if (tool != null && publisher != null && orderNumber != null)
@@ -269,8 +267,7 @@ namespace DRATEREX.MiviNorExtension.UI
             {
                 if (_currentTechnology != null)
                 {
-                    bool OutputRough = bool.Parse(_currentTechnology[ClCodeName].Value.ToString());
-                    return OutputRough;
+                    return bool.Parse(_currentTechnology[ClCodeName].Value.ToString());
                 }
             }
             catch
@@ -339,7 +336,7 @@ namespace DRATEREX.MiviNorExtension.UI
         {
             if (_currentTechnology != null)
             {
-                Technology tool = _feedsAndSpeedsImporter.GetTool(_currentTechnology, _feedsAndSpeedsImporter._roughToolPropertyCode);
+                Technology tool = _feedsAndSpeedsImporter.GetTool(_currentTechnology, _feedsAndSpeedsImporter.RoughToolPropertyCode);
                 if (tool != null)
                 {
                     EspritConstants.espUnitType toolUnit = MiviNorExtension.EspritAPI.EspritTechnologyExtension.GetToolUnit(tool);
@@ -352,7 +349,7 @@ namespace DRATEREX.MiviNorExtension.UI
                     }
 
                     ResultGridToolMatchStatus DiameterMatchStatus =
-                        IsParamToolandResultGridSame(
+                        CompareToolWithResultGrid(
                             tool,
                             EspritTool.ClCode.ToolDiameter.Code,
                             FnSDataDict,
@@ -363,7 +360,7 @@ namespace DRATEREX.MiviNorExtension.UI
                     );
 
                     ResultGridToolMatchStatus RefDiameterMatchStatus =
-                        IsParamToolandResultGridSame(
+                        CompareToolWithResultGrid(
                             _currentTechnology,
                             EspritTool.ClCode.ToolDiameter.Code,
                             FnSDataDict,
@@ -374,7 +371,7 @@ namespace DRATEREX.MiviNorExtension.UI
                     );
 
                     ResultGridToolMatchStatus FluteMatchStatus =
-                        IsParamToolandResultGridSame(
+                        CompareToolWithResultGrid(
                             tool,
                             EspritTool.ClCode.NumberOfFlutes.Code,
                             FnSDataDict,
@@ -383,30 +380,30 @@ namespace DRATEREX.MiviNorExtension.UI
                             out double ToolFlute,
                             out double GridFlute
                     );
-                    List<string> showInfoBox = new List<string>();
+                    List<string> discrepancies = new List<string>();
 
                     if (DiameterMatchStatus == ResultGridToolMatchStatus.NoMatch)
                     {
-                        showInfoBox.Add(string.Format("{0} {1}: {2}\r\n{3} {4}: {5}", EspritTool.Properties.Resources.ESPRITEDGE, EspritTool.Properties.Resources.ToolDiameter, ToolDiameter, EspritTool.Properties.Resources.MiviNor, EspritTool.Properties.Resources.ToolDiameter, GridDiameter));
+                        discrepancies.Add(string.Format("{0} {1}: {2}\r\n{3} {4}: {5}", EspritTool.Properties.Resources.ESPRITEDGE, EspritTool.Properties.Resources.ToolDiameter, ToolDiameter, EspritTool.Properties.Resources.MiviNor, EspritTool.Properties.Resources.ToolDiameter, GridDiameter));
                     }
 
                     if (FluteMatchStatus == ResultGridToolMatchStatus.NoMatch)
                     {
-                        showInfoBox.Add(string.Format("{0} {1}: {2}\r\n{3} {4}: {5}", EspritTool.Properties.Resources.ESPRITEDGE, EspritTool.Properties.Resources.NumberOfFlutes, ToolFlute, EspritTool.Properties.Resources.MiviNor, EspritTool.Properties.Resources.NumberOfFlutes, GridFlute));
+                        discrepancies.Add(string.Format("{0} {1}: {2}\r\n{3} {4}: {5}", EspritTool.Properties.Resources.ESPRITEDGE, EspritTool.Properties.Resources.NumberOfFlutes, ToolFlute, EspritTool.Properties.Resources.MiviNor, EspritTool.Properties.Resources.NumberOfFlutes, GridFlute));
                     }
 
                     if (RefDiameterMatchStatus == ResultGridToolMatchStatus.NoMatch)
                     {
-                        showInfoBox.Add(string.Format("{0} {1}: {2}\r\n{3} {4}: {5}", EspritTool.Properties.Resources.ESPRITEDGE, EspritTool.Properties.Resources.ReferenceDiameter, RefDiameter, EspritTool.Properties.Resources.MiviNor, EspritTool.Properties.Resources.ReferenceDiameter, GridRefDiameter));
+                        discrepancies.Add(string.Format("{0} {1}: {2}\r\n{3} {4}: {5}", EspritTool.Properties.Resources.ESPRITEDGE, EspritTool.Properties.Resources.ReferenceDiameter, RefDiameter, EspritTool.Properties.Resources.MiviNor, EspritTool.Properties.Resources.ReferenceDiameter, GridRefDiameter));
                     }
 
-                    if (showInfoBox.Count > 0)
+                    if (discrepancies.Count > 0)
                     {
-                        showInfoBox.Insert(0, EspritTool.Properties.Resources.VerifyDiscrepancies + ":\r\n");
-                        showInfoBox.Add("\r\n " + EspritTool.Properties.Resources.SendTo + " " + EspritTool.Properties.Resources.ESPRITEDGE + "?");
+                        discrepancies.Insert(0, EspritTool.Properties.Resources.VerifyDiscrepancies + ":\r\n");
+                        discrepancies.Add("\r\n " + EspritTool.Properties.Resources.SendTo + " " + EspritTool.Properties.Resources.ESPRITEDGE + "?");
 
                         //message
-                        MessageBoxResult result = MessageBox.Show(string.Join("\r\n", showInfoBox), "Warning", MessageBoxButton.YesNo, MessageBoxImage.Warning);
+                        MessageBoxResult result = MessageBox.Show(string.Join("\r\n", discrepancies), "Warning", MessageBoxButton.YesNo, MessageBoxImage.Warning);
                         if (result == MessageBoxResult.Yes)
                         {
                             return true;
@@ -428,7 +425,7 @@ namespace DRATEREX.MiviNorExtension.UI
                 FnSDataTableToDict(FnSDataTable, out Dictionary<string, double> FnSDataDict);
                 if (FnSDataDict.Count > 0 && ValidateFnSImport(FnSDataDict))
                 {
-                    this.Load_FnS_From_ResultDictionary(FnSDataDict);
+                    this.LoadFnSFromResultDictionary(FnSDataDict);
                 }
             }
             catch (Exception ex)
@@ -445,7 +442,7 @@ namespace DRATEREX.MiviNorExtension.UI
             MissingInTool,
             MissingInGridAndTool,
         }
-        private ResultGridToolMatchStatus IsParamToolandResultGridSame(Technology techTool, int clCode, Dictionary<string, double> FnSDataDict, double unitConversion, string[] Symbols, out double ToolValue, out double GridValue)
+        private ResultGridToolMatchStatus CompareToolWithResultGrid(Technology techTool, int clCode, Dictionary<string, double> FnSDataDict, double unitConversion, string[] Symbols, out double ToolValue, out double GridValue)
         {
             GridValue = -1;
             ToolValue = -1;
@@ -508,7 +505,7 @@ namespace DRATEREX.MiviNorExtension.UI
                 FnSDataTableToDict(FnSDataTable, out Dictionary<string, double> FnSDataDict);
                 if (FnSDataDict.Count > 0 && ValidateFnSImport(FnSDataDict))
                 {
-                    this.Load_FnS_From_ResultDictionary(FnSDataDict);
+                    this.LoadFnSFromResultDictionary(FnSDataDict);
                 }
             }
             catch (Exception ex)
@@ -516,7 +513,7 @@ namespace DRATEREX.MiviNorExtension.UI
                 new MessageService().ShowError(Resources.AddInCaption, ex.Message);
             }
         }
-        private void Load_FnS_From_ResultDictionary(Dictionary<string, double> FnSDataDict)
+        private void LoadFnSFromResultDictionary(Dictionary<string, double> FnSDataDict)
         {
             try
             {
@@ -526,10 +523,10 @@ namespace DRATEREX.MiviNorExtension.UI
                     FeedsAndSpeedsImporter feedsAndSpeedsImporter = new FeedsAndSpeedsImporter(this);
                     var clCode1 = _currentTechnology.HasClCode(EspritTool.ClCode.OutputRoughPasses.Code);
 
-                    var op1 = _currentTechnology.HasClCode(EspritTool.ClCode.FloorFinishOutputPasses.Code);
-                    var op2 = _currentTechnology.HasClCode(EspritTool.ClCode.WallFinishPass.Code);
+                    var hasFloorFinishPass = _currentTechnology.HasClCode(EspritTool.ClCode.FloorFinishOutputPasses.Code);
+                    var hasWallFinishPass = _currentTechnology.HasClCode(EspritTool.ClCode.WallFinishPass.Code);
 
-                    if (op1 || op2)
+                    if (hasFloorFinishPass || hasWallFinishPass)
                     {
 
                         var operations = new List<string>();
@@ -556,14 +553,14 @@ namespace DRATEREX.MiviNorExtension.UI
 
                         if (_currentTechnology.HasClCode(EspritTool.ClCode.FloorFinishOutputPasses.Code))
                         {
-                            bool? floorFinishPass1 = this.TryToGetClCodeValue(EspritTool.ClCode.FloorFinishOutputPasses.Name);
+                            bool? floorFinishPassOutput = this.TryToGetClCodeValue(EspritTool.ClCode.FloorFinishOutputPasses.Name);
 
-                            if (floorFinishPass1 == null)
+                            if (floorFinishPassOutput == null)
                             {
-                                floorFinishPass1 = this.TryToGetClCodeValue(EspritTool.ClCode.FloorFinishOutputPass.Name);
+                                floorFinishPassOutput = this.TryToGetClCodeValue(EspritTool.ClCode.FloorFinishOutputPass.Name);
                             }
 
-                            if (floorFinishPass1 == true)
+                            if (floorFinishPassOutput == true)
                             {
                                 operations.Add("Floor");
                                 op = FeedsAndSpeedsImporter.OperationPass.FloorFinish;
@@ -572,14 +569,14 @@ namespace DRATEREX.MiviNorExtension.UI
 
                         if (operations.Count > 1)
                         {
-                            FnSStrategySelector newwindow = new FnSStrategySelector();
-                            newwindow.ComboBoxItems = operations;
-                            newwindow.InitializeComboBox();
-                            newwindow.ShowDialog();
+                            FnSStrategySelector selector = new FnSStrategySelector();
+                            selector.ComboBoxItems = operations;
+                            selector.InitializeComboBox();
+                            selector.ShowDialog();
 
-                            if (newwindow.DialogResult == true)
+                            if (selector.DialogResult == true)
                             {
-                                string selectedPass = newwindow.SelectedPass;
+                                string selectedPass = selector.SelectedPass;
 
                                 if (selectedPass != null)
                                 {

@@ -86,7 +86,7 @@ namespace DRATEREX.MiviNorExtension.UI
                                                           Resources.ExportFeaturesIcon);
         }
 
-        private void CreateGetFnSButtons(out IRibbonButton GetFnSButton, out IRibbonButton GetFnSManuallyButton)
+        private void CreateGetFnSButtons(out IRibbonButton getFnSButton, out IRibbonButton getFnSManuallyButton)
         {
             for ( int i = 0; i < this._ribbon.Tabs.Count; i++ )
             {
@@ -94,11 +94,11 @@ namespace DRATEREX.MiviNorExtension.UI
             }
             IRibbonGroup mcGroup = this._ribbon.Tabs.Item("ContextTab.CreateTechPage").Groups.Add("ESPRIT.MiviNor.MiviNorFnSGroup", Resources.AddInCaption);
 
-            GetFnSButton = mcGroup.Items.AddButton("ESPRIT.MiviNor.Command.Cloud.GetFnS",
+            getFnSButton = mcGroup.Items.AddButton("ESPRIT.MiviNor.Command.Cloud.GetFnS",
                                                           Resources.GetFeedsAndSpeedsCaption,
                                                           true,
                                                           Resources.FeedsSpeedsIcon);
-            GetFnSManuallyButton = mcGroup.Items.AddButton("ESPRIT.MiviNor.Command.Cloud.GetFnSManually",
+            getFnSManuallyButton = mcGroup.Items.AddButton("ESPRIT.MiviNor.Command.Cloud.GetFnSManually",
                                                           Resources.GetFeedsAndSpeedsManuallyCaption,
                                                           true,
                                                           Resources.FeedsSpeedsIconManual);

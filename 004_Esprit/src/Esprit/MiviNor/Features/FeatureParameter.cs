@@ -7,8 +7,8 @@ using DRATEREX.MiviNorExtension.Properties;
 namespace Esprit.MiviNor.Features
 {
 	/// <summary>
-	/// A Parameter as used in the GDML. Most parameters are used when creating
-	/// the final Gdml-Parameter-Values, but some serve as the basis to compare
+	/// A Parameter as used in the job XML. Most parameters are used when creating
+	/// the final parameter values, but some serve as the basis to compare
 	/// the different parameters to another.
 	/// </summary>
 

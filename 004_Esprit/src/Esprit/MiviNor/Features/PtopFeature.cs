@@ -10,7 +10,7 @@ namespace Esprit.MiviNor.Features
 
 		public PtopFeature(GraphicObject feature, bool isMetric) : base(feature, isMetric)
 		{
-			if ((int) feature.GraphicObjectType != 7)
+			if (feature.GraphicObjectType != espGraphicObjectType.espFeaturePtop)
 			{
 				throw new ArgumentException(DRATEREX.MiviNorExtension.Properties.Resources.FeatureShouldBeEspHolesFeatureType);
 			}

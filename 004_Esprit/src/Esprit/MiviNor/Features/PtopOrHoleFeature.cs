@@ -31,9 +31,9 @@ namespace Esprit.MiviNor.Features
 		{
 			get
 			{
-				if (IsOverrideFeatureTypefromName(Feature, out var overridenType))
+				if (IsOverrideFeatureTypeFromName(Feature, out var overriddenType))
 				{
-					return overridenType;
+					return overriddenType;
 				}
 				if (IsTapped)
 				{

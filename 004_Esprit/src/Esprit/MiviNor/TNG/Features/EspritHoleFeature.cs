@@ -12,7 +12,7 @@ namespace Esprit.MiviNor.TNG.Features
 
 		public EspritHoleFeature(GraphicObject feature, bool isMetric) : base(feature, isMetric)
 		{
-			if ((int) feature.GraphicObjectType != 1006)
+			if (feature.GraphicObjectType != espGraphicObjectType.espHolesFeature)
 			{
 				throw new ArgumentException(DRATEREX.MiviNorExtension.Properties.Resources.FeatureShouldBeEspHolesFeatureType);
 			}

@@ -45,8 +45,8 @@ namespace Esprit.MiviNor.TNG.Features
         {
             get
             {
-                var mcId = base.MachiningType;
-                return mcId != 0 ? mcId : GetMachiningType();
+                var machiningType = base.MachiningType;
+                return machiningType != MachiningFeature.EnumFeatureType.None ? machiningType : GetMachiningType();
             }
         }
 
@@ -85,7 +85,7 @@ namespace Esprit.MiviNor.TNG.Features
                 case espTurningFeatureWorkType.espTurningFeatureWorkOuter: return GetMachiningTypeOuter();
                 case espTurningFeatureWorkType.espTurningFeatureWorkInner: return GetMachiningTypeInner();
                 case espTurningFeatureWorkType.espTurningFeatureWorkFace: return GetMachiningTypeFace();
-                default: return 0;
+                default: return MachiningFeature.EnumFeatureType.None;
             }
         }
 
@@ -95,7 +95,7 @@ namespace Esprit.MiviNor.TNG.Features
             {
                 case espTurningFeatureProfileType.espTurningFeatureProfileContour: return MachiningFeature.EnumFeatureType.ID_Taper_Profile;
                 case espTurningFeatureProfileType.espTurningFeatureProfileGroove: return MachiningFeature.EnumFeatureType.ID_Rectangular_Groove;
-                default: return 0;
+                default: return MachiningFeature.EnumFeatureType.None;
             }
         }
 
@@ -128,7 +128,7 @@ namespace Esprit.MiviNor.TNG.Features
                 IsODCylinder(out mcId) ||
                 IsODFaceGroove(out mcId)) return mcId;
 
-            return 0;
+            return MachiningFeature.EnumFeatureType.None;
         }
 
         private bool IsODProfile(out MachiningFeature.EnumFeatureType featureType)
@@ -137,13 +137,13 @@ namespace Esprit.MiviNor.TNG.Features
             {
                 if (Segments.Count(IsParallelToTurningAxis) < 2)
                 {
-                    featureType = 0;
+                    featureType = MachiningFeature.EnumFeatureType.None;
                     return false;
                 }
 
                 if (Segments.Skip(1).Take(Segments.Length - 2).Count(IsPerpendicularToTurningAxis) < 1)
                 {
-                    featureType = 0;
+                    featureType = MachiningFeature.EnumFeatureType.None;
                     return false;
                 }
             }
@@ -173,7 +173,7 @@ namespace Esprit.MiviNor.TNG.Features
                 return true;
             }
 
-            featureType = 0;
+            featureType = MachiningFeature.EnumFeatureType.None;
 
             return false;
         }
@@ -186,7 +186,7 @@ namespace Esprit.MiviNor.TNG.Features
                 return true;
             }
 
-            featureType = 0;
+            featureType = MachiningFeature.EnumFeatureType.None;
 
             return false;
         }
@@ -203,7 +203,7 @@ namespace Esprit.MiviNor.TNG.Features
                 return true;
             }
 
-            featureType = 0;
+            featureType = MachiningFeature.EnumFeatureType.None;
 
             return false;
         }
@@ -218,7 +218,7 @@ namespace Esprit.MiviNor.TNG.Features
                 return true;
             }
 
-            featureType = 0;
+            featureType = MachiningFeature.EnumFeatureType.None;
 
             return false;
         }
@@ -231,7 +231,7 @@ namespace Esprit.MiviNor.TNG.Features
                 return true;
             }
 
-            featureType = 0;
+            featureType = MachiningFeature.EnumFeatureType.None;
 
             return false;
         }
